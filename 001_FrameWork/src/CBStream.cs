@@ -1,0 +1,7 @@
+namespace FrameWork
+{
+	public class CBStream
+	{
+		public CBStream() { }
+	}
+}

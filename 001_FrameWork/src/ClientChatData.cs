@@ -1,0 +1,20 @@
+using FrameWork;
+
+namespace FrameWork
+{
+    /// <summary>
+    /// Exposes the base chat message through ISocketMessageable.
+    /// </summary>
+    public class ClientChatData : CBChatStreamData, ISocketMessageable
+    {
+        public ClientChatData(string strMsg) : base(strMsg)
+        {
+
+        }
+        public ClientChatData(CSocketsMessage rMsg) : base(rMsg)
+        {
+
+        }
+        CSocketsMessage ISocketMessageable.GetSocketsMessage() => GetSocketsMessage();
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace FrameWork
+{
+    /// <summary>
+    /// Connection event arguments with no data.
+    /// </summary>
+    public class ConnectArgs : EventArgs
+    {
+        public ConnectArgs()
+        {
+        }
+    }
+}

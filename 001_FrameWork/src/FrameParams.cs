@@ -1,0 +1,12 @@
+namespace FrameWork
+{
+	/// <summary>
+	/// Empty parameter holder with no members.
+	/// </summary>
+	public class FrameParams
+	{
+		public FrameParams ()
+		{
+		}
+	}
+}

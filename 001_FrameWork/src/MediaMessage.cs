@@ -1,0 +1,9 @@
+namespace FrameWork
+{
+    /// <summary>
+    /// Holds no fields or behaviour.
+    /// </summary>
+    public class MediaMessage
+    {
+    }
+}

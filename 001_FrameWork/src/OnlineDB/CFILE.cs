@@ -1,0 +1,9 @@
+namespace OnlineDB
+{
+    public class CFile
+    {
+        public CFile()
+        { 
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace FrameWork
+{
+    public class SizedOp
+    {
+        public ulong pos;
+        public ulong sz;
+    }
+}

@@ -1,0 +1,12 @@
+namespace AnalysisCluster.Shared.Jobs.MachineSpeed
+{
+    /// <summary>
+    /// Measures nodes per second for one engine on one machine type.
+    /// </summary>
+    public class MachineSpeedJob : AAnalysisJob
+    {
+        public string MachineType { get; set; } = string.Empty;
+
+        public string EngineName { get; set; } = string.Empty;
+    }
+}

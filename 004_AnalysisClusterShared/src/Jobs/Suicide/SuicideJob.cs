@@ -1,0 +1,12 @@
+namespace AnalysisCluster.Shared.Jobs.Suicide;
+
+/// <summary>
+/// Shutdown request; its priority is set to SUICIDE at construction.
+/// </summary>
+public class SuicideJob : AAnalysisJob
+{
+    public SuicideJob() : base()
+    {
+        JobPriority = JobPriority.SUICIDE;
+    }
+}

@@ -1,0 +1,12 @@
+namespace AnalysisCluster.Shared.Team
+{
+    /// <summary>
+    /// Team state; SUSPENDED teams are never used for billing.
+    /// </summary>
+    public enum TeamStatus
+    {
+        ACTIVE,
+        EXPIRED,
+        SUSPENDED
+    }
+}

@@ -1,0 +1,12 @@
+namespace UCIGUI.ViewModels
+{
+    /// <summary>
+    /// Has no state of its own yet.
+    /// </summary>
+    public class LoadingWindowViewModel : ViewModelBase
+    {
+        public LoadingWindowViewModel()
+        {
+        }
+    }
+}

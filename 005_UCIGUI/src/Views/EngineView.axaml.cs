@@ -1,0 +1,14 @@
+using Avalonia.Controls;
+
+namespace UCIGUI.Views;
+
+public partial class EngineView: UserControl
+{
+    /// <summary>
+    /// Host view; its XAML displays whatever object the DataContext exposes as Current.
+    /// </summary>
+    public EngineView()
+    {
+        this.InitializeComponent();
+    }
+}
