@@ -1,0 +1,9 @@
+// Stand-in server area (see Program.cs): not yet filled.
+namespace StandIn;
+
+public static class Worker
+{
+    public static void Map(WebApplication app, string dataDir)
+    {
+    }
+}
