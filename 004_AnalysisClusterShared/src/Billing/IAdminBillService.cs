@@ -1,4 +1,3 @@
-using AnalysisCluster.Shared.Database.Ducats.DBO;
 
 using System.Threading.Tasks;
 

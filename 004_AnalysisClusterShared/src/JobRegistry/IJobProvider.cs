@@ -1,4 +1,3 @@
-using AnalysisCluster.Shared.Database.JobRegistry.DBO;
 using AnalysisCluster.Shared.Jobs;
 
 using System.Threading.Tasks;

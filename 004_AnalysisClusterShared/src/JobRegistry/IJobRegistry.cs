@@ -1,4 +1,3 @@
-using AnalysisCluster.Shared.JobRegistry.Database;
 using AnalysisCluster.Shared.Jobs;
 using AnalysisCluster.Shared.Worker;
 

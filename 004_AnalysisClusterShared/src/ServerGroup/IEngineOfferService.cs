@@ -1,4 +1,3 @@
-using AnalysisCluster.Shared.Database.ServerGroup.DBO;
 using AnalysisCluster.Shared.Worker;
 
 using System;

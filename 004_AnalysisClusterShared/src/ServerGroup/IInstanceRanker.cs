@@ -1,4 +1,3 @@
-using AnalysisCluster.Shared.Database.ServerGroup.DBO;
 
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using AnalysisCluster.Shared.Version.Objects.Responses;
 
 using System.IO;
 using System.Threading.Tasks;

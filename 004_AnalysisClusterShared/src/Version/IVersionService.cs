@@ -1,4 +1,3 @@
-using AnalysisCluster.Shared.Database.Version.DBO;
 
 using System.Collections.Generic;
 using System.IO;
