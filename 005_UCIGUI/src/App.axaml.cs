@@ -143,14 +143,7 @@ public class App : Application
                 if (!response.Success)
                 {
                     engineState.EngineState = EngineRunState.Waiting;
-                    var errorMessage = response.Status == StartEngineResponse.ResponseStatus.NotEnoughBalance 
-                        ? "You don't have enough ducats to start this engine" 
-                        : response.Status == StartEngineResponse.ResponseStatus.NotPremiumAccount 
-                            ? "You need a premium account to use this engine" 
-                            : response.Status == StartEngineResponse.ResponseStatus.AlreadyHasPremiumEngine
-                                ? "You already have a premium engine running"
-                                : "Could not start engine";
-                    notificationService.ShowNotification("Error", errorMessage);
+                    notificationService.ShowNotification("Error", StartEngineErrorMessage(response.Status));
                 }
             }
         };
@@ -259,6 +252,20 @@ public class App : Application
         
         base.OnFrameworkInitializationCompleted();
         uciManager.StartReading();
+    }
+
+    /// <summary>
+    ///     The message shown for a refused engine start (isready's autostart and the engine page)
+    /// </summary>
+    public static string StartEngineErrorMessage(StartEngineResponse.ResponseStatus status)
+    {
+        return status == StartEngineResponse.ResponseStatus.NotEnoughBalance 
+            ? "You don't have enough ducats to start this engine" 
+            : status == StartEngineResponse.ResponseStatus.NotPremiumAccount 
+                ? "You need a premium account to use this engine" 
+                : status == StartEngineResponse.ResponseStatus.AlreadyHasPremiumEngine
+                    ? "You already have a premium engine running"
+                    : "Could not start engine";
     }
 
     public static SemanticVersion AppVersion { get; } = new("1.7");

@@ -43,7 +43,7 @@ namespace AnalysisCluster.Shared.Billing
     public static class BillingIntervalExtensions
     {
         /// <summary>
-        /// Converts an interval to minutes, e.g. HOUR gives 60. Any value other than MINUTE or HOUR
+        /// Converts an interval to minutes, e.g. HOUR gives 60, Daily 1440. Any other value
         /// throws ArgumentException.
         /// </summary>
         public static int ToMinutes(this BillingInterval interval)
@@ -52,6 +52,7 @@ namespace AnalysisCluster.Shared.Billing
             {
                 BillingInterval.MINUTE => 1,
                 BillingInterval.HOUR => 60,
+                BillingInterval.Daily => 1440,
                 _ => throw new ArgumentException("Unknown BillingInterval")
             };
         }

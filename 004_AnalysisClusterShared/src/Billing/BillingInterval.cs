@@ -6,6 +6,7 @@ namespace AnalysisCluster.Shared.Billing
     public enum BillingInterval
     {
         MINUTE,
-        HOUR
+        HOUR,
+        Daily
     }
 }

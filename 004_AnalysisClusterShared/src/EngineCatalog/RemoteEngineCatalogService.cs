@@ -3,11 +3,11 @@ using System.Net.Http.Json;
 namespace AnalysisCluster.Shared.EngineCatalog;
 
 /// <summary>
-/// Loads the catalog from a fixed base URL; isAdmin and userPlanIds are not sent.
+/// Loads the catalog from REMOTEENGINE_URL (else the placeholder host); isAdmin and userPlanIds are not sent.
 /// </summary>
 public class RemoteEngineCatalogService : IEngineCatalogService
 {
-    private static string BASEURL = "https://remoteengine.example";
+    private static string BASEURL => Environment.GetEnvironmentVariable("REMOTEENGINE_URL") ?? "https://remoteengine.example";
     private IHttpClientFactory httpClientFactory;
 
     public RemoteEngineCatalogService(IHttpClientFactory httpClientFactory)

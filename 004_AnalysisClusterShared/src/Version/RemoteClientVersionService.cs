@@ -15,8 +15,7 @@ public class RemoteClientVersionService : IClientVersionService {
 
     public RemoteClientVersionService(IHttpClientFactory httpClientFactory) {
         this.httpClientFactory = httpClientFactory;
-        // The update server address is fixed here rather than read from configuration.
-        this.baseUrl = "https://updates.example";
+        this.baseUrl = Environment.GetEnvironmentVariable("UPDATES_URL") ?? "https://updates.example";
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using Avalonia.Media;
 using ValviNix;
 using ValviNix.Messages;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.IO;
 using System.Linq;
@@ -15,16 +15,16 @@ using UCIGUI.State;
 
 namespace UCIGUI.Account;
 
-public class AccountManager : ReactiveObject, IUserState
+public partial class AccountManager : ReactiveObject, IUserState
 {
     private static readonly string CredFile = "cred.dat";
     private static readonly byte[] Key = Encoding.UTF8.GetBytes("YOUR_CREDENTIAL_KEY");
     private readonly IAuthClient authClient;
-    [Reactive] public string Username { get; set; }
-    [Reactive] public string Token { get; set; }
-    [Reactive] public bool IsLoggedIn { get; set; }
+    [Reactive] public partial string Username { get; set; }
+    [Reactive] public partial string Token { get; set; }
+    [Reactive] public partial bool IsLoggedIn { get; set; }
 
-    [Reactive] public GetUserResult User { get; set; }
+    [Reactive] public partial GetUserResult User { get; set; }
     public AccountManager(IAuthClient valvinixClient)
     {
         Username = "";

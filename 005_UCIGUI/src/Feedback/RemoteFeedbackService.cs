@@ -10,7 +10,7 @@ namespace UCIGUI.Feedback
 {
     public class RemoteFeedbackService : IFeedbackService
     {
-        static string baseUrl = "https://feedback-service.example";
+        static string baseUrl => Environment.GetEnvironmentVariable("FEEDBACK_URL") ?? "https://feedback-service.example";
 
         record FeedbackResponse(Guid Id, string Message);
 
@@ -25,7 +25,6 @@ namespace UCIGUI.Feedback
 
         public async Task<Guid> SubmitFeedbackAsync(string message, FeedbackCategory category)
         {
-            // Every submission goes to the same fixed service address.
             var url = $"{baseUrl}/api/feedback";
 
             // Uses the named client "CB", so its handlers and settings apply.

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reactive.Linq;
 using AnalysisCluster.Shared.EngineCatalog;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 namespace UCIGUI.ViewModels
 {
@@ -12,23 +12,23 @@ namespace UCIGUI.ViewModels
     /// Lets the user pick an engine and a server type, exposing each server's measured speed and
     /// whether the selection is complete.
     /// </summary>
-    public class ConfigureEngineViewModel : ViewModelBase
+    public partial class ConfigureEngineViewModel : ViewModelBase
     {
         private readonly EngineCatalog engineCatalog;
         private readonly bool isPremiumUser;
         private readonly ObservableAsPropertyHelper<bool> isValidConfig;
-        [Reactive] public IEnumerable<EngineCatalogEngine> EngineNames { get; set; } = [];
-        [Reactive] public EngineCatalogEngine? SelectedEngineName { get; set; }
-        [Reactive] public IEnumerable<EngineItemViewModel> EngineCatalogItems { get; set; } = [];
-        [Reactive] public EngineItemViewModel? SelectedEngineCatalogItem { get; set; }
+        [Reactive] public partial IEnumerable<EngineCatalogEngine> EngineNames { get; set; } = [];
+        [Reactive] public partial EngineCatalogEngine? SelectedEngineName { get; set; }
+        [Reactive] public partial IEnumerable<EngineItemViewModel> EngineCatalogItems { get; set; } = [];
+        [Reactive] public partial EngineItemViewModel? SelectedEngineCatalogItem { get; set; }
         public bool IsValidConfig => isValidConfig.Value;
 
-        [Reactive] public bool StartAutomatically { get; set; }
+        [Reactive] public partial bool StartAutomatically { get; set; }
 
         /// <summary>
         /// Engine speeds dictionary, keyed on (engine name, machine name) with value speed in nodes per second (or something like that)
         /// </summary>
-        [Reactive] public Dictionary<(string, string), int> EngineSpeeds { get; set; } = new();
+        [Reactive] public partial Dictionary<(string, string), int> EngineSpeeds { get; set; } = new();
 
         public ConfigureEngineViewModel(
             EngineCatalog catalog,

@@ -5,7 +5,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using AnalysisCluster.Shared.EngineCatalog;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 namespace UCIGUI.ViewModels;
 
@@ -13,16 +13,16 @@ namespace UCIGUI.ViewModels;
 /// Lets the user pick a default engine and server offer, preloaded from the saved favorite, and
 /// writes it back to settings.
 /// </summary>
-public class DefaultEngineViewModel : ViewModelBase, IActivatableViewModel
+public partial class DefaultEngineViewModel : ViewModelBase, IActivatableViewModel
 {
     private readonly IEngineCatalogService engineCatalogService;
     private readonly Settings.SettingsManager settingsManager;
 
     public ViewModelActivator Activator { get; private set; }
     [Reactive]
-    public ConfigureEngineViewModel ConfigureEngineViewModel { get; set; }
+    public partial ConfigureEngineViewModel ConfigureEngineViewModel { get; set; }
     [Reactive]
-    public EngineCatalog EngineCatalog { get; set; }
+    public partial EngineCatalog EngineCatalog { get; set; }
     public ReactiveCommand<Unit, Unit> SaveCommand { get; set; }
 
     public DefaultEngineViewModel(IEngineCatalogService engineCatalogServ, Settings.SettingsManager settingsMngr, State.IUserState userState)

@@ -1,18 +1,18 @@
 using AnalysisCluster.Shared.EngineCatalog;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UCIGUI.ViewModels;
 
-public class EngineItemViewModel: ViewModelBase
+public partial class EngineItemViewModel: ViewModelBase
 {
     private readonly List<Guid> userPlanIds;
 
     [Reactive]
-    public EngineCatalogItem EngineCatalogItem { get; set; }
+    public partial EngineCatalogItem EngineCatalogItem { get; set; }
     public string ServerId => EngineCatalogItem.ServerId;
     public string Name => EngineCatalogItem.Name;
     public int Cores => EngineCatalogItem.Cores;
@@ -42,12 +42,12 @@ public class EngineItemViewModel: ViewModelBase
     }
 
     [Reactive]
-    public int Speed { get; set; }
+    public partial int Speed { get; set; }
     [Reactive]
-    public string SpeedDisplay { get; set; }
+    public partial string SpeedDisplay { get; set; }
     public bool IsPremium => EngineCatalogItem.FreePremium;
     [Reactive]
-    public bool IsEnabled { get; set; }
+    public partial bool IsEnabled { get; set; }
     public EngineItemViewModel(EngineCatalogItem engineCatalogItem, List<Guid>? userPlanIds = null)
     {
         SpeedDisplay = string.Empty;

@@ -1,7 +1,7 @@
 using System;
 using System.Reactive.Linq;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using UCIGUI.State;
 
 namespace UCIGUI.ViewModels;
@@ -9,7 +9,7 @@ namespace UCIGUI.ViewModels;
 /// <summary>
 /// Shows the start, loading or running screen to match the shared engine state.
 /// </summary>
-public class EngineViewModel : ViewModelBase
+public partial class EngineViewModel : ViewModelBase
 {
     private readonly IEngineState engineState;
 
@@ -17,7 +17,7 @@ public class EngineViewModel : ViewModelBase
     private LoadingEngineViewModel loadingEngineViewModel;
     private RunningEngineViewModel runningEngineViewModel;
     [Reactive]
-    public ViewModelBase ContentViewModel { get; private set; }
+    public partial ViewModelBase ContentViewModel { get; private set; }
 
     public EngineViewModel(IEngineState enginestate, StartEngineViewModel startEngineVM, LoadingEngineViewModel loadingEngineVM, RunningEngineViewModel runningEngineVM)
     {

@@ -1,6 +1,6 @@
 using AnalysisCluster.Shared.Feedback;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.Collections.Generic;
 using System.Reactive;
@@ -11,13 +11,13 @@ using UCIGUI.Routing;
 
 namespace UCIGUI.ViewModels;
 
-public class FeedbackViewModel: ViewModelBase
+public partial class FeedbackViewModel: ViewModelBase
 {
     private readonly IFeedbackService feedbackService;
     private readonly Router<ViewModelBase> router;
 
     [Reactive]
-    public string? Message { get; set; }
+    public partial string? Message { get; set; }
 
     public FeedbackViewModel(IFeedbackService feedbackServ, Router<ViewModelBase> rout)
     {
@@ -25,9 +25,9 @@ public class FeedbackViewModel: ViewModelBase
 
         Categories = new List<FeedbackCategoryItem>
         {
-            new(FeedbackCategory.Bug, "Bug Report"),
-            new(FeedbackCategory.Feature, "Feature Request"),
-            new(FeedbackCategory.General, "General Feedback"),
+            new(FeedbackCategory.BugReport, "Bug Report"),
+            new(FeedbackCategory.FeatureRequest, "Feature Request"),
+            new(FeedbackCategory.GeneralFeedback, "General Feedback"),
             new(FeedbackCategory.Other, "Other")
         };
 
@@ -49,13 +49,13 @@ public class FeedbackViewModel: ViewModelBase
     }
 
     [Reactive]
-    public FeedbackCategoryItem? SelectedCategoryItem { get; set; }
+    public partial FeedbackCategoryItem? SelectedCategoryItem { get; set; }
 
     [Reactive]
-    public bool IsSubmitting { get; set; }
+    public partial bool IsSubmitting { get; set; }
 
     [Reactive]
-    public string? StatusMessage { get; set; }
+    public partial string? StatusMessage { get; set; }
 
     public List<FeedbackCategoryItem> Categories { get; }
 
@@ -74,7 +74,7 @@ public class FeedbackViewModel: ViewModelBase
             StatusMessage = null;
 
             // A null selection is sent as General.
-            var category = SelectedCategoryItem?.Category ?? FeedbackCategory.General;
+            var category = SelectedCategoryItem?.Category ?? FeedbackCategory.GeneralFeedback;
 
             await feedbackService.SubmitFeedbackAsync(Message!, category);
 

@@ -1,17 +1,18 @@
 using System;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Avalonia.Controls;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System.Timers;
 
 
 namespace UCIGUI.ViewModels
 {
-    public class LoadingEngineViewModel : ViewModelBase, IActivatableViewModel
+    public partial class LoadingEngineViewModel : ViewModelBase, IActivatableViewModel
     {
         [Reactive]
-        public string CountdownDisplay { get; set; }
+        public partial string CountdownDisplay { get; set; }
 
 
         public ViewModelActivator Activator { get; private set; }
@@ -33,7 +34,7 @@ namespace UCIGUI.ViewModels
             // Initialize display with real elapsed time if available
             CountdownDisplay = CountdownDisplay = (DateTime.UtcNow - engineState.JobCreated)?.ToString(@"mm\:ss") ?? "";
 
-            this.WhenActivated(compositeDisposables =>
+            this.WhenActivated((CompositeDisposable compositeDisposables) =>
             {
                 // Refreshes on each activation so the first shown value is current instead of
                 // waiting up to a second.
@@ -43,7 +44,8 @@ namespace UCIGUI.ViewModels
                 Observable
                     .Interval(TimeSpan.FromSeconds(1))
                     .Select(x => start = start.Add(TimeSpan.FromSeconds(1)))
-                    .Subscribe(updateCountdown);
+                    .Subscribe(updateCountdown)
+                    .DisposeWith(compositeDisposables);
             });
         }
     }

@@ -5,7 +5,7 @@ namespace UCIGUI.Views;
 public partial class EngineItemView: UserControl
 {
     /// <summary>
-    /// Card view with no code-behind logic; its XAML binds Name, Path and PerMinuteLimit from the
+    /// Card view with no code-behind logic; its XAML binds Name, SpeedDisplay and CostPerMinuteDisplay from the
     /// DataContext.
     /// </summary>
     public EngineItemView()

@@ -5,7 +5,7 @@ namespace UCIGUI.Views;
 public partial class EngineView: UserControl
 {
     /// <summary>
-    /// Host view; its XAML displays whatever object the DataContext exposes as Current.
+    /// Host view; its XAML displays whatever object the DataContext exposes as ContentViewModel.
     /// </summary>
     public EngineView()
     {

@@ -10,7 +10,7 @@ namespace UCIGUI.Views;
 public partial class LoadingEngineView : ReactiveUserControl<LoadingEngineViewModel>
 {
     /// <summary>
-    /// Host for the engine-loading wait screen; its markup binds ElapsedTime from the view model.
+    /// Host for the engine-loading wait screen; its markup binds CountdownDisplay from the view model.
     /// </summary>
     public LoadingEngineView()
     {

@@ -1,0 +1,27 @@
+using System;
+using Avalonia.Controls;
+using Avalonia.Controls.Templates;
+using UCIGUI.ViewModels;
+
+namespace UCIGUI;
+
+/// <summary>
+/// Shows a view model through the view of the same name: UCIGUI.ViewModels.FooViewModel -> UCIGUI.Views.FooView.
+/// </summary>
+public class ViewLocator : IDataTemplate
+{
+    public Control? Build(object? param)
+    {
+        if (param is null)
+            return null;
+
+        var name = param.GetType().FullName!.Replace("ViewModel", "View", StringComparison.Ordinal);
+        var type = Type.GetType(name);
+        if (type != null)
+            return (Control)Activator.CreateInstance(type)!;
+
+        return new TextBlock { Text = "Not Found: " + name };
+    }
+
+    public bool Match(object? data) => data is ViewModelBase;
+}

@@ -1,0 +1,7 @@
+using ReactiveUI;
+
+namespace UCIGUI.ViewModels;
+
+public class ViewModelBase : ReactiveObject
+{
+}

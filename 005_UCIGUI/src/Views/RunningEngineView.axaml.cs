@@ -1,0 +1,11 @@
+using Avalonia.Controls;
+
+namespace UCIGUI.Views;
+
+public partial class RunningEngineView : UserControl
+{
+    public RunningEngineView()
+    {
+        InitializeComponent();
+    }
+}
