@@ -38,7 +38,7 @@ namespace FrameWork
         /// </summary>
         public AuthenticationData()
         {
-            m_nMode = (int) CBAuthenticationMode.CBN_AUTHEN_GUEST;
+            m_nMode = LogonData.LOGINMODE_GUEST;
             m_strUsername = "Guest";
             m_strPassword = "";
             m_aGuid = CBGuid.SCreateFromHardware();
@@ -54,7 +54,7 @@ namespace FrameWork
         /// </summary>
         public AuthenticationData(string strUserName, string strPassword, string strHint = "") : this()
         {
-            m_nMode = (int)CBAuthenticationMode.CBN_AUTHEN_SIMPLE;
+            m_nMode = LogonData.LOGINMODE_NORMAL;
             m_strUsername = strUserName;
             m_strPassword = strPassword;
             m_strHint = strHint;

@@ -5,10 +5,10 @@ namespace FrameWork
     public class CBGuid
     {
         /// <summary>
-        /// Defaults to DummyGuidSource until HWGuidSource is replaced. SCreateFromHardware uses
+        /// Defaults to RandomGuidSource until HWGuidSource is replaced. SCreateFromHardware uses
         /// whatever source is set when it is called.
         /// </summary>
-        private static IGuidSource g_src = DummyGuidSource.Instance;
+        private static IGuidSource g_src = RandomGuidSource.Instance;
 
         public static IGuidSource HWGuidSource {
             get { return g_src; }

@@ -144,8 +144,8 @@ namespace FrameWork
         /// </summary>
         public void SetToObservers(bool b)
         {
-            m_nFlags.Set(Flags.ADDRESS, false);
-            m_nFlags.Set(Flags.TO_OBSERVERS, b);
+            m_nFlags = m_nFlags.Set(Flags.ADDRESS, false);
+            m_nFlags = m_nFlags.Set(Flags.TO_OBSERVERS, b);
         }
     }
 }

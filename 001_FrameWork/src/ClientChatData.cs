@@ -7,7 +7,7 @@ namespace FrameWork
     /// </summary>
     public class ClientChatData : CBChatStreamData, ISocketMessageable
     {
-        public ClientChatData(string strMsg) : base(strMsg)
+        public ClientChatData(string strMsg) : base(strMsg, 0, 0)
         {
 
         }

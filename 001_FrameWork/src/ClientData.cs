@@ -121,67 +121,67 @@ namespace FrameWork
         // These methods access flags
         public bool HasOptimalClient()
         {
-            return ISFLAG((byte)CDC_FLAGS.FROM_OPTIMAL_CLIENT);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_OPTIMALCLIENT);
         }
         public void SetHasOptimalClient(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.FROM_OPTIMAL_CLIENT, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_OPTIMALCLIENT, b);
         }
         public bool HasSerial()
         {
-            return ISFLAG((byte)CDC_FLAGS.HAS_SERIAL);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_SERIAL);
         }
         public void SetHasSerial(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.HAS_SERIAL, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_SERIAL, b);
         }
         public bool HasSuspected()
         {
-            return ISFLAG((byte)CDC_FLAGS.HAS_SUSPECTED);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_SUSPECTED);
         }
         public void SetHasSuspected(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.HAS_SUSPECTED, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_SUSPECTED, b);
         }
         public bool HasMobileClient()
         {
-            return ISFLAG((byte)CDC_FLAGS.FROM_MOBILE_CLIENT);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_MOBILECLIENT);
         }
         public void SetHasMobileClient(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.FROM_MOBILE_CLIENT, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_MOBILECLIENT, b);
         }
         public bool IsSilenced()
         {
-            return ISFLAG((byte)CDC_FLAGS.HAS_SILENCED);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_SILENCED);
         }
         public void SetSilenced(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.HAS_SILENCED, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_SILENCED, b);
         }
         public bool IsNoDucats()
         {
-            return ISFLAG((byte)CDC_FLAGS.NO_DUCATS);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_NODUCATS);
         }
         public void SetNoDucats(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.NO_DUCATS, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_NODUCATS, b);
         }
         public bool IsNoRatedGames()
         {
-            return ISFLAG((byte)CDC_FLAGS.NO_RATED_GAMES);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_NORATEDGAMES);
         }
         public void SetNoRatedGames(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.NO_RATED_GAMES, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_NORATEDGAMES, b);
         }
         public bool IsLogged()
         {
-            return ISFLAG((byte)CDC_FLAGS.GUI_IS_LOGGED);
+            return ISFLAG((byte)ClientDataFlags.CDATAFLAGS_LOGGED);
         }
         public void SetLogged(bool b)
         {
-            SETFLAG((byte)CDC_FLAGS.GUI_IS_LOGGED, b);
+            SETFLAG((byte)ClientDataFlags.CDATAFLAGS_LOGGED, b);
         }
         #endregion
 

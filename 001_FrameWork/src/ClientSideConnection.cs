@@ -55,8 +55,8 @@ namespace FrameWork
                 // close the connection
                 CSocketsMessage pMsg = CreateNewSocketMessage();
                 pMsg.SetSType(SocketsMessageType.ONETIME_CLOSE);
-                pMsg.SetIdReceiver((int)SessionIds.SERVER_SQL_ID);
-                pMsg.SetIdSender((int)SessionIds.NO_ID);
+                pMsg.SetIdReceiver((int)ConnectId.SERVER);
+                pMsg.SetIdSender((int)ConnectId.NONE);
                 Send(pMsg);
             }
             Close();

@@ -48,7 +48,7 @@ namespace FrameWork
                 pMsg.SetSType(SocketsMessageType.ONETIME_REQUEST);
                 pMsg.SetUserType((int)CSocketsMessage.CMD_UserTypes.DOWNLOAD);
                 pMsg.SetIdSender(0);
-                pMsg.SetIdReceiver((int)SessionIds.SERVER_SQL_ID);
+                pMsg.SetIdReceiver((int)ConnectId.SERVER);
 
                 int nCmdStatumFlags = COMMAND_FLAGS_CHECKSUM;
                 pMsg.SetIntVal(nCmdStatumFlags);

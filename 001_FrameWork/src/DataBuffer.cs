@@ -350,15 +350,9 @@ namespace FrameWork
         public void WriteString(string _rStr, Encoding _enc)
         {
             byte[] data = _enc.GetBytes(_rStr);
-            if (data.Length > 0)
-            {
-                WriteInt(data.Length);
-                WriteData(data, data.Length);
-            }
-            else
-            {
-                System.Console.WriteLine("Check");
-            }
+            // An empty string still writes its zero length, so the fields after it stay in place.
+            WriteInt(data.Length);
+            WriteData(data, data.Length);
         }
 
         public void WriteSizedString(string str, Encoding enc)
@@ -370,15 +364,9 @@ namespace FrameWork
         public void WriteShortString(string _rStr, Encoding _enc)
         {
             byte[] data = _enc.GetBytes(_rStr);
-            if (data.Length > 0)
-            {
-                WriteByte((byte)data.Length);
-                WriteData(data, data.Length);
-            }
-            else
-            {
-                System.Console.WriteLine("Check");
-            }
+            // An empty string still writes its zero length, so the fields after it stay in place.
+            WriteByte((byte)data.Length);
+            WriteData(data, data.Length);
         }
         /// <summary>
         /// Only writes the String to the Buffer, but not its Length.

@@ -511,13 +511,13 @@ namespace FrameWork {
 		    int nErr = rMsg.GetIntVal();
 		    switch (nErr)
 		    {
-		        case (int)RejectLoginData.GUID_LIMIT_EXCEEDED:							OnGuidLimitExceeded();	    break;
-		        case (int)RejectLoginData.USER_INVALID: 						        EditNewAccountData(); 	break;
-		        case (int)RejectLoginData.USER_EXISTS: 							        OnUserExists();		    break;
-		        case (int)RejectLoginData.USER_RESERVEDNAME: 							OnUserReservedName();	break;
+		        case (int)NewAccount.GUIDLIMIT:							OnGuidLimitExceeded();	    break;
+		        case (int)NewAccount.WAITFORDATA: 						        EditNewAccountData(); 	break;
+		        case (int)NewAccount.USER_EXISTS: 							        OnUserExists();		    break;
+		        case (int)NewAccount.USER_RESERVEDNAME: 							OnUserReservedName();	break;
 
-		        case (int)ClientNewAccountData.NEWACCOUNT_SUCCESSFULLY_CREATED:  		OnNewAccountSuccess();      break;
-		        case (int)ClientNewAccountData.NEWACCOUNT_CREATION_FAILED:	            OnNewAccountFailure();      break;
+		        case (int)NewAccount.SUCCESS:  		OnNewAccountSuccess();      break;
+		        case (int)NewAccount.FAILURE:	            OnNewAccountFailure();      break;
 		        default:
 			        DataBuffer pBuf = rMsg.GetPDataBuf();
 			        string strMsg = "";

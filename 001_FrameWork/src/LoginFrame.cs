@@ -48,7 +48,7 @@ namespace FrameWork
 			cLoginControl.OnLoginHelpHandler += () => {
                 // German help is chosen when the language folder is named Deutsch; any other
                 // language gets the English file.
-                if (Language.strDir.Equals("Deutsch"))
+                if (Settings.strLanguage.Equals("Deutsch"))
                     aPDFFrame = new WebFrame("HELP", "Docu/ElrarelD.pdf", false);
                 else
                     aPDFFrame = new WebFrame("HELP", "Docu/ElrarelE.pdf", false);

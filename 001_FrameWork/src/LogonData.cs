@@ -417,11 +417,13 @@ namespace FrameWork
         {
             // The A3 message type gets its own layout with no UTF-8 handling; the check must come
             // before any write.
+#if A3 // the A3 message (A3Connection.cs) stays out of the build, see README
             if (aMsg is FrameWork.A3SocketsMessage)
             {
                 GetA3SocketsMessage(aMsg as FrameWork.A3SocketsMessage);
                 return;
             }
+#endif
 
             aMsg.SetSType(SocketsMessageType.LOGON);
             DataBuffer pBuf = aMsg.GetPDataBuf();
@@ -455,6 +457,7 @@ namespace FrameWork
 			pBuf.WriteData(m_cCheckSum, 16);
 			pBuf.WriteInt(m_nFlags);
 		}
+#if A3 // the A3 message (A3Connection.cs) stays out of the build, see README
         /// <summary>
         /// Gets the a3 sockets message.
         /// </summary>
@@ -488,6 +491,7 @@ namespace FrameWork
 			pBuf.WriteData(m_cCheckSum, 16);
 			pBuf.WriteInt(m_nFlags);
 		}
+#endif
 		bool IsGuest()
 		{
 			return ((m_nLoginMode == LOGINMODE_GUEST) ? true : false);

@@ -64,7 +64,7 @@ namespace FrameWork
 
 
 
-        private void ChatReceived(A3SocketsMessage rMsg)
+        private void ChatReceived(CSocketsMessage rMsg)
         {
             OnlineDumper.Out("Chat received");
             CBChatStreamData aChatStreamData = new CBChatStreamData(rMsg);

@@ -30,7 +30,7 @@ namespace FrameWork
             aLogonData.m_aVersionCode = GetPVersionCode();
             aLogonData.FillCheckSum();
 
-            CSocketsMessage aNewMsg = new SilverlightMessage((Int16)MessageId.LOGON);
+            CSocketsMessage aNewMsg = new SilverlightMessage((Int16)SocketsMessageType.LOGON);
             aLogonData.GetSocketsMessage(aNewMsg);
             aNewMsg.SetIdReceiver(1); 		// to the server
             aNewMsg.SetIdSender(0);
@@ -41,7 +41,7 @@ namespace FrameWork
         public override void LogOff()
         {
             // Sent from the current id to the server, id 1.
-            SilverlightMessage aLogOffMsg = new SilverlightMessage((Int16) MessageId.LOGOFF, m_nId, 1);
+            SilverlightMessage aLogOffMsg = new SilverlightMessage((Int16) SocketsMessageType.LOGOFF, m_nId, 1);
             Send(aLogOffMsg);
         }
 

@@ -315,7 +315,7 @@ namespace FrameWork
         public virtual bool ProcessMessage(CSocketsMessage rMsg)
         {
             bool bProcessed = false;
-            switch (rMsg.GetSType())
+            switch ((SocketsMessageType)rMsg.GetSType())
             {
                 case SocketsMessageType.SERVERISALIVE:
                     HandleServerIsAliveMsg(rMsg);

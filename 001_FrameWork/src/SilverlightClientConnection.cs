@@ -69,7 +69,7 @@ namespace FrameWork
             aLogonData.m_aVersionCode = GetPVersionCode();
             aLogonData.FillCheckSum();
 
-            CSocketsMessage aNewMsg = new SilverlightMessage((short)MessageId.LOGON);
+            CSocketsMessage aNewMsg = new SilverlightMessage((short)SocketsMessageType.LOGON);
             aLogonData.GetSocketsMessage(aNewMsg);
             // The sender is 0 because no id is assigned yet.
             aNewMsg.SetIdReceiver(1);       // to the server

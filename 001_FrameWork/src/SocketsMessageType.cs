@@ -441,5 +441,22 @@ namespace FrameWork
 
         // flags
         LINKRELAY_BIT                    = 0x4000,  // a flag value that indicates to relay straight to  the opposite link (userserver -> client): the master/slave connection will automatically transmit the following data unchanged, and the target receiver (bob=zero (0)) will ignore the first 16 bytes of data (the message header) but receive the rest of the data unchanged
+
+        // older names of the types above, used by the older connection and manager classes
+        YOU_HAVEID                      = YOURID,
+        PASSWORD_ERR                    = INVALIDPASSWORD,
+        ALREADY_LOGGED_IN               = ALREADYLOGGEDON,
+        ACCOUNT_LOCKOUT                 = LOCKOUT,
+        ACCOUNTLOCKOUT                  = LOCKOUT,
+        GUID_DISABLED                   = GUIDDISABLED,
+        SGROUP_DATA                     = GROUPDATA,
+        SERVERISALIVE                   = SERVER_ISALIVE,
+        CHATMSG_SHOW                    = CHAT,
+        ALERTMSG                        = ALERT,
+        SERVER_AUTHORIZE                = AUTHORIZE_RESPONSE,
+        SERVER_POSTACTIVITY             = POSTACTIVITY_RESPONSE,
+        SERVER_GETACTIVITY              = GETACTIVITY_RESPONSE,
+        CHAT_TO_CLIENT                  = CHAT,
+        SERVER_REQUESTFORCELOGOFF       = FORCE_LOGOFF,
     }
 }
