@@ -24,7 +24,9 @@ namespace FrameWork
         /// </summary>
         public override void ConnectAndRequest()
         {
-            NetAddress oneTimeAddr = new NetAddress("www.onetime-host.example", 23);
+            // ONETIME_HOST and ONETIME_PORT, where set, point it at another server (e.g. the stand-in lobby server).
+            NetAddress oneTimeAddr = new NetAddress(System.Environment.GetEnvironmentVariable("ONETIME_HOST") ?? "www.onetime-host.example",
+                int.TryParse(System.Environment.GetEnvironmentVariable("ONETIME_PORT"), out int nPort) ? nPort : 23);
             m_pConn = new CmdStatOneTimeConnection(oneTimeAddr, this);
             m_pConn.m_hdlOneTimeResponse += HdlOneTimeResponse;
             m_pConn.Create();

@@ -6,7 +6,8 @@ namespace FrameWork
 {
     /// <summary>
     /// Generic TCP connection of the socket protocol. Create connects in the background and then
-    /// calls ConnectHdl once (whose default calls OnConnected); a receive thread reads frames
+    /// calls ConnectHdl once (whose default calls OnConnected), or OnConnectError if the connect
+    /// fails or the link ends without Disconnect; a receive thread reads frames
     /// ([int32 LE logical size][logical bytes]), builds each message through CreateNewSocketMessage
     /// and hands it to HandleMessage. Send writes one frame. The crypt key is handed to the message
     /// codec with every frame.
@@ -107,7 +108,11 @@ namespace FrameWork
                     Logger.Error(TAG, "{0}", e);
             }
             if (m_socket == socket)
+            {
+                // the link ended without Disconnect: the peer closed it or it broke
                 Disconnect();
+                OnConnectError(this, SocketError.ConnectionReset);
+            }
         }
 
         private static bool ReadFully(Socket socket, byte[] data, int nSize)

@@ -161,7 +161,7 @@ namespace FrameWork
         /// <param name="rMsg">The r MSG.</param>
         public LogonData(CSocketsMessage rMsg)
         {
-            m_aVersionCode = Settings.aVersion;
+            m_aVersionCode = new VersionCode();   // its own copy: the read below must not change Settings.aVersion
             // The read order must match GetSocketsMessage field for field, or every later field is
             // misread.
             DataBuffer pBuf = rMsg.GetPDataBuf();
