@@ -1,4 +1,3 @@
-using Pipes;
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -205,7 +204,7 @@ namespace FrameWork
 			AuthenticationData authData = new AuthenticationData("A3BRIDGE" + m_nConnectId, "<PASSWORD>", "");
 			authData.m_nMode = (int)Constants.LOG_NORMAL;
 			DoLogon(authData);
-			LogonData.VersionCode aVersionCode = new LogonData.VersionCode((short)1801, 1, 6, 0, (short)Constants.ONLINE_PROTOCOL_VERSION);
+			VersionCode aVersionCode = new VersionCode((short)1801, 1, 6, 0, (short)Constants.ONLINE_PROTOCOL_VERSION);
 			aVersionCode.SetNCryptIndex(11);
 			uint dwCryptKey = 1366997033;
 			SetCodeKey((int)dwCryptKey);

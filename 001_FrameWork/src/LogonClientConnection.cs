@@ -331,6 +331,8 @@ namespace FrameWork
         private void CreateIdTimer(int nTimeout)
         {
             m_nTimeout = nTimeout;
+            // A timer of an earlier logon is stopped first, so only the latest logon can time out.
+            m_pIdTimer?.Dispose();
             // The first callback comes nTimeout seconds after creation and then repeats at the
             // same interval.
             m_pIdTimer = new System.Threading.Timer(new System.Threading.TimerCallback(ReceiveIdTimeoutHdl), null,
@@ -365,7 +367,8 @@ namespace FrameWork
         {
             if (m_pIdTimer != null)
             {
-                // Clears the reference only; the timer object is not disposed here.
+                // Disposed, so the stopped timer reports no timeout later.
+                m_pIdTimer.Dispose();
                 m_pIdTimer = null;
             }
         }

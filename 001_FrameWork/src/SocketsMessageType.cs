@@ -450,6 +450,8 @@ namespace FrameWork
         ACCOUNTLOCKOUT                  = LOCKOUT,
         GUID_DISABLED                   = GUIDDISABLED,
         SGROUP_DATA                     = GROUPDATA,
+        ARE_YOU_ALIVE                   = AREYOUALIVE,
+        BROADCAST_YOUR_ID               = YOURID,
         SERVERISALIVE                   = SERVER_ISALIVE,
         CHATMSG_SHOW                    = CHAT,
         ALERTMSG                        = ALERT,

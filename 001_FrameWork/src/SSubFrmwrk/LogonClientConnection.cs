@@ -312,6 +312,8 @@ namespace FrameWork.SSubFrmwrk{
         private void CreateIdTimer(int nTimeout)
         {
             m_nTimeout = nTimeout;
+            // A timer of an earlier logon is stopped first, so only the latest logon can time out.
+            m_pIdTimer?.Dispose();
             // The timer fires again every nTimeout seconds until disposed, so OnReceiveIdTimeout
             // can reach the listener more than once.
             m_pIdTimer = new Timer(ReceiveIdTimeoutHdl, null, TimeSpan.FromSeconds(nTimeout),TimeSpan.FromSeconds(nTimeout));
@@ -338,10 +340,11 @@ namespace FrameWork.SSubFrmwrk{
         }
 
         /// <summary>
-        /// Drops only the reference; the timer is not disposed and keeps firing.
+        /// Disposes the timer, so it reports no timeout later.
         /// </summary>
         public void StopIdTimer()
         {
+            m_pIdTimer?.Dispose();
             m_pIdTimer = null;
         }
 
