@@ -757,5 +757,13 @@ namespace ChessFrameWork
 
             return 1;
         }
+
+        /// <summary>
+        /// The counterpart of GetMultiPV: sets the engine's "MultiPV" option.
+        /// </summary>
+        public static void SetMultiPV ( this IChessEngine _eng , int _cntLines )
+        {
+            _eng.SetOption ( "MultiPV" , _cntLines );
+        }
     }
 }

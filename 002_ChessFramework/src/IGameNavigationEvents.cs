@@ -1,0 +1,10 @@
+namespace ChessFrameWork
+{
+    /// <summary>
+    /// Type shell: ChessFrameWork.2.cs names it in IGameNavigation; the game-model issue (8) gives
+    /// it its members.
+    /// </summary>
+    public interface IGameNavigationEvents
+    {
+    }
+}

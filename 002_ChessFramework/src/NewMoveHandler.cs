@@ -1,0 +1,6 @@
+using FrameWork;
+
+namespace ChessFrameWork
+{
+    public delegate void NewMoveHandler(object _sender, CBApp.OnPrompt del, object o);
+}

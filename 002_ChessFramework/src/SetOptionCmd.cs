@@ -1,0 +1,8 @@
+namespace ChessFrameWork
+{
+    public class SetOptionCmd
+    {
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+}

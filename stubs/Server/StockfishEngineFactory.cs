@@ -1,0 +1,53 @@
+// Stand-in for the worker host's engine installation: nothing in the five parts implements IChessEngineFactory or
+// IChessEngineMeta. It maps an engine name to an executable (default `stockfish`, found on PATH or in /usr/games) and
+// starts it through 002's ProcessUCIEngine.
+using ChessFramework;
+using ChessFrameWork;
+
+namespace StandIn;
+
+public class StockfishEngineFactory : IChessEngineFactory, IChessEngineMeta
+{
+    private readonly IReadOnlyDictionary<string, string> executables;
+
+    /// <param name="executables">engine name -> executable; names not listed start `stockfish`</param>
+    public StockfishEngineFactory(IReadOnlyDictionary<string, string>? executables = null)
+    {
+        this.executables = executables ?? new Dictionary<string, string>();
+    }
+
+    public IChessEngine CreateEngine(CreateEngineOptions createEngineOptions)
+    {
+        var name = createEngineOptions?.EngineName ?? "";
+        var exe = executables.TryGetValue(name, out var path) ? path : "stockfish";
+        // No synchronization context: a worker has no UI thread, callbacks run on the engine's reader thread.
+        return ProcessUCIEngine.LoadEngine(this, FindExecutable(exe), false, "");
+    }
+
+    private static string FindExecutable(string exe)
+    {
+        if (Path.IsPathRooted(exe))
+            return exe;
+        var dirs = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator).Append("/usr/games");
+        return dirs.Select(dir => Path.Combine(dir, exe)).FirstOrDefault(File.Exists) ?? exe;
+    }
+
+    public IAsyncResult BeginFactory(AsyncCallback _cb, object _ctx)
+    {
+        var task = Task.Factory.StartNew(_ => CreateEngine(Name), _ctx);
+        if (_cb != null)
+            task.ContinueWith(t => _cb(t));
+        return task;
+    }
+
+    public IChessEngine EndFactory(IAsyncResult _ar) => ((Task<IChessEngine>)_ar).Result;
+
+    public string Name => "stockfish";
+    public string Author => "";
+    public string Description => "UCI engine started from its executable";
+    public object Art => null;
+    public string ID => Name;
+    public string GlobalID => Name;
+    public string Url => "";
+    public string License => "";
+}
