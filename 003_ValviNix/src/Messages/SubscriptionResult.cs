@@ -15,4 +15,10 @@ namespace ValviNix.Messages
     INVALID_SECRET = 2,
     ERROR = 3
   }
+  /// <summary>
+  /// The reply to adding, setting or ending a subscription.
+  /// </summary>
+  public class SubscriptionResult : TGenericResult<SubscriptionResultType>
+  {
+  }
 }

@@ -81,7 +81,7 @@ public class AccountManager : ReactiveObject, IUserState
         if (string.IsNullOrEmpty(Username) || string.IsNullOrEmpty(Token))
             return false;
         var validRes = await authClient.VerifyTokenAsync(Username, Token);
-        var loggedIn = validRes.ResultCode == VerifyResultType.VALID;
+        var loggedIn = validRes.ResultCode is VerifyResultType.OK or VerifyResultType.OK_ADMIN;
         IsLoggedIn = loggedIn;
         if (!loggedIn)
             return false;
