@@ -40,6 +40,19 @@ public class LobbyTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task AConnectionThatLogsOnInBothConnectHandlersLogsOnOnce()
+    {
+        var conn = new CountingMobileConnection(new NetAddress("127.0.0.1", port));
+        Assert.True(conn.Create());
+
+        await Until(() => conn.IsReady);
+        await Task.Delay(300);
+        Assert.Equal(1, conn.IdsReceived);
+        conn.LogOff();
+        conn.Disconnect();
+    }
+
+    [Fact]
     public async Task LobbyLogsOnAndKnowsItsId()
     {
         var lobby = new TestLobby(new AuthenticationData("alice", "alice-pw"), port);
@@ -99,6 +112,16 @@ public class LobbyTests : IAsyncLifetime
         {
             Assert.True(DateTime.UtcNow < end, "timed out");
             await Task.Delay(20);
+        }
+    }
+
+    class CountingMobileConnection(NetAddress addr) : MobileClientConnection(addr)
+    {
+        public int IdsReceived;
+        public override void IdReceived(YourIdData rIdData)
+        {
+            Interlocked.Increment(ref IdsReceived);
+            base.IdReceived(rIdData);
         }
     }
 
