@@ -10,6 +10,7 @@ public static class StandInServer
         var builder = WebApplication.CreateBuilder(args);
         builder.Logging.ClearProviders();
         dataDir ??= Path.Combine(AppContext.BaseDirectory, "data");
+        EngineHub.AddServices(builder.Services, dataDir);
         var app = builder.Build();
         Accounts.Map(app, dataDir);
         Catalog.Map(app, dataDir);
