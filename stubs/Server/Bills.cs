@@ -16,12 +16,12 @@ public static class Bills
     {
         app.MapGet("/api/bills", (HttpRequest request) =>
         {
-            string? username = Feedback.Caller(request.Headers);
+            string? username = Feedback.Caller(dataDir, request.Headers);
             return username == null ? Results.Unauthorized() : Results.Json(ForUser(dataDir, username));
         });
         app.MapGet("/api/bills/{billId:guid}", (HttpRequest request, Guid billId) =>
         {
-            string? username = Feedback.Caller(request.Headers);
+            string? username = Feedback.Caller(dataDir, request.Headers);
             if (username == null) return Results.Unauthorized();
             var bill = ForUser(dataDir, username).FirstOrDefault(b => b.Bill!.Id == billId);
             return bill == null ? Results.NotFound() : Results.Json(bill);

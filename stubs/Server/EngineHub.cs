@@ -32,17 +32,17 @@ public class DedicatedEngineHubServer(EngineHub.Data data) : Hub
 {
     public async Task<StartEngineResponse> StartEngine(Guid offerId, BillingInterval interval, string engineName)
     {
-        string? username = Feedback.Caller(Context.GetHttpContext()!.Request.Headers);
+        string? username = Feedback.Caller(data.Dir, Context.GetHttpContext()!.Request.Headers);
         if (username == null) return Refused(Status.NotAuthorized);
         EngineCatalogItem? offer = Catalog.Load(data.Dir).Items.FirstOrDefault(i => i.OfferId == offerId && offerId != Guid.Empty);
         if (offer == null) return Refused(Status.OfferNotFound);
         if (offer.FreePremium)
         {
-            if (!IsPremium(username)) return Refused(Status.NotPremiumAccount);
+            if (!Accounts.Store(data.Dir).IsPremium(username)) return Refused(Status.NotPremiumAccount);
             if (Bills.ForUser(data.Dir, username).Any(b => b.Bill!.PremiumJob && b.Bill.BillingStatus == BillingStatus.RUNNING))
                 return Refused(Status.AlreadyHasPremiumEngine);
         }
-        else if (Ducats(username) < offer.DucatsPerMinute * interval.ToMinutes())
+        else if (Accounts.Store(data.Dir).Ducats(username) < offer.DucatsPerMinute * interval.ToMinutes())
             return Refused(Status.NotEnoughBalance);
         return await StartOnWorker(username, offer, interval, engineName);
     }
@@ -56,8 +56,4 @@ public class DedicatedEngineHubServer(EngineHub.Data data) : Hub
         => Task.FromResult(Refused(Status.Failed));
 
     static StartEngineResponse Refused(Status status) => new() { Success = false, Status = status };
-
-    // Until the account store (issue 3) is here: every account is a new one, unpaid.
-    static bool IsPremium(string username) => false;
-    static decimal Ducats(string username) => 0;
 }

@@ -1,5 +1,6 @@
 // Stand-in for the feedback service (not the real one): POST /api/feedback, as RemoteFeedbackService sends it, keeps
-// each entry as a UserFeedback in data/feedback.json and answers {id, message}. The user comes from the account headers.
+// each entry as a UserFeedback in data/feedback.json and answers {id, message}. The user comes from the account headers,
+// checked against the account store.
 using System.Text;
 using System.Text.Json;
 using AnalysisCluster.Shared.Feedback;
@@ -16,7 +17,7 @@ public static class Feedback
     {
         app.MapPost("/api/feedback", (HttpRequest request, FeedbackRequest body) =>
         {
-            string? username = Caller(request.Headers);
+            string? username = Caller(dataDir, request.Headers);
             if (username == null) return Results.Unauthorized();
             var entry = new UserFeedback { Username = username, Message = body.Message, Category = body.Category, GuiVersion = body.Version };
             string path = Path.Combine(dataDir, "feedback.json");
@@ -31,13 +32,17 @@ public static class Feedback
     }
 
     /// <summary>
-    /// The user named by the account headers (AccountName64 = base64 of the UTF-8 name, AccountToken), or null.
+    /// The account the headers name (AccountName64 = base64 of the UTF-8 user name, AccountToken), when the token was
+    /// given to that user by the account store; else null.
     /// </summary>
-    public static string? Caller(IHeaderDictionary headers)
+    public static string? Caller(string dataDir, IHeaderDictionary headers)
     {
-        string name64 = headers["AccountName64"].ToString(), token = headers["AccountToken"].ToString();
-        if (name64 == "" || token == "") return null;
-        try { return Encoding.UTF8.GetString(Convert.FromBase64String(name64)); }
+        string? user = Accounts.Store(dataDir).UserOf(headers["AccountToken"].ToString());
+        try
+        {
+            string named = Encoding.UTF8.GetString(Convert.FromBase64String(headers["AccountName64"].ToString()));
+            return user != null && user.Equals(named, StringComparison.OrdinalIgnoreCase) ? user : null;
+        }
         catch (FormatException) { return null; }
     }
 }
