@@ -58,6 +58,7 @@ public class UCIManager
     public void StartReading()
     {
         var input = Console.In;
+        stopped = false;
         new Thread(() =>
         {
             string? line;

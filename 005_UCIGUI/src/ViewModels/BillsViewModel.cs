@@ -24,7 +24,7 @@ public partial class BillsViewModel : ViewModelBase, IActivatableViewModel
             Observable
                 .FromAsync(() => billService.GetUserBills(userState.Username!))
                 .ObserveOn(RxApp.MainThreadScheduler)
-                .Subscribe(list => Bills = list.Select(Describe).ToList())
+                .Subscribe(list => Bills = list.Select(Describe).ToList(), RxApp.DefaultExceptionHandler.OnNext)
                 .DisposeWith(disposables);
         });
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
@@ -7,6 +8,7 @@ using ReactiveUI.SourceGenerators;
 using UCIGUI.Routing;
 using UCIGUI.State;
 using ValviNix;
+using ValviNix.Messages;
 
 namespace UCIGUI.ViewModels;
 
@@ -56,7 +58,11 @@ public partial class MenuViewModel : ViewModelBase
 
         userState.WhenAnyValue(x => x.User)
             .Where(_ => userState.IsLoggedIn)
-            .SelectMany(_ => LoadBalance())
+            .SelectMany(_ => Observable.FromAsync(LoadBalance).Catch((Exception e) =>
+            {
+                Trace.WriteLine($"Balance not loaded: {e.Message}");
+                return Observable.Empty<string>();
+            }))
             .ObserveOn(RxApp.MainThreadScheduler)
             .Subscribe(balance =>
             {
@@ -85,8 +91,8 @@ public partial class MenuViewModel : ViewModelBase
     /// </summary>
     private async Task<string> LoadBalance()
     {
-        // filled in with 003's credit-status request (issue 3)
-        await Task.CompletedTask;
-        return string.Empty;
+        var status = await authClient.RequestDucatsTransactionAsync(userState.Username!, userState.Token!,
+            ValviNixClientSequences.CmdDucatsCreditStatus, "", "", "", new Ducats(), 0);
+        return $"{status.ducat}.{status.cent:D2}";
     }
 }

@@ -40,7 +40,8 @@ public partial class StartEngineViewModel : ViewModelBase, IActivatableViewModel
             Observable
                 .FromAsync(() => engineCatalogService.GetEngineCatalog(false))
                 .ObserveOn(RxApp.MainThreadScheduler)
-                .Subscribe(catalog => ConfigureEngineViewModel = new ConfigureEngineViewModel(catalog, userState.User?.IsPremium() ?? false))
+                .Subscribe(catalog => ConfigureEngineViewModel = new ConfigureEngineViewModel(catalog, userState.User?.IsPremium() ?? false),
+                    RxApp.DefaultExceptionHandler.OnNext)
                 .DisposeWith(disposables);
         });
         var validConfig = this.WhenAnyValue(x => x.ConfigureEngineViewModel)
