@@ -83,6 +83,14 @@ public class AppTests
     }
 
     [AvaloniaFact]
+    public async Task ASignInThatWasNotStoredStaysThroughTheStoredLoginCheck()
+    {
+        await SignIn(stayLoggedIn: false);
+        Assert.True(await Session.Get<AccountManager>().TryLoginWithStoredCredentials());
+        Assert.Equal("player", Session.Get<IUserState>().Username);
+    }
+
+    [AvaloniaFact]
     public async Task LogoutReturnsToLoginAndForgetsTheStoredLogin()
     {
         await SignIn(stayLoggedIn: true);

@@ -146,8 +146,9 @@ public partial class AccountManager : ReactiveObject, IUserState
 
     private async Task<(string user, string token)> ReadCredentials()
     {
+        // With nothing stored, a sign-in of this session stays as it is (e.g. on a GUI's isready).
         if (!File.Exists(CredFile))
-            return ("","");
+            return (Username, Token);
         string temp = DecryptCredentials(await File.ReadAllTextAsync(CredFile));
         var split = temp.Split('_');
         // The token is written first and cannot contain '_', so everything after the first '_' is
