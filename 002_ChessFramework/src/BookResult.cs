@@ -1,10 +1,15 @@
+using System.Collections.Generic;
+
 namespace ChessFrameWork
 {
     /// <summary>
-    /// Type shell: ChessFrameWork.2.cs names it in interface signatures; the game-model issue (8)
-    /// gives it its members.
+    /// What a book knows of a position: the position, the statistics of the position itself
+    /// (PosInfo) and its moves.
     /// </summary>
     public class BookResult
     {
+        public ChessPosition Position { get; set; }
+        public BookMoveInfo PosInfo { get; set; }
+        public List<BookMoveInfo> BookMoves { get; set; } = new List<BookMoveInfo>();
     }
 }

@@ -591,6 +591,8 @@ namespace ChessFrameWork
 
     public delegate void NavigateHandler(object _sender);
 
+    public delegate void NewMoveHandler(object _sender, CBApp.OnPrompt del, object o);
+
     /// <summary>
     /// ALG is 0, so it cannot be tested with a mask and is simply the absence of DESC and CORR.
     /// TYPE 3 = DESC | CORR masks out the notation kind, while LONG and FIGURIN are independent
@@ -863,6 +865,7 @@ namespace ChessFrameWork
         ,   TCT_BRONSTEIN
         ,   TCT_ADDITIONAL
         ,   TCT_TACTICS
+        ,   TCT_TIME_MOVES
         ,   TCT_NUM
         };
 }

@@ -78,6 +78,9 @@ namespace ChessFrameWork
         ResultStats,
         Weight,
         Mark,
+        Statistics,
+        Recommendation,
+        Lookup,
     };
 
     /// <summary>

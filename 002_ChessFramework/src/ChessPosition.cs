@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using FrameWork;
 
 namespace ChessFrameWork
 {
@@ -78,7 +79,7 @@ namespace ChessFrameWork
             InitFromFen(START_FEN);
         }
 
-        private void InitFromFen(string _strFEN)
+        public void InitFromFen(string _strFEN)
         {
             var arrFields = _strFEN.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             m_board = new Board();
@@ -536,6 +537,114 @@ namespace ChessFrameWork
                 && m_board[Chess.I(1, row)] == Piece.NULL && m_board[Chess.I(2, row)] == Piece.NULL && m_board[Chess.I(3, row)] == Piece.NULL
                 && !IsAttacked(Chess.I(3, row), enemy) && !IsAttacked(Chess.I(2, row), enemy))
                 AddMove(_lst, _sq, Chess.I(2, row));
+        }
+            public Piece this[int _col, int _row] => m_board[Chess.I(_col, _row)];
+
+        public Board Board => m_board;
+
+        public Board GetBoard()
+        {
+            return m_board;
+        }
+
+        public Side SideToMove { get => m_sdToMove; set => m_sdToMove = value; }
+
+        public Side GetSideToMove()
+        {
+            return m_sdToMove;
+        }
+
+        public bool GetBTM()
+        {
+            return IsBTM;
+        }
+
+        public CastleRights CastleRights { get => m_castle; set => m_castle = value; }
+
+        /// <summary>
+        /// 0 none, else file + 1 of the pawn that has just moved two squares.
+        /// </summary>
+        public int EPFile { get => m_epFile; set => m_epFile = value; }
+
+        /// <summary>
+        /// Positions are equal when board, side to move, castling rights and a usable en-passant
+        /// square are; the move counters do not count.
+        /// </summary>
+        public override bool Equals(object _obj)
+        {
+            return _obj is ChessPosition pos && pos.GetPositionKey() == GetPositionKey();
+        }
+
+        public override int GetHashCode()
+        {
+            return GetPositionKey().GetHashCode();
+        }
+
+        public void Execute(Square _sqFrom, Square _sqTo, Piece _prom)
+        {
+            Execute(new CBMove(_sqFrom, _sqTo, _prom, 0));
+        }
+
+        /// <summary>
+        /// Takes back Execute(_mv); the move's context must have been computed on the position
+        /// before it (CBMove.CalcMoveContext).
+        /// </summary>
+        public void Retract(CBMove _mv)
+        {
+            m_sdToMove = m_sdToMove == Side.WHITE ? Side.BLACK : Side.WHITE;
+            if (m_sdToMove == Side.BLACK)
+                MoveNo--;
+            m_castle = _mv.CastleBefore;
+            m_epFile = _mv.EPFileBefore;
+            m_halfMoves = _mv.HalfMovesBefore;
+            if (_mv.IsNullMove)
+                return;
+
+            int from = _mv.From, to = _mv.To;
+            m_board[from] = _mv.Piece;
+            m_board[to] = Piece.NULL;
+            if (_mv.IsEnPassant)
+                m_board[Chess.I(Chess.C(to), Chess.R(from))] = _mv.Captured;
+            else
+                m_board[to] = _mv.Captured;
+
+            if (((int)_mv.Piece & 7) == (int)Piece.KING && Math.Abs(Chess.C(to) - Chess.C(from)) == 2)
+            {
+                var bShort = Chess.C(to) > Chess.C(from);
+                var sqRook = Chess.I(bShort ? 5 : 3, Chess.R(from));
+                m_board[Chess.I(bShort ? 7 : 0, Chess.R(from))] = m_board[sqRook];
+                m_board[sqRook] = Piece.NULL;
+            }
+        }
+
+        /// <summary>
+        /// Whether the side to move is in check.
+        /// </summary>
+        public bool IsCheck()
+        {
+            var sqKing = KingSquare(m_sdToMove);
+            return sqKing >= 0 && IsAttacked(sqKing, m_sdToMove == Side.WHITE ? Side.BLACK : Side.WHITE);
+        }
+
+        /// <summary>
+        /// The position as its FEN string.
+        /// </summary>
+        public bool ReadFromDataBuffer(DataBuffer _buf)
+        {
+            try
+            {
+                InitFromFen(_buf.ReadString());
+                return true;
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+        }
+
+        public void WriteToDataBuffer(DataBuffer _buf)
+        {
+            _buf.WriteString(GetFENString());
         }
     }
 }

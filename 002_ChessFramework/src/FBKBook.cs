@@ -60,7 +60,7 @@ namespace ChessFramework
 				m_arrContent = ms.ToArray();
 			}
 		}
-		public FBKBook(byte _arrData) : this(new MemoryStream(_arrData))
+		public FBKBook(byte[] _arrData) : this(new MemoryStream(_arrData))
 		{
 
 		}
@@ -191,13 +191,13 @@ namespace ChessFramework
 			int iFRow = Chess.R(iFrom);
 			int iTRow = Chess.R(iTo);
 			var pl = Piece.PAWN.SetSide(side);
-			int iHomeRow = side == Side.White ? 1 : 6;
+			int iHomeRow = side == Side.WHITE ? 1 : 6;
 			// A pawn still on its home square in the target can't have moved from there along this
 			// line.
 			if (mvPiece == pl && iFRow == iHomeRow && _pos[iFrom] == pl) return true;
 			// capture?
 			var pd = pl.ChangeSide();
-			int iHomeRowB = side == Side.White ? 6 : 1;
+			int iHomeRowB = side == Side.WHITE ? 6 : 1;
 			// An enemy pawn still on its home square in the target can't have moved there in this
 			// line.
 			if (mvPiece == pd && iTRow == iHomeRowB && _pos[iTo] == pd) return true;

@@ -1,6 +1,5 @@
 using System;
 using FrameWork;
-using chess;
 
 namespace ChessFrameWork
 {

@@ -8,20 +8,6 @@ namespace ChessFrameWork
 
 	using FrameWork;
 	
-	public interface IAsyncCatalogChessDatabase : ICatalogChessDatabase
-	{
-		IAsyncResult BeginGetPlayers(String _strPrefix, int _cntLimit, AsyncCallback _cb, Object _ctx);
-		IEnumerable<String> EndGetPlayers(IAsyncResult _ar);
-
-		IAsyncResult BeginGetEvents(String _strPrefix, int _cntLimit, AsyncCallback _cb, Object _ctx);
-		IEnumerable<String> EndGetEvents(IAsyncResult _ar);
-
-		IAsyncResult BeginGetSites(String _strPrefix, int _cntLimit, AsyncCallback _cb, Object _ctx);
-		IEnumerable<String> EndGetSites(IAsyncResult _ar);
-
-		IAsyncResult BeginGetAllKeywords(String _strPrefix, int _cntLimit, AsyncCallback _cb, Object _ctx);
-		IEnumerable<String> EndGetAllKeywords(IAsyncResult _ar);
-	}
 
 	/// <summary>
 	/// Adds background versions of the catalog lookups by running the synchronous calls through

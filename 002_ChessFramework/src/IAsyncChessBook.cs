@@ -5,12 +5,6 @@ namespace ChessFrameWork
 {
     using FrameWork;
 
-	public interface IAsyncChessBook : IChessBook
-	{
-		IAsyncResult BeginLookup(ChessPosition _pos, AsyncCallback _cb, object _ctx = null);
-
-		BookResult EndLookup(IAsyncResult _ar);
-	}
 
 	/// <summary>
 	/// Wraps a synchronous opening book. Close and Dispose are passed through to the wrapped book.

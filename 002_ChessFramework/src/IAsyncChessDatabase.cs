@@ -5,30 +5,6 @@ namespace ChessFrameWork
 {
 	using FrameWork;
 
-	public interface IAsyncChessDatabase : IChessDatabase
-	{
-		IAsyncResult BeginLoadGame(int _inx, AsyncCallback _cb, object _objCtx);
-		CBGame EndLoadGame(IAsyncResult _res);
-
-		IAsyncResult BeginLoadHeader(int _inx, AsyncCallback _cb, object _objCtx);
-		CHeader EndLoadHeader(IAsyncResult _res);
-
-		IAsyncResult BeginLoadGamesRange(int _inxStart, int _cnt, AsyncCallback _cb, object _objCtx);
-		CBGame[] EndLoadGamesRange(IAsyncResult _res);
-
-		IAsyncResult BeginLoadHeadersRange(int _inxStart, int _cnt, AsyncCallback _cb, object _objCtx);
-		CHeader[] EndLoadHeadersRange(IAsyncResult _res);
-
-		IAsyncResult BeginLoadGames(IEnumerable<int> _enuInx, AsyncCallback _cb, object _objCtx);
-		CBGame[] EndLoadGames(IAsyncResult _res);
-
-		IAsyncResult BeginLoadHeaders(IEnumerable<int> _enuInx, AsyncCallback _cb, object _objCtx);
-		CHeader[] EndLoadHeaders(IAsyncResult _res);
-
-		CHeader LoadHeaderSync(int _inx);
-
-		CBGame LoadGameSync(int _inx);
-	}
 
 	/// <summary>
 	/// Adapter that gives any database the Begin/End loading pattern. Each Begin runs the

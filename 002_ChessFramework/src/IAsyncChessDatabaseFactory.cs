@@ -3,12 +3,6 @@ using System;
 namespace ChessFrameWork
 {
 	using FrameWork;
-	public interface IAsyncChessDatabaseFactory : IChessDatabaseFactory
-	{
-		IAsyncResult BeginFactory(String _strName, bool _bReadOnly, bool _bCreate, AsyncCallback _cb, Object _oCtx);
-
-		IChessDatabase EndFactory(IAsyncResult _ar);
-	}
 
 	/// <summary>
 	/// Runs a synchronous factory in the background for BeginOpen.

@@ -5,12 +5,6 @@ namespace ChessFrameWork
 {
 	using FrameWork;
 
-	public interface IAsyncSearchableChessDatabase : ISearchableChessDatabase
-	{
-		IAsyncResult BeginSearch(ChessDBFilter _fltr, IIndexSubset _setInx, AsyncCallback _cb, object _ctx);
-
-		IIndexSubset EndSearch(IAsyncResult _ar);
-	}
 
 	/// <summary>
 	/// Background search over a synchronous searchable database.

@@ -104,7 +104,7 @@ public class TrainingDescriptor
 
 		public override bool ReadFromDataBuffer(ushort annoLen, DataBuffer buf)
 		{
-			m_nEndPos = buf.GetPosition() + annoLen;
+			m_nEndPos = (long)buf.GetPosition() + annoLen;
 
 			try
 			{
@@ -132,7 +132,7 @@ public class TrainingDescriptor
 
 		private void EnsureAvailable(DataBuffer buf, long nBytes)
 		{
-			if (nBytes < 0 || buf.GetPosition() + nBytes > m_nEndPos)
+			if (nBytes < 0 || (long)buf.GetPosition() + nBytes > m_nEndPos)
 				throw new InvalidDataException("Training annotation data exceeds its block.");
 		}
 
