@@ -117,7 +117,7 @@ public class ChessPlayerItem : PlayerItem, IDataBufferSerializable
     {
         get
         {
-            uint title = (GetChessCBPlayerData().m_eFIDETitle);
+            uint title = (uint)(GetChessCBPlayerData().m_eFIDETitle);
             CBTitle cbTitle = new CBTitle((short)title);
             return cbTitle.GetAllTitles();
         }

@@ -229,7 +229,35 @@ public class GameModelTests
         Assert.Equal("1.e4 e5 2.d4 *", Moves(gd.Game));
         gd.DeletePreviousMoves();
         Assert.Equal((0, 0), (gd.MoveNo, gd.Count()));
-        Assert.Contains("[FEN \"rnbqkbnr/pppp1ppp/8/4p3/3PP3/8/PPP2PPP/RNBQKBNR b KQkq d3 0 2\"]", PGNSerializer.ToPGN(gd.Game));
+        Assert.Contains("[FEN \"rnbqkbnr/pppp1ppp/8/4p3/3PP3/8/PPP2PPP/RNBQKBNR b KQkq d3 0 2\"]", PGNSerializer.ToPGN(gd.Game.DeepClone()));
+    }
+
+    private static GameAction Wire(GameAction act)
+    {
+        var buf = new DataBuffer();
+        act.WriteToDataBuffer(buf);
+        buf.Rewind();
+        var read = new GameAction();
+        Assert.True(read.ReadFromDataBuffer(buf));
+        return read;
+    }
+
+    [Fact]
+    public void GameActionsFromTheWireKeepAGameInStep()
+    {
+        var gdServer = new GameDescriptor(PgnParser.ParseGame(Pgn));
+        gdServer.GotoMoveIndex(5, true);                     // 2...exf4 in the variation
+        var gdClient = new GameDescriptor();
+        Assert.True(Wire(new GameAction(new GameAndDescriptor(gdServer))).Execute(gdClient));
+        Assert.Equal(gdServer.CurrentPosition, gdClient.CurrentPosition);
+        Assert.Equal(5, gdClient.GetMoveIndex());
+
+        var act = Wire(new GameAction(new CBMove(Chess.I(5, 0), Chess.I(2, 3), Piece.NULL, 0), (int)MoveEnterType.MET_NEWLINE));
+        Assert.False(act.Execute(gdClient, new MoveRecord((byte)Chess.I(4, 1), (byte)Chess.I(4, 3), 0, 0)));
+        Assert.Equal(5, gdClient.GetMoveIndex());
+        Assert.True(act.Execute(gdClient, new MoveRecord(gdClient.GetPreviousMove())));
+        Assert.True(Wire(new GameAction("Sharp", false, true)).Execute(gdClient));
+        Assert.Contains("(2.f4 exf4 (2...d5 3.exd5) 3.Nf3 (3.Bc4 {Sharp})) 2...Nc6", Moves(gdClient.Game));
     }
 
     private static string Moves(CBGame gm)
