@@ -78,6 +78,27 @@ public class GameModelTests
         }
     }
 
+    [Fact]
+    public void DatabaseSearchAndHeadToHeadStatisticsRunOverASubset()
+    {
+        using var db = new PgnDatabase(new MemoryStream(), "mem", false);
+        db.AppendGame(PgnParser.ParseGame("[White \"Anna\"]\n[Black \"Bert\"]\n[Result \"1-0\"]\n\n1.e4 e5 1-0"));
+        db.AppendGame(PgnParser.ParseGame("[White \"Bert\"]\n[Black \"Anna\"]\n[Result \"1/2-1/2\"]\n\n1.d4 1/2-1/2"));
+        db.AppendGame(PgnParser.ParseGame("[White \"Anna\"]\n[Black \"Carl\"]\n[Result \"0-1\"]\n\n1.e4 c5 0-1"));
+        var search = AsyncSearchableChessDatabase.Get(db);
+
+        var subset = search.Search(new ChessDBFilter { WhiteMask = "anna", BlackMask = "BERT", IgnoreColors = true }, null);
+        Assert.Equal(new[] { 0, 1 }, Enumerable.Range(0, subset.Count).Select(i => subset[i]));
+        var stats = StatUtil.GetStatistics(db, subset);
+        Assert.Equal(new[] { ("Anna", 1.5f), ("Bert", 0.5f) }, stats.Select(p => (p.Name, p.Points)));
+        Assert.Null(StatUtil.GetStatistics(db, new FullIndexSubset(db)));
+
+        var pos = new ChessPosition();
+        pos.Execute(new CBMove(Chess.I(4, 1), Chess.I(4, 3), Piece.NULL, 0));
+        subset = search.Search(new ChessDBFilter { Position = pos, Loses = true }, new FullIndexSubset(db));
+        Assert.Equal(2, Assert.Single(Enumerable.Range(0, subset.Count).Select(i => subset[i])));
+    }
+
     /// <summary>
     /// An FBK book is a tree of two-byte moves in playing order: from (rank*8+file, 0x40 = last
     /// sibling, 0x80 = end of line), to (rank*8+file, top two bits = 0 good, 1 playable, 2
@@ -230,6 +251,38 @@ public class GameModelTests
         gd.DeletePreviousMoves();
         Assert.Equal((0, 0), (gd.MoveNo, gd.Count()));
         Assert.Contains("[FEN \"rnbqkbnr/pppp1ppp/8/4p3/3PP3/8/PPP2PPP/RNBQKBNR b KQkq d3 0 2\"]", PGNSerializer.ToPGN(gd.Game.DeepClone()));
+    }
+
+    [Fact]
+    public void EvaluationProfileWritesItsLineInSanFromTheGamePosition()
+    {
+        var buf = new DataBuffer();
+        buf.BeginSizedWrite();
+        buf.WriteShort(2);
+        buf.WriteShort(3);
+        foreach (var (from, to) in new[] { (Chess.I(6, 0), Chess.I(5, 2)), (Chess.I(1, 7), Chess.I(2, 5)), (Chess.I(5, 0), Chess.I(1, 4)) })
+            buf.WriteUShort((ushort)(from | to << 6));
+        buf.WriteInt(35);
+        buf.WriteString("Engine");
+        buf.EndSizedWrite();
+        buf.BeginSizedWrite();
+        buf.WriteInt(2);
+        buf.WriteInt(20);
+        buf.WriteInt(35);
+        buf.EndSizedWrite();
+        buf.Rewind();
+        var profile = new EvaluationProfile();
+        Assert.True(profile.ReadFromDataBuffer(buf));
+
+        var gd = new GameDescriptor(PgnParser.ParseGame("1.e4 e5 *"));
+        gd.GotoMove(1);
+        profile.CreateMainLine(gd);
+        Assert.Equal("", profile.GetMainLine());
+        gd.GotoMove(2);
+        profile.CreateMainLine(gd);
+        Assert.Equal(("2.Nf3 Nc6 3.Bb5 ", "Engine", 35), (profile.GetMainLine(), profile.GetEngineName(), profile.GetEvaluationArray()[1]));
+        Assert.Equal("White is slightly better", new VerboseEvaluation(35).ToString());
+        Assert.Equal("Black mates", new VerboseEvaluation(29995, Side.BLACK).ToString());
     }
 
     private static GameAction Wire(GameAction act)
