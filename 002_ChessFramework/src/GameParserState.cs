@@ -1,8 +1,8 @@
 namespace ChessFrameWork
 {
     /// <summary>
-    /// Type shell: ChessFrameWork.2.cs names GameParserState.State in IGameParser; the PGN part of
-    /// issue 8 gives it its states.
+    /// The state IGameParser exposes. Nothing in the code base implements IGameParser (PgnParser
+    /// reads PGN for PgnDatabase) or reads a state, so the enum names none.
     /// </summary>
     public class GameParserState
     {

@@ -1,8 +1,8 @@
 namespace ChessFrameWork
 {
     /// <summary>
-    /// Type shell: ChessFrameWork.2.cs names it in IGameNavigation; the game-model issue (8) gives
-    /// it its members.
+    /// The listener IGameNavigation takes. Nothing in the code base implements IGameNavigation or
+    /// calls a member of its listener, so it declares none.
     /// </summary>
     public interface IGameNavigationEvents
     {
