@@ -22,6 +22,11 @@ namespace FrameWork
             return (Convert.ToInt64(flags) & Convert.ToInt64(flag)) != 0;
         }
 
+        public static bool IsAny<T>(this T flags, T mask) where T : struct, Enum
+        {
+            return (Convert.ToInt64(flags) & Convert.ToInt64(mask)) != 0;
+        }
+
         public static T Set<T>(this T flags, T flag, bool on) where T : struct, Enum
         {
             long n = Convert.ToInt64(flags), f = Convert.ToInt64(flag);

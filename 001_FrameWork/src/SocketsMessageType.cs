@@ -157,6 +157,7 @@ namespace FrameWork
         INFO                            = 202,
         RESET_CACHES                    = 203,
         RESET_SERIAL                    = 204,
+        MSG_GETUSERDATA                 = 205,
 
         // event calendar
         EVENTCALENDAR                   = 230,
@@ -460,5 +461,8 @@ namespace FrameWork
         SERVER_GETACTIVITY              = GETACTIVITY_RESPONSE,
         CHAT_TO_CLIENT                  = CHAT,
         SERVER_REQUESTFORCELOGOFF       = FORCE_LOGOFF,
+        USERMESSAGE                     = USER,
+        MSG_USERDATA                    = USER,
+        USER_DATA_SERVER                = USER,
     }
 }

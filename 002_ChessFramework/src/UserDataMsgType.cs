@@ -57,6 +57,10 @@ namespace ChessFrameWork
         MEDIAFROMPOSITION_DATA = 48,
         SET_MOVES_DELAY = 49,
         UPDATEGAME = 50,
+        GAMEDATASENDRESULT = 51,
+        REQUESTGAMEDATARESULT = 52,
+        REQUESTLIVEGAMEDATARESULT = 53,
+        OTHERPLAYERSGAMELIVERESULT = 54,
         /// <summary>
         /// Values are grouped in hundreds by area, with gaps left for later messages of that area.
         /// </summary>
