@@ -443,7 +443,7 @@ namespace FrameWork
         // flags
         LINKRELAY_BIT                    = 0x4000,  // a flag value that indicates to relay straight to  the opposite link (userserver -> client): the master/slave connection will automatically transmit the following data unchanged, and the target receiver (bob=zero (0)) will ignore the first 16 bytes of data (the message header) but receive the rest of the data unchanged
 
-        // older names of the types above, used by the older connection and manager classes
+        // older names of the types above, used by the older connection and manager classes and the chess user messages
         YOU_HAVEID                      = YOURID,
         PASSWORD_ERR                    = INVALIDPASSWORD,
         ALREADY_LOGGED_IN               = ALREADYLOGGEDON,
