@@ -181,7 +181,17 @@ public class UCIManager
     private async Task OnEngineReady(DedicatedJobReadyResult ready)
     {
         var client = new TcpClient();
-        await client.ConnectAsync(ready.EngineIpString, ready.EnginePort);
+        try
+        {
+            await client.ConnectAsync(ready.EngineIpString, ready.EnginePort);
+        }
+        catch (SocketException e)
+        {
+            Trace.WriteLine($"Engine at {ready.EngineIpString}:{ready.EnginePort} not reached: {e.Message}");
+            client.Dispose();
+            engineState.EngineState = EngineRunState.Waiting;
+            return;
+        }
         var stream = client.GetStream();
         var reader = new StreamReader(stream);
         lock (engineLock)
