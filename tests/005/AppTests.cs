@@ -143,6 +143,41 @@ public class AppTests
         await Session.Get<UCIManager>().Stop();
     }
 
+    [AvaloniaFact(Skip = "the stand-in hub starts engines on a worker with issue 6")]
+    public async Task APaidStartRunsTheEngineAndRelaysTheGuisUci()
+    {
+        await SignIn();
+        var auth = Session.Get<IAuthClient>();
+        (ValviNixClientSequences.AdminUser, ValviNixClientSequences.AdminPassword) = ("admin", "pwd");
+        Assert.True(await auth.AddDucats(await auth.CreateAdminTokenAsync(), "player", 200, "test"));
+        var start = (StartEngineViewModel)((EngineViewModel)Session.Page!).ContentViewModel;
+        var config = await LoadCatalog(start, () => start.ConfigureEngineViewModel);
+        config.SelectedEngineCatalogItem = config.EngineCatalogItems.Single(i => i.Name == "Engine 4");
+        var uciManager = Session.Get<UCIManager>();
+        var (stdin, stdout) = (Console.In, Console.Out);
+        var output = new StringWriter();
+        try
+        {
+            Console.SetIn(new StringReader("position startpos moves e2e4\ngo depth 6\n"));
+            Console.SetOut(output);
+            uciManager.StartReading();
+            await start.StartCommand.Execute();
+            await Session.Until(() => output.ToString().Contains("bestmove"), seconds: 60);
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+            uciManager.SendBye();
+            await uciManager.Stop();
+        }
+        Assert.False(window.IsErrorVisible, window.ErrorMessage);
+        Assert.Equal(EngineRunState.Running, Session.Get<IEngineState>().EngineState);
+        var running = Session.Get<RunningEngineViewModel>();
+        Assert.NotEqual("", running.EngineName);
+        Assert.Contains("4 cores  RUNNING", Assert.Single(running.Bills));
+    }
+
     [AvaloniaFact]
     public async Task TheDefaultEngineComesBackFromSettingsJsonAndStartsOnIsReady()
     {
