@@ -37,11 +37,11 @@ public class AppTests
         window.IsErrorVisible = false;
     }
 
-    async Task SignIn(bool stayLoggedIn = false)
+    async Task SignIn(bool stayLoggedIn = false, string user = "player", string password = "player")
     {
         Session.Get<AccountManager>().Logout();
         var login = Session.Get<LoginViewModel>();
-        (login.Username, login.Password, login.StayLoggedIn) = ("player", "player", stayLoggedIn);
+        (login.Username, login.Password, login.StayLoggedIn) = (user, password, stayLoggedIn);
         await login.LoginCommand.Execute();
         Assert.IsType<EngineViewModel>(Session.Page);
     }
@@ -143,13 +143,14 @@ public class AppTests
         await Session.Get<UCIManager>().Stop();
     }
 
-    [AvaloniaFact(Skip = "the stand-in hub starts engines on a worker with issue 6")]
+    [AvaloniaFact(Skip = "needs issue 6's worker in the stand-in hub, and port 8080 free (its engine jobs listen there)")]
     public async Task APaidStartRunsTheEngineAndRelaysTheGuisUci()
     {
-        await SignIn();
+        // The admin account pays here, so "player" stays unpaid for the other tests.
+        await SignIn(user: "admin", password: "pwd");
         var auth = Session.Get<IAuthClient>();
         (ValviNixClientSequences.AdminUser, ValviNixClientSequences.AdminPassword) = ("admin", "pwd");
-        Assert.True(await auth.AddDucats(await auth.CreateAdminTokenAsync(), "player", 200, "test"));
+        Assert.True(await auth.AddDucats(await auth.CreateAdminTokenAsync(), "admin", 200, "test"));
         var start = (StartEngineViewModel)((EngineViewModel)Session.Page!).ContentViewModel;
         var config = await LoadCatalog(start, () => start.ConfigureEngineViewModel);
         config.SelectedEngineCatalogItem = config.EngineCatalogItems.Single(i => i.Name == "Engine 4");
