@@ -10,6 +10,7 @@ namespace AnalysisCluster.Shared.Batch
         Completed = 2,
         Failed = 3,
         PartiallyCompleted = 4,
-        Cancelled = 5
+        Cancelled = 5,
+        Queued = 6
     }
 }

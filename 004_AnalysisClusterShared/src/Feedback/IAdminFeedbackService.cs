@@ -8,8 +8,8 @@ namespace AnalysisCluster.Shared.Feedback
     /// </summary>
     public interface IAdminFeedbackService
     {
-        Task<IEnumerable<AnalysisCluster.Shared.Database.Feedback.DBO.UserFeedback>> GetAllFeedbackAsync();
-        Task<IEnumerable<AnalysisCluster.Shared.Database.Feedback.DBO.UserFeedback>> GetFeedbackByUserAsync(string username);
-        Task<IEnumerable<AnalysisCluster.Shared.Database.Feedback.DBO.UserFeedback>> GetFeedbackByCategoryAsync(FeedbackCategory category);
+        Task<IEnumerable<UserFeedback>> GetAllFeedbackAsync();
+        Task<IEnumerable<UserFeedback>> GetFeedbackByUserAsync(string username);
+        Task<IEnumerable<UserFeedback>> GetFeedbackByCategoryAsync(FeedbackCategory category);
     }
 }

@@ -1,7 +1,5 @@
 namespace AnalysisCluster.Shared.Plan
 {
-    using global::AnalysisCluster.Shared.Database.Plan.DBO;
-    using global::AnalysisCluster.Shared.Database.Team.DBO;
     using global::AnalysisCluster.Shared.Team;
 
     using System;

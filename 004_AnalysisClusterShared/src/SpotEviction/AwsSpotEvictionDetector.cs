@@ -10,8 +10,12 @@ namespace AnalysisCluster.Shared.SpotEviction;
 /// </summary>
 public class AwsSpotEvictionDetector : ISpotEvictionDetector
 {
-    private const string TokenUrl = "http://169.254.169.254/latest/api/token";
-    private const string SpotActionUrl = "http://169.254.169.254/latest/meta-data/spot/instance-action";
+    /// <summary>
+    /// The metadata service's address; the environment variable AWS_METADATA_URL points it elsewhere.
+    /// </summary>
+    private readonly string metadataUrl = Environment.GetEnvironmentVariable("AWS_METADATA_URL") ?? "http://169.254.169.254";
+    private string TokenUrl => metadataUrl + "/latest/api/token";
+    private string SpotActionUrl => metadataUrl + "/latest/meta-data/spot/instance-action";
     /// <summary>
     /// The token is requested for 300 seconds but reused only until 30 seconds before that, so a
     /// cached token never reaches the service right at its expiry.

@@ -1,5 +1,3 @@
-using AnalysisCluster.Shared.Database.Team.DBO;
-
 namespace AnalysisCluster.Shared.Team
 {
     using System;
@@ -11,13 +9,13 @@ namespace AnalysisCluster.Shared.Team
     /// </summary>
     public interface ITeamAdminService
     {
-        Task<AnalysisCluster.Shared.Database.Team.DBO.Team> CreateTeam(AnalysisCluster.Shared.Database.Team.DBO.Team team);
+        Task<AnalysisCluster.Shared.Team.Team> CreateTeam(AnalysisCluster.Shared.Team.Team team);
 
-        Task<AnalysisCluster.Shared.Database.Team.DBO.Team> GetTeam(Guid teamId);
+        Task<AnalysisCluster.Shared.Team.Team> GetTeam(Guid teamId);
 
-        Task<IEnumerable<AnalysisCluster.Shared.Database.Team.DBO.Team>> GetAllTeams();
+        Task<IEnumerable<AnalysisCluster.Shared.Team.Team>> GetAllTeams();
 
-        Task UpdateTeam(AnalysisCluster.Shared.Database.Team.DBO.Team team);
+        Task UpdateTeam(AnalysisCluster.Shared.Team.Team team);
 
         /// <summary>
         /// Members are identified by username.

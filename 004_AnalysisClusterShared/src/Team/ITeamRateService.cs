@@ -1,5 +1,3 @@
-using AnalysisCluster.Shared.Database.Team.DBO;
-
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -12,12 +10,12 @@ namespace AnalysisCluster.Shared.Team
         /// Prefers Active teams (highest rate) over Expired teams (still billable).
         /// Suspended teams are never returned. Returns null when the user has no qualifying team.
         /// </summary>
-        Task<AnalysisCluster.Shared.Database.Team.DBO.TeamMembership> GetActiveTeam(string username, System.DateTime utcNow);
+        Task<AnalysisCluster.Shared.Team.TeamMembership> GetActiveTeam(string username, System.DateTime utcNow);
 
         /// <summary>
         /// Resolves all active (non-expired, non-suspended) team memberships for a user,
         /// ordered by Registered descending (newest team first). Used by the app to offer a team switcher in the UI.
         /// </summary>
-        Task<List<AnalysisCluster.Shared.Database.Team.DBO.TeamMembership>> GetActiveTeams(string username, System.DateTime utcNow);
+        Task<List<AnalysisCluster.Shared.Team.TeamMembership>> GetActiveTeams(string username, System.DateTime utcNow);
     }
 }
