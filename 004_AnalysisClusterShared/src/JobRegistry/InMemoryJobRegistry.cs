@@ -17,6 +17,16 @@ public class InMemoryJobRegistry(IEnumerable<IJobResultPostBack> jobResultPostBa
         public JobResult? Result { get; set; }
         public DateTime? AssignedAt { get; set; }
         public ICollection<JobResult> Progresses { get; set; } = [];
+        /// <summary>
+        /// Completed when the job gets its result or is deleted.
+        /// </summary>
+        public TaskCompletionSource Ended { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
+        public event Action<AAnalysisJob>? Updated;
+
+        public void Update()
+        {
+            if (Job is not null) Updated?.Invoke(Job);
+        }
     }
 
     private IEnumerable<IJobResultPostBack> postBacks = jobResultPostBacks;
@@ -66,7 +76,11 @@ public class InMemoryJobRegistry(IEnumerable<IJobResultPostBack> jobResultPostBa
         }
 
         // A later result replaces an earlier one.
-        jobs[result.JobId].Result = result;
+        var jobValue = jobs[result.JobId];
+        jobValue.Result = result;
+        if (jobValue.Job is not null) jobValue.Job.FinishedAt ??= DateTime.UtcNow;
+        jobValue.Update();
+        jobValue.Ended.TrySetResult();
         foreach (var postBack in postBacks)
         {
             postBack.PostResult(result);
@@ -105,7 +119,7 @@ public class InMemoryJobRegistry(IEnumerable<IJobResultPostBack> jobResultPostBa
     public async Task<AAnalysisJob?> GetNext(int minPriority)
     {
         // Dictionary enumeration order is unspecified, so this is not first-in first-out.
-        var kv = jobs.FirstOrDefault(kv => kv.Value.AssignedAt == null);
+        var kv = jobs.FirstOrDefault(kv => kv.Value.AssignedAt == null && kv.Value.Job?.IsDeleted != true);
         // With no unassigned job the default pair has a null Value, signalled by NullJob rather
         // than null.
         if (kv.Value == null)
@@ -138,19 +152,47 @@ public class InMemoryJobRegistry(IEnumerable<IJobResultPostBack> jobResultPostBa
         throw new NotImplementedException();
     }
 
-    public Task ReturnJob(Guid jobGuid)
+    /// <summary>
+    /// Clears the assignment, so GetNext hands the job out again.
+    /// </summary>
+    public async Task ReturnJob(Guid jobGuid)
     {
-        throw new NotImplementedException();
+        if (jobs.TryGetValue(jobGuid, out var jobValue))
+        {
+            jobValue.AssignedAt = null;
+            jobValue.Update();
+        }
     }
 
-    public Task DeleteJob(Guid jobGuid)
+    /// <summary>
+    /// Marks the job deleted; GetJob still returns it, with IsDeleted set, and watchers see it.
+    /// </summary>
+    public async Task DeleteJob(Guid jobGuid)
     {
-        throw new NotImplementedException();
+        if (jobs.TryGetValue(jobGuid, out var jobValue) && jobValue.Job is not null)
+        {
+            jobValue.Job.DeletedAt ??= DateTime.UtcNow;
+            jobValue.Update();
+            jobValue.Ended.TrySetResult();
+        }
     }
 
-    public Task WatchJob(Guid jobId, Action<AAnalysisJob> updateAction, CancellationToken cancellationToken = default)
+    public async Task WatchJob(Guid jobId, Action<AAnalysisJob> updateAction, CancellationToken cancellationToken = default)
     {
-        throw new NotImplementedException();
+        if (!jobs.TryGetValue(jobId, out var jobValue))
+        {
+            return;
+        }
+        jobValue.Updated += updateAction;
+        try
+        {
+            await jobValue.Ended.Task.WaitAsync(cancellationToken);
+        }
+        catch (OperationCanceledException) { }
+        finally
+        {
+            jobValue.Updated -= updateAction;
+        }
     }
 
     public Task<Guid> IncrementRunningJob<TJob>(TJob job, bool isPremium) where TJob : AAnalysisJob
@@ -158,9 +200,12 @@ public class InMemoryJobRegistry(IEnumerable<IJobResultPostBack> jobResultPostBa
         throw new NotImplementedException();
     }
 
-    public Task EnsureFinished(Guid jobId)
+    public async Task EnsureFinished(Guid jobId)
     {
-        throw new NotImplementedException();
+        if (jobs.TryGetValue(jobId, out var jobValue))
+        {
+            await jobValue.Ended.Task;
+        }
     }
     public Task<IEnumerable<AAnalysisJob>> GetUnfinishedJobs()
     {
@@ -179,7 +224,7 @@ public class InMemoryJobRegistry(IEnumerable<IJobResultPostBack> jobResultPostBa
 
     public Task EnsureFinished(IEnumerable<Guid> jobIds)
     {
-        throw new NotImplementedException();
+        return Task.WhenAll(jobIds.Select(EnsureFinished));
     }
 
     public Task<long> CountSuicides(ServerId serverId)

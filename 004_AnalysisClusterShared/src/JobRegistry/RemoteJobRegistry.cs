@@ -149,27 +149,57 @@ public class RemoteJobRegistry : IJobRegistry
 
     public Task ReturnJob(Guid jobGuid)
     {
-        throw new NotImplementedException();
+        var url = $"{options.BaseUrl}/api/jobs/return/{jobGuid}";
+        return Post(url, jobGuid);
     }
 
     public Task DeleteJob(Guid jobGuid)
     {
-        throw new NotImplementedException();
+        var url = $"{options.BaseUrl}/api/jobs/delete/{jobGuid}";
+        return Post(url, jobGuid);
     }
 
-    public Task WatchJob(Guid jobId, Action<AAnalysisJob> updateAction, CancellationToken cancellationToken = default)
+    /// <summary>
+    /// Polls the job every second and calls updateAction whenever it changed, until the job is
+    /// gone, finished or deleted.
+    /// </summary>
+    public async Task WatchJob(Guid jobId, Action<AAnalysisJob> updateAction, CancellationToken cancellationToken = default)
     {
-        throw new NotImplementedException();
+        string? last = null;
+        try
+        {
+            while (!cancellationToken.IsCancellationRequested)
+            {
+                var job = await GetJob(jobId);
+                if (job == null) return;
+                string json = JsonSerializer.Serialize(job, JsonSerializerOpts.Default);
+                if (last != null && json != last) updateAction(job);
+                last = json;
+                if (job.IsFinished || job.IsDeleted) return;
+                await Task.Delay(PollIntervalMs, cancellationToken);
+            }
+        }
+        catch (OperationCanceledException) { }
     }
+
+    private const int PollIntervalMs = 1000;
 
     public Task<Guid> IncrementRunningJob<TJob>(TJob job, bool isPremium) where TJob : AAnalysisJob
     {
         throw new NotImplementedException();
     }
 
-    public Task EnsureFinished(Guid jobId)
+    /// <summary>
+    /// Polls until the job has a result, or is gone or deleted.
+    /// </summary>
+    public async Task EnsureFinished(Guid jobId)
     {
-        throw new NotImplementedException();
+        while (await GetResult(jobId) == null)
+        {
+            var job = await GetJob(jobId);
+            if (job == null || job.IsDeleted) return;
+            await Task.Delay(PollIntervalMs);
+        }
     }
 
     public Task<IEnumerable<AAnalysisJob>> GetUnfinishedJobs()
@@ -189,7 +219,7 @@ public class RemoteJobRegistry : IJobRegistry
 
     public Task EnsureFinished(IEnumerable<Guid> jobIds)
     {
-        throw new NotImplementedException();
+        return Task.WhenAll(jobIds.Select(EnsureFinished));
     }
 
     public Task<long> CountSuicides(ServerId serverId)

@@ -60,6 +60,10 @@ public class JobConverter : PolymorphicJsonConverter<AAnalysisJob>
             "DedicatedJob" => typeof(Dedicated.DedicatedJob),
             "Report" => typeof(Reports.ReportJob),
             "NullJob" => typeof(NullJob),
+            "BatchPosition" => typeof(Batch.BatchPositionAnalysisJob),
+            "SpeedTest" => typeof(SpeedTest.SpeedTestJob),
+            "MachineSpeed" => typeof(MachineSpeed.MachineSpeedJob),
+            "Suicide" => typeof(Suicide.SuicideJob),
             _ => throw new NotSupportedException("No type for name " + typeName)
         };
     }
@@ -79,6 +83,10 @@ public class JobResultConverter : PolymorphicJsonConverter<JobResult>
             "ReportResult" => typeof(Reports.ReportJobResult),
             "DedicatedJobReadyResult" => typeof(Dedicated.DedicatedJobReadyResult),
             "DedicatedJobResult" => typeof(Dedicated.DedicatedJobResult),
+            "BatchPositionResult" => typeof(Batch.BatchPositionAnalysisJobResult),
+            "SuicideResult" => typeof(Suicide.SuicideJobResult),
+            "SpeedTestResult" => typeof(SpeedTest.SpeedTestJobResult),
+            "MachineSpeedResult" => typeof(MachineSpeed.MachineSpeedJobResult),
              _ => throw new NotSupportedException("No type for name " + typeName)
         };
     }

@@ -6,6 +6,7 @@ namespace AnalysisCluster.Shared.Worker;
 /// The text form is "provider/instance", with "?spot=true" added for spot servers. ToString output
 /// parses back to an equal value.
 /// </summary>
+[System.Text.Json.Serialization.JsonConverter(typeof(ServerIdConverter))]
 public record struct ServerId(string CloudProvider, string InstanceId, bool IsSpot = false) {
     public static ServerId Empty { get; } = new ServerId("", "", false);
 

@@ -5,6 +5,8 @@ namespace AnalysisCluster.Shared.Jobs.MachineSpeed
     /// </summary>
     public class MachineSpeedJob : AAnalysisJob
     {
+        public override string Name => "MachineSpeed";
+
         public string MachineType { get; set; } = string.Empty;
 
         public string EngineName { get; set; } = string.Empty;

@@ -68,5 +68,6 @@ namespace AnalysisCluster.Shared.Jobs.MachineSpeed
 
     public class MachineSpeedJobResult : JobResult
     {
+        public override string ResultName => "MachineSpeedResult";
     }
 }

@@ -5,6 +5,8 @@ namespace AnalysisCluster.Shared.Jobs.Suicide;
 /// </summary>
 public class SuicideJob : AAnalysisJob
 {
+    public override string Name => "Suicide";
+
     public SuicideJob() : base()
     {
         JobPriority = JobPriority.SUICIDE;

@@ -9,6 +9,8 @@ public class SuicideJobResult : JobResult
 
     public override string ResultName => Name;
 
+    public SuicideJobResult() { }
+
     public SuicideJobResult(SuicideJob suicideJob)
     {
         JobId = suicideJob.JobId;
