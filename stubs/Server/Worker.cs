@@ -1,6 +1,13 @@
 // Stand-in server area (see Program.cs) for the cluster's worker side: not the real cluster. It answers the spot
 // instance metadata calls of AwsSpotEvictionDetector (a session token, then the instance action: 404 while none is set).
-// A test's own PUT of an action body to the instance-action path schedules an eviction.
+// A test's own PUT of an action body to the instance-action path schedules an eviction. It also serves the
+// /api/jobs/... routes that RemoteJobRegistry calls, over the project's own InMemoryJobRegistry, and holds the worker
+// host's analysis cache in memory (InMemoryAnalysisCache).
+using System.Text.Json;
+using AnalysisCluster.Shared;
+using AnalysisCluster.Shared.JobRegistry;
+using AnalysisCluster.Shared.Jobs;
+
 namespace StandIn;
 
 public static class Worker
@@ -9,6 +16,20 @@ public static class Worker
     {
         var tokens = new System.Collections.Concurrent.ConcurrentDictionary<string, DateTime>();
         string? spotAction = null;
+        var registry = new InMemoryJobRegistry([]);
+
+        static async Task<T?> Body<T>(HttpRequest request) =>
+            JsonSerializer.Deserialize<T>(await new StreamReader(request.Body).ReadToEndAsync(), JsonSerializerOpts.Default);
+        static IResult Json<T>(T value) => Results.Text(JsonSerializer.Serialize(value, JsonSerializerOpts.Default), "application/json");
+
+        app.MapPost("/api/jobs/create", async (HttpRequest request) => Json(await registry.AddJob((await Body<AAnalysisJob>(request))!)));
+        app.MapPost("/api/jobs/progress", async (HttpRequest request) => { await registry.AddProgress((await Body<JobResult>(request))!); return Results.Ok(); });
+        app.MapPost("/api/jobs/result", async (HttpRequest request) => { await registry.AddResult((await Body<JobResult>(request))!); return Results.Ok(); });
+        app.MapPost("/api/jobs/return/{id:guid}", async (Guid id) => { await registry.ReturnJob(id); return Results.Ok(); });
+        app.MapPost("/api/jobs/delete/{id:guid}", async (Guid id) => { await registry.DeleteJob(id); return Results.Ok(); });
+        app.MapGet("/api/jobs/getjob/{id:guid}", async (Guid id) => Json(await registry.GetJob(id)));
+        app.MapGet("/api/jobs/getprogresses/{id:guid}", async (Guid id) => Json((await registry.GetProgresses(id)).ToArray()));
+        app.MapGet("/api/jobs/getresult/{id:guid}", async (Guid id) => Json(await registry.GetResult(id)));
 
         app.MapPut("/latest/api/token", (HttpRequest request) =>
         {
@@ -29,4 +50,32 @@ public static class Worker
             return Results.Ok();
         });
     }
+}
+
+/// <summary>
+/// The worker host's analysis cache, in memory: the lines per position, each with the multiPV count it was searched with.
+/// </summary>
+public class InMemoryAnalysisCache : AnalysisCluster.Shared.AnalysisCache.IAnalysisCache
+{
+    readonly System.Collections.Concurrent.ConcurrentDictionary<string, List<(int NPvs, ChessFrameWork.EngineSearchInfo Line)>> lines = new();
+
+    public Task AddAnalysis(string fen, int nPvs, ChessFrameWork.EngineSearchInfo pvs, string engineName)
+    {
+        var list = lines.GetOrAdd(fen, _ => new());
+        lock (list) list.Add((nPvs, pvs));
+        return Task.CompletedTask;
+    }
+
+    /// <summary>The deepest line of each multiPV index, from searches with at least minMultiPv lines.</summary>
+    public Task<IEnumerable<ChessFrameWork.EngineSearchInfo>> GetBestAnalysis(string fen, int minDepth, int minMultiPv)
+    {
+        if (!lines.TryGetValue(fen, out var list)) return Task.FromResult(Enumerable.Empty<ChessFrameWork.EngineSearchInfo>());
+        lock (list)
+            return Task.FromResult<IEnumerable<ChessFrameWork.EngineSearchInfo>>(list
+                .Where(l => l.NPvs >= minMultiPv && l.Line.Depth >= minDepth)
+                .GroupBy(l => l.Line.MultiPV).OrderBy(g => g.Key)
+                .Select(g => g.MaxBy(l => l.Line.Depth).Line).ToList());
+    }
+
+    public Task<long> Count() => Task.FromResult((long)lines.Values.Sum(l => l.Count));
 }
