@@ -11,6 +11,7 @@ public static class StandInServer
         builder.Logging.ClearProviders();
         dataDir ??= Path.Combine(AppContext.BaseDirectory, "data");
         EngineHub.AddServices(builder.Services, dataDir);
+        Worker.AddServices(builder.Services);
         var app = builder.Build();
         Accounts.Map(app, dataDir);
         Catalog.Map(app, dataDir);

@@ -1,22 +1,64 @@
 // Stand-in server area (see Program.cs) for the cluster's worker side: not the real cluster. It answers the spot
 // instance metadata calls of AwsSpotEvictionDetector (a session token, then the instance action: 404 while none is set).
 // A test's own PUT of an action body to the instance-action path schedules an eviction. It also serves the
-// /api/jobs/... routes that RemoteJobRegistry calls, over the project's own InMemoryJobRegistry, and holds the worker
-// host's analysis cache in memory (InMemoryAnalysisCache).
+// /api/jobs/... routes that RemoteJobRegistry calls, over the project's own InMemoryJobRegistry, and is the worker host
+// that runs the engine hub's jobs (Run): 004's handlers from DI, an engine factory over stockfish, PUBLIC_IP=127.0.0.1,
+// and the analysis cache in memory (InMemoryAnalysisCache).
 using System.Text.Json;
 using AnalysisCluster.Shared;
+using AnalysisCluster.Shared.AnalysisCache;
 using AnalysisCluster.Shared.JobRegistry;
 using AnalysisCluster.Shared.Jobs;
+using AnalysisCluster.Shared.Jobs.Dedicated;
+using AnalysisCluster.Shared.ResultPostBacks;
+using ChessFrameWork;
 
 namespace StandIn;
 
 public static class Worker
 {
+    static readonly JobHandlerRegister register = CreateRegister();
+
+    /// <summary>The worker host's parts: the job registry (its result post-backs come from DI) and what the handlers take.</summary>
+    public static void AddServices(IServiceCollection services)
+    {
+        // DedicatedJobHandler tells the client this address; the engines listen on this machine.
+        Environment.SetEnvironmentVariable("PUBLIC_IP", Environment.GetEnvironmentVariable("PUBLIC_IP") ?? "127.0.0.1");
+        services.AddSingleton<InMemoryJobRegistry>();
+        services.AddSingleton<IJobRegistry>(sp => sp.GetRequiredService<InMemoryJobRegistry>());
+        services.AddSingleton<IChessEngineFactory>(new StockfishEngineFactory());
+        services.AddSingleton<IAnalysisCache, InMemoryAnalysisCache>();
+        services.AddTransient<AnalysisCacheEngineListener>();
+        services.AddSingleton(new HttpClient());
+        services.AddTransient<DedicatedJobHandler>();
+    }
+
+    static JobHandlerRegister CreateRegister()
+    {
+        var jobHandlerRegister = new JobHandlerRegister();
+        jobHandlerRegister.Register(typeof(AAnalysisJob).Assembly);
+        return jobHandlerRegister;
+    }
+
+    /// <summary>
+    /// Runs a queued job as a worker: its handler from JobHandlerRegister and DI, its progress and result through a
+    /// PostBackPipePostBack into the registry, and the registry's updates of the job (such as deletion) to the handler.
+    /// </summary>
+    public static async Task Run(IServiceProvider services, AAnalysisJob job)
+    {
+        var registry = services.GetRequiredService<InMemoryJobRegistry>();
+        using var scope = services.CreateScope();
+        var handler = (IJobHandler)scope.ServiceProvider.GetRequiredService(register[job.GetType()]);
+        var pipe = PostBackPipePostBack<JobResult>.Builder.SetJobId(job.JobId).WriteToJobRegistry(registry).Build();
+        _ = registry.WatchJob(job, updated => handler.UpdateJob(updated));
+        await handler.Handle(job, pipe);
+    }
+
     public static void Map(WebApplication app, string dataDir)
     {
         var tokens = new System.Collections.Concurrent.ConcurrentDictionary<string, DateTime>();
         string? spotAction = null;
-        var registry = new InMemoryJobRegistry([]);
+        var registry = app.Services.GetRequiredService<InMemoryJobRegistry>();
 
         static async Task<T?> Body<T>(HttpRequest request) =>
             JsonSerializer.Deserialize<T>(await new StreamReader(request.Body).ReadToEndAsync(), JsonSerializerOpts.Default);

@@ -16,6 +16,7 @@ namespace Tests.UCIGUI;
 /// The stand-in engine hub's refusals and the bill service's account scoping, which the program's tests don't reach.
 /// Accounts are changed with the account service's own admin requests (its wire format: ?cmd=...).
 /// </summary>
+[Collection("TCP port 8080")]
 public class StandInEngineHubTests : IAsyncLifetime
 {
     static readonly Guid premiumOffer = Guid.Parse("6f1c1a52-8a43-4a3e-9d55-2b7e0c1f0a01");
