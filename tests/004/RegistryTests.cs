@@ -54,6 +54,7 @@ public class RegistryTests
 
             var updates = new List<AAnalysisJob>();
             Task watching = registry.WatchJob(id, updates.Add);
+            await Task.Delay(300); // the watcher's first look, before the job changes
             await registry.AddProgress(new PositionAnalysisJobResult { JobId = id, FEN = "f" });
             await registry.AddResult(new PositionAnalysisJobResult { JobId = id, FEN = "f" });
             await registry.EnsureFinished(job).WaitAsync(TimeSpan.FromSeconds(5));
