@@ -157,6 +157,7 @@ namespace FrameWork
         INFO                            = 202,
         RESET_CACHES                    = 203,
         RESET_SERIAL                    = 204,
+        MSG_GETUSERDATA                 = 205,
 
         // event calendar
         EVENTCALENDAR                   = 230,
@@ -442,7 +443,7 @@ namespace FrameWork
         // flags
         LINKRELAY_BIT                    = 0x4000,  // a flag value that indicates to relay straight to  the opposite link (userserver -> client): the master/slave connection will automatically transmit the following data unchanged, and the target receiver (bob=zero (0)) will ignore the first 16 bytes of data (the message header) but receive the rest of the data unchanged
 
-        // older names of the types above, used by the older connection and manager classes
+        // older names of the types above, used by the older connection and manager classes and the chess user messages
         YOU_HAVEID                      = YOURID,
         PASSWORD_ERR                    = INVALIDPASSWORD,
         ALREADY_LOGGED_IN               = ALREADYLOGGEDON,
@@ -460,5 +461,8 @@ namespace FrameWork
         SERVER_GETACTIVITY              = GETACTIVITY_RESPONSE,
         CHAT_TO_CLIENT                  = CHAT,
         SERVER_REQUESTFORCELOGOFF       = FORCE_LOGOFF,
+        USERMESSAGE                     = USER,
+        MSG_USERDATA                    = USER,
+        USER_DATA_SERVER                = USER,
     }
 }

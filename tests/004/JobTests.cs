@@ -59,8 +59,9 @@ public class JobTests
             .AddSingleton<IBatchService>(batches).AddSingleton<IBatchBillingService>(billing)
             .AddSingleton<IJobResultPostBack, BatchResultAggregatorPostBack>());
 
+        // One worker: it takes the next position when the last one is done.
         foreach (int index in new[] { 0, 1 })
-            await host.Start(new BatchPositionAnalysisJob { FEN = Fen, EngineName = Engines.Name, BatchId = batch.Id, PositionIndex = index, Depth = 8 });
+            await host.Result((await host.Start(new BatchPositionAnalysisJob { FEN = Fen, EngineName = Engines.Name, BatchId = batch.Id, PositionIndex = index, Depth = 8 })).Id);
 
         var end = DateTime.UtcNow.AddSeconds(60);
         while (batch.Status != BatchStatus.Completed && DateTime.UtcNow < end) await Task.Delay(100);
