@@ -29,7 +29,7 @@ class MemoryBatchService : IBatchService
         lock (results) return Task.FromResult(results.Where(r => r.BatchId == batchId && (statusFilter == null || r.Status == statusFilter)).ToList());
     }
 
-    public Task UpdatePositionResult(Guid batchId, int positionIndex, BatchPositionAnalysisJobResult analysisResult, decimal actualCost, PositionStatus? status = null, string errorMessage = null)
+    public Task UpdatePositionResult(Guid batchId, int positionIndex, BatchPositionAnalysisJobResult analysisResult, decimal actualCost, PositionStatus? status = null, string errorMessage = null!)
     {
         lock (results)
             results.Add(new BatchPositionResult

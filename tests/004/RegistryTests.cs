@@ -15,10 +15,10 @@ public class RegistryTests
         var registry = new InMemoryJobRegistry([]);
         Guid id = await registry.AddJob(new PositionAnalysisJob { FEN = "f" });
 
-        Assert.Equal(id, (await registry.GetNext(0)).JobId);
+        Assert.Equal(id, (await registry.GetNext(0))!.JobId);
         Assert.Same(NullJob.Instance, await registry.GetNext(0));
         await registry.ReturnJob(id);
-        Assert.Equal(id, (await registry.GetNext(0)).JobId);
+        Assert.Equal(id, (await registry.GetNext(0))!.JobId);
 
         var updates = new List<AAnalysisJob>();
         Task watching = registry.WatchJob(id, updates.Add);
