@@ -3,7 +3,7 @@
 // (OfferNotFound), for an offer that is free with premium the premium subscription (NotPremiumAccount) and an
 // engine already running on such an offer (AlreadyHasPremiumEngine), else the ducats balance against one billing
 // unit (NotEnoughBalance). Then it takes that unit, creates the bill and queues a DedicatedJob that the worker host
-// (Worker.Run) runs; the registry's progress and result reach the client as EngineReady and BillChanged (EngineJobs).
+// (Worker.RunNext) runs; the registry's progress and result reach the client as EngineReady and BillChanged (EngineJobs).
 using System.Collections.Concurrent;
 using AnalysisCluster.Shared.Billing;
 using AnalysisCluster.Shared.DedicatedEngineHub;
@@ -35,7 +35,7 @@ public static class EngineHub
     }
 }
 
-public class DedicatedEngineHubServer(EngineHub.Data data, InMemoryJobRegistry registry, EngineJobs engineJobs, IServiceProvider services) : Hub
+public class DedicatedEngineHubServer(EngineHub.Data data, InMemoryJobRegistry registry, EngineJobs engineJobs, IServiceScopeFactory scopes) : Hub
 {
     public async Task<StartEngineResponse> StartEngine(Guid offerId, BillingInterval interval, string engineName)
     {
@@ -80,7 +80,7 @@ public class DedicatedEngineHubServer(EngineHub.Data data, InMemoryJobRegistry r
         Bills.Save(data.Dir, billTransactions);
         engineJobs.Add(jobId, Context.ConnectionId, billTransactions);
 
-        _ = Task.Run(() => Worker.Run(services, job));
+        _ = Task.Run(() => Worker.RunNext(scopes));
         await Clients.Caller.SendAsync("BillChanged", new BillChanged { BillTransactions = billTransactions });
         return new StartEngineResponse { Success = true, Status = Status.Started };
     }

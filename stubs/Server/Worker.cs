@@ -2,7 +2,7 @@
 // instance metadata calls of AwsSpotEvictionDetector (a session token, then the instance action: 404 while none is set).
 // A test's own PUT of an action body to the instance-action path schedules an eviction. It also serves the
 // /api/jobs/... routes that RemoteJobRegistry calls, over the project's own InMemoryJobRegistry, and is the worker host
-// that runs the engine hub's jobs (Run): 004's handlers from DI, an engine factory over stockfish, PUBLIC_IP=127.0.0.1,
+// that runs the engine hub's jobs (RunNext): 004's handlers from DI, an engine factory over stockfish, PUBLIC_IP=127.0.0.1,
 // and the analysis cache in memory (InMemoryAnalysisCache).
 using System.Text.Json;
 using AnalysisCluster.Shared;
@@ -41,13 +41,16 @@ public static class Worker
     }
 
     /// <summary>
-    /// Runs a queued job as a worker: its handler from JobHandlerRegister and DI, its progress and result through a
-    /// PostBackPipePostBack into the registry, and the registry's updates of the job (such as deletion) to the handler.
+    /// Takes the next queued job and runs it as a worker: its handler from JobHandlerRegister and DI, its progress and
+    /// result through a PostBackPipePostBack into the registry, and the registry's updates of the job (such as
+    /// deletion) to the handler.
     /// </summary>
-    public static async Task Run(IServiceProvider services, AAnalysisJob job)
+    public static async Task RunNext(IServiceScopeFactory scopes)
     {
-        var registry = services.GetRequiredService<InMemoryJobRegistry>();
-        using var scope = services.CreateScope();
+        using var scope = scopes.CreateScope();
+        var registry = scope.ServiceProvider.GetRequiredService<InMemoryJobRegistry>();
+        AAnalysisJob job = (await registry.GetNext(0))!;
+        if (job is NullJob) return;
         var handler = (IJobHandler)scope.ServiceProvider.GetRequiredService(register[job.GetType()]);
         var pipe = PostBackPipePostBack<JobResult>.Builder.SetJobId(job.JobId).WriteToJobRegistry(registry).Build();
         _ = registry.WatchJob(job, updated => handler.UpdateJob(updated));
