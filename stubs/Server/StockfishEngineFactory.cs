@@ -21,7 +21,12 @@ public class StockfishEngineFactory : IChessEngineFactory, IChessEngineMeta
         var name = createEngineOptions?.EngineName ?? "";
         var exe = executables.TryGetValue(name, out var path) ? path : "stockfish";
         // No synchronization context: a worker has no UI thread, callbacks run on the engine's reader thread.
-        return ProcessUCIEngine.LoadEngine(this, FindExecutable(exe), false, "");
+        var engine = ProcessUCIEngine.LoadEngine(this, FindExecutable(exe), false, "");
+        // The engine reads its output only once prepared, and the jobs search at once: it is handed out ready.
+        var ready = new TaskCompletionSource<bool>();
+        engine.PrepareAsync(ok => ready.TrySetResult(ok));
+        ready.Task.Wait(TimeSpan.FromSeconds(30));
+        return engine;
     }
 
     private static string FindExecutable(string exe)

@@ -9,6 +9,7 @@ namespace AnalysisCluster.Shared.Jobs
     public class NullJob : AAnalysisJob
     {
         public const string JobName = "NullJob";
+        [System.Text.Json.Serialization.JsonConstructor]
         private NullJob()
         {
 

@@ -100,7 +100,7 @@ namespace AnalysisCluster.Shared.Jobs.Batch
 
       public override async void OnLine(IChessEngine sender, int depth, int seldepth, LineEvalType evalType, bool bMateIn, int eval, int num, LWMove[] arrMvs, int cntMvs)
       {
-        if (evalType == LineEvalType.UpperBound)
+        if (evalType == LineEvalType.Exact)
         {
           lastLineInfo = new EngineSearchInfo
           {
@@ -110,6 +110,7 @@ namespace AnalysisCluster.Shared.Jobs.Batch
             PV = arrMvs,
             SelDepth = seldepth,
             MultiPV = num,
+            MilliSeconds = sender.CalculatingMilliseconds,
             FEN = job.FEN
           };
           allLines.Add(lastLineInfo);
