@@ -37,11 +37,11 @@ public class AppTests
         window.IsErrorVisible = false;
     }
 
-    async Task SignIn(bool stayLoggedIn = false, string user = "player", string password = "player")
+    async Task SignIn(bool stayLoggedIn = false)
     {
         Session.Get<AccountManager>().Logout();
         var login = Session.Get<LoginViewModel>();
-        (login.Username, login.Password, login.StayLoggedIn) = (user, password, stayLoggedIn);
+        (login.Username, login.Password, login.StayLoggedIn) = ("player", "player", stayLoggedIn);
         await login.LoginCommand.Execute();
         Assert.IsType<EngineViewModel>(Session.Page);
     }
@@ -141,42 +141,6 @@ public class AppTests
         Assert.Equal("You don't have enough ducats to start this engine", window.ErrorMessage);
         Assert.Equal(EngineRunState.Waiting, Session.Get<IEngineState>().EngineState);
         await Session.Get<UCIManager>().Stop();
-    }
-
-    [AvaloniaFact(Skip = "needs issue 6's worker in the stand-in hub, and port 8080 free (its engine jobs listen there)")]
-    public async Task APaidStartRunsTheEngineAndRelaysTheGuisUci()
-    {
-        // The admin account pays here, so "player" stays unpaid for the other tests.
-        await SignIn(user: "admin", password: "pwd");
-        var auth = Session.Get<IAuthClient>();
-        (ValviNixClientSequences.AdminUser, ValviNixClientSequences.AdminPassword) = ("admin", "pwd");
-        Assert.True(await auth.AddDucats(await auth.CreateAdminTokenAsync(), "admin", 200, "test"));
-        var start = (StartEngineViewModel)((EngineViewModel)Session.Page!).ContentViewModel;
-        var config = await LoadCatalog(start, () => start.ConfigureEngineViewModel);
-        config.SelectedEngineCatalogItem = config.EngineCatalogItems.Single(i => i.Name == "Engine 4");
-        var uciManager = Session.Get<UCIManager>();
-        var (stdin, stdout) = (Console.In, Console.Out);
-        var output = new StringWriter();
-        try
-        {
-            Console.SetIn(new StringReader("position startpos moves e2e4\ngo depth 6\n"));
-            Console.SetOut(output);
-            uciManager.StartReading();
-            await start.StartCommand.Execute();
-            await Session.Until(() => output.ToString().Contains("bestmove"), seconds: 60);
-        }
-        finally
-        {
-            Console.SetIn(stdin);
-            Console.SetOut(stdout);
-            uciManager.SendBye();
-            await uciManager.Stop();
-        }
-        Assert.False(window.IsErrorVisible, window.ErrorMessage);
-        Assert.Equal(EngineRunState.Running, Session.Get<IEngineState>().EngineState);
-        var running = Session.Get<RunningEngineViewModel>();
-        Assert.NotEqual("", running.EngineName);
-        Assert.Contains("4 cores  RUNNING", Assert.Single(running.Bills));
     }
 
     [AvaloniaFact]

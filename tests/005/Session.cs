@@ -63,10 +63,10 @@ public class Session
 
     public static ViewModelBase? Page => Get<Router<ViewModelBase>>().Current;
 
-    /// <summary>Runs the UI thread's jobs until the condition holds (10 s at most, or the seconds given).</summary>
-    public static async Task Until(Func<bool> condition, int seconds = 10)
+    /// <summary>Runs the UI thread's jobs until the condition holds (10 s at most).</summary>
+    public static async Task Until(Func<bool> condition)
     {
-        var end = DateTime.UtcNow.AddSeconds(seconds);
+        var end = DateTime.UtcNow.AddSeconds(10);
         while (!condition())
         {
             Assert.True(DateTime.UtcNow < end, "timed out");
