@@ -44,7 +44,9 @@ class MemoryBatchService : IBatchService
     {
         lock (batches)
         {
-            if (failed) batches[batchId].FailedPositions++; else batches[batchId].CompletedPositions++;
+            // Every position counts as completed; a failed one is also counted as failed.
+            batches[batchId].CompletedPositions++;
+            if (failed) batches[batchId].FailedPositions++;
         }
         return Task.CompletedTask;
     }

@@ -50,10 +50,11 @@ public class JobTests
     }
 
     [Fact]
-    public async Task BatchOfTwoPositionsAggregatesToCompletedWithLines()
+    public async Task BatchOfTwoPositionsAggregatesToCompletedWithLinesAndABadPositionFails()
     {
         var batches = new MemoryBatchService();
         var batch = await batches.CreateBatch(new Batch { TotalPositions = 2, UpperLimitDucats = 1m, Username = "u" });
+        var broken = await batches.CreateBatch(new Batch { TotalPositions = 2, UpperLimitDucats = 1m, Username = "u" });
         var billing = new MemoryBatchBilling();
         using var host = new WorkerHost(s => s
             .AddSingleton<IBatchService>(batches).AddSingleton<IBatchBillingService>(billing)
@@ -72,6 +73,17 @@ public class JobTests
         Assert.All(results, r => Assert.NotEmpty(r.AllLines));
         Assert.True(batch.ActualCost > 0);
         Assert.Equal(1m - batch.ActualCost, billing.Refunded);
+
+        // A position the engine can't be given fails, and the batch is only partly done.
+        foreach (var (index, fen) in new[] { (0, Fen), (1, "not a position") })
+        {
+            var (id, handling) = await host.Start(new BatchPositionAnalysisJob { FEN = fen, EngineName = Engines.Name, BatchId = broken.Id, PositionIndex = index, Depth = 8 });
+            await Task.WhenAny(handling, host.Result(id));
+        }
+        end = DateTime.UtcNow.AddSeconds(60);
+        while (broken.CompletedAt == null && DateTime.UtcNow < end) await Task.Delay(100);
+        Assert.Equal(BatchStatus.PartiallyCompleted, broken.Status);
+        Assert.Equal(PositionStatus.Failed, (await batches.GetBatchResults(broken.Id)).Single(r => r.PositionIndex == 1).Status);
     }
 
     [Fact]

@@ -50,7 +50,7 @@ public class BatchResultAggregatorPostBack : GenericJobResultPostBack<BatchPosit
         try
         {
             // Determine position status based on actual result
-            bool positionFailed = result.ActualCost == 0 && result.LineInfo?.Depth == 0;
+            bool positionFailed = result.ActualCost == 0 && result.LineInfo?.Depth <= 0;
             PositionStatus status = positionFailed ? PositionStatus.Failed : PositionStatus.Completed;
             
             // Update position result
