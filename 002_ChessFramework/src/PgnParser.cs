@@ -196,7 +196,7 @@ namespace ChessFrameWork
                 return;
             }
 
-            var strMove = Regex.Replace(_strToken, "^\\d+\\.*", "");
+            var strMove = Regex.Replace(_strToken, "^\\d+\\.+", "");
             if (strMove.Length == 0)
                 return;
 

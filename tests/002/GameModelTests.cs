@@ -39,6 +39,14 @@ public class GameModelTests
     }
 
     [Fact]
+    public void PgnCastlingWrittenWithZerosReadsAsWithOs()
+    {
+        string Types(string castle, string castleLong) => string.Join(" ", PgnParser.ParseGame(
+            $"1. e4 e5 2. Nf3 Nc6 3. Bc4 Bc5 4. {castle} d6 5. d3 Be6 6. a3 Qe7 7. a4 {castleLong} *").Moves.MainLine.Moves.Select(m => (m.From, m.To, m.Type)));
+        Assert.Equal(Types("O-O", "O-O-O"), Types("0-0", "0-0-0"));
+    }
+
+    [Fact]
     public void PgnDatabaseAppendsReadsReplacesAndDeletesGamesInItsFile()
     {
         var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pgn");

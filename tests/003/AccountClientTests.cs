@@ -67,7 +67,7 @@ public class AccountClientTests : IAsyncLifetime
         string token = (await client.LoginAsync("player", "player")).Token;
         var user = await client.GetUserAsync("player", token);
         Assert.True(user.IsPremium());
-        Assert.True(user.ValidSubscriptions.Single().Expiry > DateTime.UtcNow.AddDays(29));
+        Assert.True(user.ValidSubscriptions.Single().Expiry > DateTime.Now.AddDays(29));
 
         Assert.True(await client.EndSubscription(admin, "player", AccountSubscriptionType.PREMIUM));
         Assert.False((await client.GetUserAsync("player", token)).IsPremium());
@@ -103,6 +103,29 @@ public class AccountClientTests : IAsyncLifetime
         var lost = new ValviNixClientInst();
         var ex = await Assert.ThrowsAsync<ValviNixException>(() => lost.LoginAsync("player", "player"));
         Assert.IsType<HttpRequestException>(ex.InnerException);
+    }
+
+    [Fact]
+    public async Task ConversionCountsTheDaysOfTheLocalZone()
+    {
+        string? tz = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "America/New_York");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            // 201 days and 23 hours left: 202 days, two thirds of them 134; read as UTC it would be 203 days, 135.
+            string admin = await client.CreateAdminTokenAsync();
+            await client.ExecuteAsync(new AdminSetSubscriptionRequest("player", admin)
+                { Type = AccountSubscriptionType.BASIC, Expiry = DateTime.Today.AddDays(201).AddHours(23), Days = 30 });
+            Assert.True(await client.ConvertAsync(admin, "player"));
+            var sub = (await client.ExecuteAsync(new AdminGetUserRequest("player", admin))).ValidSubscriptions.Single();
+            Assert.Equal((AccountSubscriptionType.PREMIUM, 134.0), (sub.Type, (sub.Expiry - DateTime.Today).TotalDays));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
+        }
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace ValviNix.Messages
 {
@@ -14,5 +15,12 @@ namespace ValviNix.Messages
         public int Days { get; set; }
 
         public bool AutoRenewal { get; set; }
+
+        /// <summary>The service sends the expiry in UTC; callers compare it with the local DateTime.Today / Now.</summary>
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext _ctx)
+        {
+            Expiry = Expiry.ToLocalTime();
+        }
     }
 }
