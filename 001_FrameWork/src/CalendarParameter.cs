@@ -8,7 +8,7 @@ namespace FrameWork
         public CalendarParameter(string source)
         {
             int nEnd = source.IndexOfAny(new[] { ':', ';' });
-            Name = nEnd < 0 ? source : source.Substring(0, nEnd);
+            Name = (nEnd < 0 ? source : source.Substring(0, nEnd)).TrimStart('\r', '\n');
         }
 
         public string Name { get; }

@@ -75,6 +75,7 @@ namespace FrameWork
             }
             catch (SocketException e)
             {
+                Interlocked.CompareExchange(ref m_socket, null, socket);
                 socket.Close();
                 OnConnectError(this, e.SocketErrorCode);
                 return;

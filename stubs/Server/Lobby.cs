@@ -3,7 +3,9 @@
 // reads and writes frames with the framework's own socket message. It answers LOGON from data/lobby-users.txt with
 // YOURID (six int32: id, minutes from UTC, 0, new crypt key, 0, 0) or a failure (INVALIDPASSWORD, ALREADYLOGGEDON,
 // LOCKOUT after three wrong passwords or for a locked account, GUIDDISABLED), QUERY_SERVERALIVE with SERVER_ISALIVE,
-// AREYOUALIVE with IAMALIVE, ONETIME_REQUEST with ONETIME_RESPONSE; LOGOFF and ONETIME_CLOSE end the connection.
+// AREYOUALIVE with IAMALIVE, ONETIME_REQUEST with ONETIME_RESPONSE after adding the command statistics it carries
+// ("command-frame count" lines) to data/command-stats.txt; LOGOFF and ONETIME_CLOSE end the connection, and so does
+// stopping the server.
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
@@ -20,32 +22,33 @@ public static class Lobby
 
     public static void Map(WebApplication app, string dataDir)
     {
-        var state = new LobbyState(Path.Combine(dataDir, "lobby-users.txt"));
+        var state = new LobbyState(dataDir);
         var listener = new TcpListener(IPAddress.Loopback, int.TryParse(app.Configuration["LOBBY_PORT"], out int port) ? port : 0);
         app.Lifetime.ApplicationStarted.Register(() =>
         {
             listener.Start();
             ((IApplicationBuilder)app).Properties[PortKey] = ((IPEndPoint)listener.LocalEndpoint).Port;
-            _ = AcceptAsync(listener, state);
+            _ = AcceptAsync(listener, state, app.Lifetime.ApplicationStopping);
         });
         app.Lifetime.ApplicationStopping.Register(listener.Stop);
     }
 
-    static async Task AcceptAsync(TcpListener listener, LobbyState state)
+    static async Task AcceptAsync(TcpListener listener, LobbyState state, CancellationToken stopping)
     {
         while (true)
         {
             TcpClient client;
             try { client = await listener.AcceptTcpClientAsync(); }
             catch (Exception e) when (e is SocketException or ObjectDisposedException) { return; }
-            _ = Task.Run(() => ServeAsync(client, state));
+            _ = Task.Run(() => ServeAsync(client, state, stopping));
         }
     }
 
-    static async Task ServeAsync(TcpClient client, LobbyState state)
+    static async Task ServeAsync(TcpClient client, LobbyState state, CancellationToken stopping)
     {
         string? user = null;
         using (client)
+        using (stopping.Register(client.Dispose))
         {
             try
             {
@@ -73,6 +76,7 @@ public static class Lobby
                             await WriteAsync(stream, new CSocketsMessage(SocketsMessageType.IAMALIVE, (int)ConnectId.SERVER, msg.GetIdSender()));
                             break;
                         case SocketsMessageType.ONETIME_REQUEST:
+                            state.KeepStatistics(msg.GetPDataBuf());
                             var response = new CSocketsMessage(SocketsMessageType.ONETIME_RESPONSE, (int)ConnectId.SERVER, msg.GetIdSender());
                             response.SetUserType(msg.GetUserType());
                             await WriteAsync(stream, response);
@@ -83,7 +87,7 @@ public static class Lobby
                     }
                 }
             }
-            catch (IOException) { }
+            catch (Exception e) when (e is IOException or ObjectDisposedException) { }
             finally { state.Logoff(user); }
         }
     }
@@ -120,10 +124,13 @@ public static class Lobby
         readonly HashSet<string> disabledGuids = new(StringComparer.OrdinalIgnoreCase);
         readonly ConcurrentDictionary<string, int> wrongPasswords = new(StringComparer.OrdinalIgnoreCase);
         readonly ConcurrentDictionary<string, bool> loggedOn = new(StringComparer.OrdinalIgnoreCase);
+        readonly string statsFile;
         int nextId = (int)ConnectId.SERVER;
 
-        public LobbyState(string file)
+        public LobbyState(string dataDir)
         {
+            string file = Path.Combine(dataDir, "lobby-users.txt");
+            statsFile = Path.Combine(dataDir, "command-stats.txt");
             foreach (var line in File.Exists(file) ? File.ReadAllLines(file) : [])
             {
                 var f = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -135,7 +142,8 @@ public static class Lobby
 
         public (SocketsMessageType, int, string?) Logon(LogonData logon)
         {
-            string? name = logon.GetName();
+            // the name came in byte per character; the client wrote it UTF-8 when the logon says so
+            string? name = logon.IsUTF8Name ? System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Latin1.GetBytes(logon.GetName())) : logon.GetName();
             if (disabledGuids.Contains(logon.GetGuid().ToString()))
                 return (SocketsMessageType.GUIDDISABLED, 0, name);
             if (logon.GetLoginMode() != LogonData.LOGINMODE_GUEST)
@@ -157,6 +165,15 @@ public static class Lobby
             }
             else name = null; // guests share names
             return (SocketsMessageType.YOURID, Interlocked.Increment(ref nextId), name);
+        }
+
+        /// <summary>Adds the command statistics of a one-time request (version, count, then name and count each).</summary>
+        public void KeepStatistics(DataBuffer buf)
+        {
+            buf.Rewind();
+            new VersionCode().ReadFromDataBuffer(buf);
+            var lines = Enumerable.Range(0, buf.ReadInt()).Select(_ => buf.ReadString() + " " + buf.ReadInt()).ToList();
+            lock (statsFile) File.AppendAllLines(statsFile, lines);
         }
 
         public void Logoff(string? name)

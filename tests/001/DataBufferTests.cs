@@ -1,3 +1,4 @@
+using ComponentAce.Compression.Libs.zlib;
 using FrameWork;
 using Xunit;
 
@@ -112,5 +113,15 @@ public class DataBufferTests
         TextParser.DecompressData(packed, out byte[] unpacked);
         Assert.True(packed.Length < text.Length / 4);
         Assert.Equal(text, unpacked);
+        packed[packed.Length / 2] ^= 0xFF;
+        Assert.Throws<ZStreamException>(() => TextParser.DecompressData(packed, out _));
+    }
+
+    [Fact]
+    public void CalendarTextFindsEveryParameter()
+    {
+        var parameters = new CalendarParameters("DTSTART:20240101T100000\r\nSUMMARY:Game night");
+        Assert.True(parameters.ContainsKey("DTSTART"));
+        Assert.True(parameters.ContainsKey("SUMMARY"));
     }
 }

@@ -1,6 +1,7 @@
 using FrameWork;
 using FrameWork.SSubFrmwrk;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using StandIn;
 using Xunit;
 using LobbyManager = FrameWork.SSubFrmwrk.LobbyManager;
@@ -53,9 +54,9 @@ public class LobbyTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task LobbyLogsOnAndKnowsItsId()
+    public async Task LobbyLogsOnANonAsciiUserAndKnowsItsId()
     {
-        var lobby = new TestLobby(new AuthenticationData("alice", "alice-pw"), port);
+        var lobby = new TestLobby(new AuthenticationData("jörg", "joerg-pw"), port);
         lobby.Connect();
 
         YourIdData id = await lobby.IdReceived.Task.WaitAsync(Wait);
@@ -71,6 +72,8 @@ public class LobbyTests : IAsyncLifetime
         lobby.Connect();
 
         await lobby.InvalidPassword.Task.WaitAsync(Wait);
+        await Task.Delay(500);
+        Assert.False(lobby.Unreachable.Task.IsCompleted);
         Assert.Equal(2, lobby.ForcedLogoffPopCount);
         Assert.False(lobby.GetLogonClientConnection().HasIdReceived());
         lobby.LogOut();
@@ -103,6 +106,30 @@ public class LobbyTests : IAsyncLifetime
             buf.Rewind();
             return buf.ReadInt() == 0;
         });
+        string stats = Path.Combine(app.Services.GetRequiredService<EngineHub.Data>().Dir, "command-stats.txt");
+        Assert.Contains("M_LOGIN-LoginFrame 1", File.ReadAllText(stats));
+    }
+
+    [Fact]
+    public async Task AStoppedServerIsUnreachableAndReconnectsQuietly()
+    {
+        var lobby = new TestLobby(new AuthenticationData("alice", "alice-pw"), port);
+        var lost = new TaskCompletionSource();
+        int nLost = 0;
+        lobby.OnLostConnect += (s, e) => { if (++nLost == 2) lost.TrySetResult(); };
+        lobby.Connect();
+        await lobby.IdReceived.Task.WaitAsync(Wait);
+        await app.StopAsync();
+
+        var late = new TestLobby(new AuthenticationData("alice", "alice-pw"), port);
+        late.Connect();
+        await late.Unreachable.Task.WaitAsync(Wait);
+        late.LogOut();
+        // a reconnect every 5 s: the second one disconnects a connection that never connected
+        await lost.Task.WaitAsync(3 * Wait);
+        await Task.Delay(300);
+        Assert.False(lobby.IsConnected);
+        lobby.LogOut();
     }
 
     static async Task Until(Func<bool> done)
@@ -130,6 +157,7 @@ public class LobbyTests : IAsyncLifetime
     {
         public readonly TaskCompletionSource<YourIdData> IdReceived = new();
         public readonly TaskCompletionSource InvalidPassword = new();
+        public readonly TaskCompletionSource Unreachable = new();
         public int ForcedLogoffPopCount;
         public int PingsAnswered => m_nConnectQueriesAnswered;
 
@@ -149,6 +177,6 @@ public class LobbyTests : IAsyncLifetime
         public void OnGuidDisabled(LobbyManager lobbyManager) { }
         public void OnReceiveIdTimeout(LobbyManager lobbyManager) { }
         public void OnAccessDenied(LobbyManager lobbyManager) { }
-        public void OnUnreachable(LobbyManager _lobbyManager) { }
+        public void OnUnreachable(LobbyManager _lobbyManager) => Unreachable.TrySetResult();
     }
 }

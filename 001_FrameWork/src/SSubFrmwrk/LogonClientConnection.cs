@@ -177,20 +177,23 @@ namespace FrameWork.SSubFrmwrk{
                         return true;
                     case SocketsMessageType.INVALIDPASSWORD:
                         HandleInvalidPassword();
-                        return true;
+                        break;
                     case SocketsMessageType.ALREADYLOGGEDON:
                         HandleAlreadyLoggedOn();
-                        return true;
+                        break;
                     case SocketsMessageType.ACCOUNTLOCKOUT:
                         HandleAccountLockout();
-                        return true;
+                        break;
                     case SocketsMessageType.GUIDDISABLED:
                         HandleGuidDisabled();
-                        return true;
+                        break;
                     default:
                         // Returning false leaves an unknown type for the caller to handle.
                         return false;
                 }
+                // A refusal ends the logon: the link the server closes after it is no error.
+                m_bShutdown = true;
+                return true;
             }
         }
 
@@ -289,7 +292,7 @@ namespace FrameWork.SSubFrmwrk{
         {
             Logger.Debug(TAG, "TryReconnect");
 
-            if (m_logonLstnr != null)
+            if (m_logonLstnr != null && !m_bShutdown)
             {
                 m_logonLstnr.OnUnreachable(this);
             }

@@ -68,6 +68,7 @@ namespace ComponentAce.Compression.Libs.zlib
                 }
                 catch (InvalidDataException e)
                 {
+                    m_inflateBuf = null;
                     throw new ZStreamException(e.Message);
                 }
                 m_inflateBuf = null;
