@@ -34,19 +34,23 @@ public class JobTests
     }
 
     [Fact]
-    public async Task InfiniteJobStopsWhenItsRegistryEntryIsDeleted()
+    public async Task InfiniteAndUnboundedPositionJobsStopWhenTheirRegistryEntryIsDeleted()
     {
         using var host = new WorkerHost();
-        var (id, _) = await host.Start(new InfiniteAnalysisJob { FEN = Fen, EngineName = Engines.Name, Users = 1 });
-        var end = DateTime.UtcNow.AddSeconds(30);
-        while (!(await host.Registry.GetProgresses(id)).Any() && DateTime.UtcNow < end) await Task.Delay(100);
-        Assert.Null(await host.Registry.GetResult(id));
+        // A position job with neither depth nor move time searches until it is stopped.
+        foreach (AAnalysisJob job in new AAnalysisJob[] { new InfiniteAnalysisJob { FEN = Fen, EngineName = Engines.Name, Users = 1 }, new PositionAnalysisJob { FEN = Fen } })
+        {
+            var (id, _) = await host.Start(job);
+            var end = DateTime.UtcNow.AddSeconds(30);
+            while (!(await host.Registry.GetProgresses(id)).Any() && DateTime.UtcNow < end) await Task.Delay(100);
+            Assert.Null(await host.Registry.GetResult(id));
 
-        await host.Registry.DeleteJob(id);
+            await host.Registry.DeleteJob(id);
 
-        var result = Assert.IsType<InfiniteJobResult>(await host.Result(id, 10));
-        Assert.True(result.LineInfo.Depth > 0);
-        Assert.True((await host.Registry.GetJob(id))!.IsDeleted);
+            var result = Assert.IsAssignableFrom<AnalysisJobResult>(await host.Result(id, 10));
+            Assert.True(result.LineInfo.Depth > 0);
+            Assert.True((await host.Registry.GetJob(id))!.IsDeleted);
+        }
     }
 
     [Fact]
@@ -112,6 +116,19 @@ public class JobTests
         Assert.Equal(new Dictionary<string, long> { ["Worker"] = 2, ["Scaler"] = 1 }, sources.Sources);
         var next = Assert.IsType<ReportJob>(await host.Services.GetRequiredService<AnalysisCluster.Shared.JobRegistry.IJobProvider>().GetNext(0));
         Assert.Equal(day.AddDays(2).AddHours(6), next.DontStartBefore);
+    }
+
+    [Fact]
+    public void ReportSumAddsTheCountsOfKeysInEither()
+    {
+        var sum = new[]
+        {
+            new Report { EventCounts = { [1010] = 2, [2001] = 1 }, JobTimesCores = { [2] = new() { [5] = 1 } } },
+            new Report { EventCounts = { [1010] = 3 }, JobTimesCores = { [2] = new() { [5] = 2 }, [4] = new() { [5] = 4 } } },
+        }.SumReports();
+
+        Assert.Equal(new Dictionary<int, long> { [1010] = 5, [2001] = 1 }, sum.EventCounts);
+        Assert.Equal(new Dictionary<int, long> { [5] = 7 }, sum.JobTimes);
     }
 }
 

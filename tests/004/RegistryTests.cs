@@ -54,7 +54,7 @@ public class RegistryTests
 
             var updates = new List<AAnalysisJob>();
             Task watching = registry.WatchJob(id, updates.Add);
-            await Task.Delay(300); // the watcher's first look, before the job changes
+            await Task.Delay(2500); // the watcher's first looks, while the job does not change: no update
             await registry.AddProgress(new PositionAnalysisJobResult { JobId = id, FEN = "f" });
             await registry.AddResult(new PositionAnalysisJobResult { JobId = id, FEN = "f" });
             await registry.EnsureFinished(job).WaitAsync(TimeSpan.FromSeconds(5));

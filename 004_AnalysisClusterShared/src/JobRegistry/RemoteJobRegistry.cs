@@ -172,7 +172,10 @@ public class RemoteJobRegistry : IJobRegistry
             {
                 var job = await GetJob(jobId);
                 if (job == null) return;
-                string json = JsonSerializer.Serialize(job, JsonSerializerOpts.Default);
+                // The clock-computed TimeSinceCreation changes every poll, so it is left out of the comparison.
+                var node = JsonSerializer.SerializeToNode(job, JsonSerializerOpts.Default)!.AsObject();
+                node.Remove(nameof(AAnalysisJob.TimeSinceCreation));
+                string json = node.ToJsonString();
                 if (last != null && json != last) updateAction(job);
                 last = json;
                 if (job.IsFinished || job.IsDeleted) return;

@@ -26,6 +26,22 @@ public static partial class DictionaryHelpers
         return sum;
     }
 
+    public static Dictionary<TKey, TValue> AddDictionaries<TKey, TValue>(
+        IDictionary<TKey, TValue> left, IDictionary<TKey, TValue> right)
+        where TValue : INumber<TValue>
+    {
+        Dictionary<TKey, TValue> sum = new(left);
+        foreach (var keyValue in right)
+        {
+            if (!sum.ContainsKey(keyValue.Key))
+                sum.Add(keyValue.Key, TValue.Zero);
+
+            sum[keyValue.Key] += keyValue.Value;
+        }
+
+        return sum;
+    }
+
     /// <summary>
     /// Work times per key are added as seconds, so the ratio is recomputed from the totals rather
     /// than averaged.

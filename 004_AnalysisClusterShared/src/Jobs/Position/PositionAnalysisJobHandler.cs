@@ -40,12 +40,15 @@ public class PositionAnalysisJobHandler : GenericJobHandler<PositionAnalysisJob,
 
     public override async Task UpdateJob(PositionAnalysisJob job)
     {
-        
+        if (job.IsDeleted || job.IsFinished)
+        {
+            engine.Stop();
+        }
     }
 
     public override async Task Stop()
     {
-        
+        engine.Stop();
     }
 
     /// <summary>
