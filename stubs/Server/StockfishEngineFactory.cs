@@ -1,19 +1,24 @@
 // Stand-in for the worker host's engine installation: nothing in the five parts implements IChessEngineFactory or
 // IChessEngineMeta. It maps an engine name to an executable (default `stockfish`, found on PATH or in /usr/games) and
-// starts it through 002's ProcessUCIEngine.
+// starts it through 002's ProcessUCIEngine. As the installation it owns the engine processes: a worker host makes one
+// per job, it attaches the job's analysis cache listener to the engines it hands out and kills them when disposed.
 using ChessFramework;
 using ChessFrameWork;
 
 namespace StandIn;
 
-public class StockfishEngineFactory : IChessEngineFactory, IChessEngineMeta
+public class StockfishEngineFactory : IChessEngineFactory, IChessEngineMeta, IDisposable
 {
     private readonly IReadOnlyDictionary<string, string> executables;
+    private readonly IChessEngineListener? listener;
+    private readonly List<IChessEngine> engines = new();
 
     /// <param name="executables">engine name -> executable; names not listed start `stockfish`</param>
-    public StockfishEngineFactory(IReadOnlyDictionary<string, string>? executables = null)
+    /// <param name="listener">attached to every engine handed out (the worker's AnalysisCacheEngineListener)</param>
+    public StockfishEngineFactory(IReadOnlyDictionary<string, string>? executables = null, IChessEngineListener? listener = null)
     {
         this.executables = executables ?? new Dictionary<string, string>();
+        this.listener = listener;
     }
 
     public IChessEngine CreateEngine(CreateEngineOptions createEngineOptions)
@@ -26,7 +31,18 @@ public class StockfishEngineFactory : IChessEngineFactory, IChessEngineMeta
         var ready = new TaskCompletionSource<bool>();
         engine.PrepareAsync(ok => ready.TrySetResult(ok));
         ready.Task.Wait(TimeSpan.FromSeconds(30));
+        if (listener != null)
+            engine.AddListener(listener);
+        lock (engines)
+            engines.Add(engine);
         return engine;
+    }
+
+    /// <summary>Kills the engine processes it started.</summary>
+    public void Dispose()
+    {
+        lock (engines)
+            engines.ForEach(engine => engine.ForceQuit());
     }
 
     private static string FindExecutable(string exe)

@@ -2,14 +2,13 @@
 // instance metadata calls of AwsSpotEvictionDetector (a session token, then the instance action: 404 while none is set).
 // A test's own PUT of an action body to the instance-action path schedules an eviction. It also serves the
 // /api/jobs/... routes that RemoteJobRegistry calls, over the project's own InMemoryJobRegistry, and is the worker host
-// that runs the engine hub's jobs (RunNext): 004's handlers from DI, an engine factory over stockfish, PUBLIC_IP=127.0.0.1,
-// and the analysis cache in memory (InMemoryAnalysisCache).
+// that runs the engine hub's jobs (RunNext): 004's handlers from DI, an engine factory over stockfish per job (its engines
+// end with the job), PUBLIC_IP=127.0.0.1, and the analysis cache in memory (InMemoryAnalysisCache).
 using System.Text.Json;
 using AnalysisCluster.Shared;
 using AnalysisCluster.Shared.AnalysisCache;
 using AnalysisCluster.Shared.JobRegistry;
 using AnalysisCluster.Shared.Jobs;
-using AnalysisCluster.Shared.Jobs.Dedicated;
 using AnalysisCluster.Shared.ResultPostBacks;
 using ChessFrameWork;
 
@@ -26,11 +25,13 @@ public static class Worker
         Environment.SetEnvironmentVariable("PUBLIC_IP", Environment.GetEnvironmentVariable("PUBLIC_IP") ?? "127.0.0.1");
         services.AddSingleton<InMemoryJobRegistry>();
         services.AddSingleton<IJobRegistry>(sp => sp.GetRequiredService<InMemoryJobRegistry>());
-        services.AddSingleton<IChessEngineFactory>(new StockfishEngineFactory());
+        // One engine installation per job's scope: the handler's cache listener is on its engines, which end with the scope.
+        services.AddScoped<AnalysisCacheEngineListener>();
+        services.AddScoped<IChessEngineFactory>(sp => new StockfishEngineFactory(listener: sp.GetRequiredService<AnalysisCacheEngineListener>()));
+        services.AddTransient(sp => sp.GetRequiredService<IChessEngineFactory>().CreateEngine("stockfish"));
         services.AddSingleton<IAnalysisCache, InMemoryAnalysisCache>();
-        services.AddTransient<AnalysisCacheEngineListener>();
         services.AddSingleton(new HttpClient());
-        services.AddTransient<DedicatedJobHandler>();
+        foreach (Type handlerType in register.GetHandlerTypes()) services.AddTransient(handlerType);
     }
 
     static JobHandlerRegister CreateRegister()
@@ -43,7 +44,8 @@ public static class Worker
     /// <summary>
     /// Takes the next queued job and runs it as a worker: its handler from JobHandlerRegister and DI, its progress and
     /// result through a PostBackPipePostBack into the registry, and the registry's updates of the job (such as
-    /// deletion) to the handler.
+    /// deletion) to the handler; the server's shutdown stops it. The queued jobs behind it run too. When the job has
+    /// ended (its result or deletion) the scope ends, and with it the job's engines.
     /// </summary>
     public static async Task RunNext(IServiceScopeFactory scopes)
     {
@@ -51,10 +53,13 @@ public static class Worker
         var registry = scope.ServiceProvider.GetRequiredService<InMemoryJobRegistry>();
         AAnalysisJob job = (await registry.GetNext(0))!;
         if (job is NullJob) return;
+        _ = Task.Run(() => RunNext(scopes));
         var handler = (IJobHandler)scope.ServiceProvider.GetRequiredService(register[job.GetType()]);
         var pipe = PostBackPipePostBack<JobResult>.Builder.SetJobId(job.JobId).WriteToJobRegistry(registry).Build();
-        _ = registry.WatchJob(job, updated => handler.UpdateJob(updated));
+        Task ended = registry.WatchJob(job, updated => handler.UpdateJob(updated));
+        using var stopping = scope.ServiceProvider.GetRequiredService<IHostApplicationLifetime>().ApplicationStopping.Register(() => handler.Stop());
         await handler.Handle(job, pipe);
+        await ended;
     }
 
     public static void Map(WebApplication app, string dataDir)

@@ -163,4 +163,36 @@ public class DedicatedJobTests
         await handling.WaitAsync(TimeSpan.FromSeconds(10));
         Assert.IsType<DedicatedJobResult>(await host.Registry.GetResult(id));
     }
+
+    /// <summary>The stockfish processes this process started.</summary>
+    static int[] OwnEngines() => System.Diagnostics.Process.GetProcessesByName("stockfish")
+        .Where(p => { try { return File.ReadAllText($"/proc/{p.Id}/stat").Split(' ')[3] == $"{Environment.ProcessId}"; } catch (IOException) { return false; } })
+        .Select(p => p.Id).ToArray();
+
+    [Fact]
+    public async Task StandInWorkerCachesADedicatedJobsLinesAndEndsItsEngineWithTheJob()
+    {
+        var (app, _) = await StandIn.StandInServer.StartAsync();
+        await using var _ = app;
+        var registry = app.Services.GetRequiredService<AnalysisCluster.Shared.JobRegistry.InMemoryJobRegistry>();
+        int[] before = OwnEngines();
+        Guid id = await registry.AddJob(new DedicatedJob { ConnectionId = "c1", EngineName = Engines.Name, WriteToAnalysisCache = true });
+        Task running = StandIn.Worker.RunNext(app.Services.GetRequiredService<IServiceScopeFactory>());
+
+        DedicatedJobReadyResult? ready;
+        while ((ready = (await registry.GetProgresses(id)).OfType<DedicatedJobReadyResult>().FirstOrDefault()) == null && !running.IsCompleted)
+            await Task.Delay(50);
+        using var client = new TcpClient();
+        await client.ConnectAsync(ready!.EngineIpString, ready.EnginePort);
+        using var reader = new StreamReader(client.GetStream());
+        await new StreamWriter(client.GetStream()) { AutoFlush = true }.WriteAsync("position startpos\ngo depth 5\n");
+        while ((await reader.ReadLineAsync().WaitAsync(TimeSpan.FromSeconds(30)))?.StartsWith("bestmove") == false) { }
+        int[] started = OwnEngines().Except(before).ToArray();
+        Assert.True(await app.Services.GetRequiredService<AnalysisCluster.Shared.AnalysisCache.IAnalysisCache>().Count() > 0);
+
+        await registry.DeleteJob(id);
+        await running.WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.Single(started);
+        Assert.Empty(OwnEngines().Intersect(started));
+    }
 }
