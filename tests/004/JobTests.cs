@@ -38,7 +38,8 @@ public class JobTests
     {
         using var host = new WorkerHost();
         // A position job with neither depth nor move time searches until it is stopped.
-        foreach (AAnalysisJob job in new AAnalysisJob[] { new InfiniteAnalysisJob { FEN = Fen, EngineName = Engines.Name, Users = 1 }, new PositionAnalysisJob { FEN = Fen } })
+        foreach (var (job, resultType) in new (AAnalysisJob, Type)[]
+            { (new InfiniteAnalysisJob { FEN = Fen, EngineName = Engines.Name, Users = 1 }, typeof(InfiniteJobResult)), (new PositionAnalysisJob { FEN = Fen }, typeof(PositionAnalysisJobResult)) })
         {
             var (id, _) = await host.Start(job);
             var end = DateTime.UtcNow.AddSeconds(30);
@@ -48,6 +49,7 @@ public class JobTests
             await host.Registry.DeleteJob(id);
 
             var result = Assert.IsAssignableFrom<AnalysisJobResult>(await host.Result(id, 10));
+            Assert.IsType(resultType, result);
             Assert.True(result.LineInfo.Depth > 0);
             Assert.True((await host.Registry.GetJob(id))!.IsDeleted);
         }
