@@ -56,7 +56,7 @@ public class LobbyTests : IAsyncLifetime
     [Fact]
     public async Task LobbyLogsOnANonAsciiUserAndKnowsItsId()
     {
-        var lobby = new TestLobby(new AuthenticationData("jörg", "joerg-pw"), port);
+        var lobby = new TestLobby(new AuthenticationData("jörg", "jörg-pw"), port);
         lobby.Connect();
 
         YourIdData id = await lobby.IdReceived.Task.WaitAsync(Wait);
