@@ -254,6 +254,7 @@ namespace A3Bridge {
 		/// step blocks all others.
 		/// </summary>
 		private static bool bRecursive = false;
+		private static readonly object s_guardLock = new object();
 
 		private int m_nState = A3STATE_IDLE;
 		private bool m_bStop = false;
@@ -320,6 +321,7 @@ namespace A3Bridge {
 				if (Environment.TickCount - startTime > 30000)
 					m_bStop = true;
 			}
+			m_timerPeriodic.Dispose();
 
 			return true;
 		}
@@ -332,17 +334,20 @@ namespace A3Bridge {
 		//////////////////////////////////////////////////////////////////////////////////////////
 		public void PeriodicWorkHdl(System.Object o)
 		{
-			if (bRecursive)
-				return;
+			lock (s_guardLock)
+			{
+				if (bRecursive)
+					return;
 
-			bRecursive = true;
+				bRecursive = true;
+			}
 
 			switch (m_nState)
 			{
 				case A3STATE_CONNECT:
 					Logger.Debug(TAG, "Connecting...");
+					m_nState = A3STATE_WAITCONNECT;
 					DoLogOn();
-					m_nState++;
 					break;
 				case A3STATE_SEND1:
 					// The A3 message is built here with SERVER and NONE as its IDs, and
@@ -359,8 +364,8 @@ namespace A3Bridge {
 					pBuffer.WriteString(m_strMsg);
 					m_aNetAddress.WriteToDataBuffer(pBuffer);
 
+					m_nState = A3STATE_SEND2;
 					m_pClient.Send(stringMsg);
-					m_nState++;
 					break;
 				case A3STATE_LOGOFF:
 					DoLogOff();
@@ -377,7 +382,10 @@ namespace A3Bridge {
 					break;
 			}
 
-			bRecursive = false;
+			lock (s_guardLock)
+			{
+				bRecursive = false;
+			}
 		}
 
 		public void HandleStringMsg(String strMsg)
