@@ -122,7 +122,7 @@ namespace FrameWork
 
         public void PostActivity(ACTIVITYTYPE aType, string strContext)
         {
-            aMode = AccountManagerMode.AccountManagerMode_Authorize;
+            aMode = AccountManagerMode.AccountManagerMode_PostActivity;
             m_aActivityType = aType;
             m_strContext = strContext;
 
