@@ -32,7 +32,8 @@ namespace FrameWork
         public static TEnum ReadShort<TEnum>(byte[] _buf, ref int _inx)
             where TEnum : IConvertible
         {
-            return (TEnum)(object)ReadShort(_buf, ref _inx);
+            short v = ReadShort(_buf, ref _inx);
+            return typeof(TEnum).IsEnum ? (TEnum)Enum.ToObject(typeof(TEnum), v) : (TEnum)(object)v;
         }
 
         public static short ReadShort(byte[] _buf, ref int _inx)
