@@ -43,15 +43,15 @@ namespace FrameWork
             {
                 strDurationImage = "full100.png";
             }
-            else if (m_fSecondsViewed < m_nDurationMinutes/4 )
+            else if (m_fSecondsViewed < m_nDurationMinutes * 60.0f / 4 )
             {
                 strDurationImage = "full75.png";
             }
-            else if (m_fSecondsViewed < m_nDurationMinutes / 2)
+            else if (m_fSecondsViewed < m_nDurationMinutes * 60.0f / 2)
             {
                 strDurationImage = "full50.png";
             }
-            else if (m_fSecondsViewed < (m_nDurationMinutes / 4) * 3)
+            else if (m_fSecondsViewed < (m_nDurationMinutes * 60.0f / 4) * 3)
             {
                 strDurationImage = "full25.png";
             }
