@@ -218,7 +218,7 @@ namespace FrameWork
             _dct.Add(2072, 00);  //ro-MD     MD     UTF-8           Romanian Moldova                            
             _dct.Add(1048, 1250);  //ro-RO     RO     Windows-1250    Romanian Romania                            
             _dct.Add(1049, 1251);  //ru        RU     Windows-1251    Russian                                     
-            _dct.Add(2073, 0);  //ru-MD     MD     Windows-1251    Russian Moldova                             
+            _dct.Add(2073, 1251);  //ru-MD     MD     Windows-1251    Russian Moldova                             
             _dct.Add(1083, 00);  //se        NO     UTF-8           Sami (Lappish)                              
             _dct.Add(1103, 00);  //sa        IN     UTF-8           Sanskrit                                    
             _dct.Add(3098, 1251);  //sr-SP-Cyrl        Windows-1251    Serbian Cyrillic                            
