@@ -189,7 +189,7 @@ namespace FrameWork {
 	    #endregion
 		#region ping client
 		/// <summary>
-		/// Does nothing unless connected. Each call makes a new 3 second timer without disposing
+		/// Does nothing unless connected. Each call makes a new 3 second timer and disposes
 		/// the one before.
 		/// </summary>
 		public void PingClient(int idClient, int idSession)
@@ -203,6 +203,8 @@ namespace FrameWork {
 				m_nClientPingTickCount = Environment.TickCount;
 				// The first fire is after 3 seconds; the handler disposes the timer so it fires
 				// once.
+				if (m_pPingTimer != null)
+					m_pPingTimer.Dispose();
 				m_pPingTimer = new Timer(PingTimeoutHdl, null, TimeSpan.FromSeconds(3), TimeSpan.FromMilliseconds(3000));
 			}
 		}
@@ -604,8 +606,11 @@ namespace FrameWork {
 			{
 				if (bInChange)
 				{
-					GetLocalPlayerItem().SetAuthenticationData(m_pAuthenticationData);
-					m_pWinLink.Alert("Password changed");
+					if (nResult > 0)
+					{
+						GetLocalPlayerItem().SetAuthenticationData(m_pAuthenticationData);
+						m_pWinLink.Alert("Password changed");
+					}
 			    }
 				else
 				{

@@ -550,8 +550,11 @@ namespace FrameWork.SSubFrmwrk
         {
             if (m_bInChange)
             {
-                GetLocalPlayerItem().SetAuthenticationData(m_pAuthenticationData);
-                m_alertListener.Alert("Password changed");
+                if (_nResult > 0)
+                {
+                    GetLocalPlayerItem().SetAuthenticationData(m_pAuthenticationData);
+                    m_alertListener.Alert("Password changed");
+                }
             }
             else if (_nResult > 0)
             { //Accept
