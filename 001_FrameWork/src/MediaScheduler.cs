@@ -39,6 +39,7 @@ namespace FrameWork
 
 	    public void Add(JPGChunk aJPGChunk)
 	    {
+		    lock (qVideoFrames)
 		    for (int i = 0; i < aJPGChunk.m_vecFrames.Count; i++)
 		    {
 			    qVideoFrames.Enqueue(aJPGChunk.m_vecFrames.ElementAt(i));
@@ -74,6 +75,7 @@ namespace FrameWork
 		    JPGChunk aJPGChunk = new JPGChunk();
 
 	    	
+		    lock (qVideoFrames)
 		    while (qVideoFrames.Count > 0)
 		    {
 			    VideoFrame aFrame = qVideoFrames.Peek();
