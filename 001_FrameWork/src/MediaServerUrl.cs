@@ -14,12 +14,14 @@ namespace FrameWork
 
 		public void WriteToDataBuffer(DataBuffer rBuf)
 		{
-			// m_aPubPointData is never created here, so it must be assigned before writing or
-			// reading.
+			// m_aPubPointData is not created by the constructor, so it must be assigned before
+			// writing; reading creates it when absent.
 			m_aPubPointData.WriteToDataBuffer(rBuf);
 		}
 		public Boolean ReadFromDataBuffer(DataBuffer rBuf)
 		{
+			if (m_aPubPointData == null)
+				m_aPubPointData = new CBPubPointData();
 			m_aPubPointData.ReadFromDataBuffer(rBuf);
 
 			return true;
