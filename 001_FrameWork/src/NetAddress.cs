@@ -88,6 +88,7 @@ namespace FrameWork
         public void SetPort(int nPort)
         {
             m_nPort = nPort;
+            addr.sin_port = (ushort)(((nPort & 0xFF) << 8) | (nPort >> 8));    // convert to network byte order
         }
 
         /// <summary>
@@ -138,6 +139,7 @@ namespace FrameWork
             addr.sin_family = aBuf.ReadShort();
             // The port is kept in network byte order as stored on the wire.
             addr.sin_port = aBuf.ReadUShort();
+            m_nPort = ((addr.sin_port & 0xFF) << 8) | (addr.sin_port >> 8);    // convert back to host byte order
             addr.sin_addr.S_un_b.s_b1 = aBuf.ReadByte();
             addr.sin_addr.S_un_b.s_b2 = aBuf.ReadByte();
             addr.sin_addr.S_un_b.s_b3 = aBuf.ReadByte();
