@@ -22,7 +22,7 @@ namespace FrameWork
         /// <param name="nTimeoutSecs">The n timeout secs.</param>
         public OnlineClientConnection(AuthenticationData rAD, NetAddress rAddr, int nTimeoutSecs) : base(rAD, rAddr, nTimeoutSecs)
         {
-            // Copies m_nId at construction time; later id changes do not update this value.
+            // Copies m_nId at construction time; IdReceived updates this value after login.
             m_nOnlineId = m_nId;
         }
 
@@ -66,6 +66,7 @@ namespace FrameWork
             // Replaces the base behavior, so m_bIdReceived and the lobby manager are not touched
             // on this path.
             m_nId = rIdData.m_nId;
+            m_nOnlineId = rIdData.m_nId;
             if (m_pOnlineManager != null)
             {
                 m_pOnlineManager.IdReceived(rIdData);
