@@ -15,7 +15,7 @@ namespace FrameWork
             try
             {
                 DateTime aNow = DateTime.Now;
-                using (StreamWriter aFile = new StreamWriter("c:\\users\\appuser\\Online" + aNow.ToShortDateString() + ".txt", true))
+                using (StreamWriter aFile = new StreamWriter("c:\\users\\appuser\\Online" + aNow.ToShortDateString().Replace('/', '-') + ".txt", true))
                 {
                     aFile.WriteLine(aNow.ToLongTimeString() + ": " + strMsg);
                 }
