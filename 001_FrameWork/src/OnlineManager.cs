@@ -135,9 +135,13 @@ namespace FrameWork
         /// </summary>
         public void Destroy()
         {
-            // Destroy disposes the periodic timer and logs off but leaves the maintenance timer
-            // running.
+            // Destroy disposes the periodic and maintenance timers and logs off.
             m_bLoggedOff = true;
+            if (m_pTimerWaitForMaintenance != null)
+            {
+                m_pTimerWaitForMaintenance.Dispose();
+                m_pTimerWaitForMaintenance = null;
+            }
             if (m_timerPeriodic != null)
             {
                 m_timerPeriodic.Dispose();
