@@ -24,6 +24,7 @@ namespace FrameWork
         /// every other tick is skipped, from the timer or from the ExecuteCommand loop.
         /// </summary>
         static bool bRecursive;
+        static readonly object bRecursiveLock = new object();
 
         private int m_nState;
         private bool m_bStop;
@@ -86,16 +87,20 @@ namespace FrameWork
                     m_bStop = true;
                 }
             }
+            m_timerPeriodic.Dispose();
 
             return true;
         }
 
         public void PeriodicWorkHdl(object o)
         {
-            if (bRecursive)
-                return;
+            lock (bRecursiveLock)
+            {
+                if (bRecursive)
+                    return;
 
-            bRecursive = true;
+                bRecursive = true;
+            }
 
 
             // WAITCONNECT, LOGON and SEND2 have no case here. OnConnected, OnIdReceived and
@@ -104,9 +109,9 @@ namespace FrameWork
             {
                 case A3STATE_CONNECT:
                     OnlineDumper.Out("Connecting...");
+                    // CONNECT becomes WAITCONNECT before the connect, so OnConnected finds it.
+                    m_nState = A3STATE_WAITCONNECT;
                     DoLogOn();
-                    // CONNECT becomes WAITCONNECT.
-                    m_nState++;
                     break;
                 case A3STATE_SEND1:
                                 // The message id comes from the transfer, the sender is 0 and the
@@ -118,9 +123,9 @@ namespace FrameWork
                
 
 
+                    // SEND1 becomes SEND2 before the send, so a quick reply is not dropped.
+                    m_nState = A3STATE_SEND2;
                 m_pClient.Send(aStringMsg);
-                    // SEND1 becomes SEND2, then waits for the reply.
-                    m_nState++;
                     break;
                 // LOGOFF, STOP and DISPOSE take one tick each.
                 case A3STATE_LOGOFF:
