@@ -95,9 +95,10 @@ namespace FrameWork.SSubFrmwrk
             // completes at most one call, and the completed waiter is removed.
             for (int i = 0; i < lstCtxs.Count; i++)
             {
-                if (lstCtxs[i].HandleMessage(_msg))
+                var ctx = lstCtxs[i];
+                if (ctx.HandleMessage(_msg))
                 {
-                    lstCtxs.RemoveAt(i);
+                    lstCtxs.Remove(ctx);
                     return true;
                 }
             }
