@@ -154,7 +154,7 @@ namespace FrameWork
 
 		private int Read(byte[] buffer, int offset, int count)
 		{
-			while (!m_bClosed)
+			while (true)
 			{
 				Monitor.Enter(this);
 				if (m_pRdr < m_pWri)
@@ -166,12 +166,15 @@ namespace FrameWork
 					Monitor.Exit(this);
 					return newRd;
 				}
+				if (m_bClosed)
+				{
+					Monitor.Exit(this);
+					return 0;
+				}
 				m_evtSmthng.Reset();
 				Monitor.Exit(this);
 				m_evtSmthng.WaitOne();
 			}
-
-			return 0;
 		}
 
 		private void Write(byte[] buffer, int offset, int count)
