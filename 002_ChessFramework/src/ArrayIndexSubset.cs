@@ -119,7 +119,7 @@ namespace ChessFrameWork
 
 		public void WriteToDataBuffer(DataBuffer _pDataBuf)
 		{
-			using(_pDataBuf.BeginRead())
+			using(_pDataBuf.BeginWrite())
 			{
 				_pDataBuf.WriteBool(this.m_bStableIds);
 				_pDataBuf.WriteInt(this.m_lstIndexes.Count);
