@@ -439,12 +439,11 @@ namespace ChessFrameWork
         }
 
         /// <summary>
-        /// Includes flags, which Equals ignores, so equal items with different flags can hash
-        /// differently.
+        /// Uses the same fields as Equals, so equal items hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return m_idChallenger ^ m_idToBeChallenged ^ m_nFlags ^ m_clockParams.GetHashCode();
+            return m_idChallenger ^ m_idToBeChallenged ^ m_clockParams.GetHashCode();
         }
 
         public RatingType RatingType { 
