@@ -76,7 +76,8 @@ namespace ChessFrameWork
         {
             DataBuffer bb = aMsg.GetPDataBuf();
             bb.Rewind();
-            ReadFromDataBuffer(bb);
+            if (!ReadFromDataBuffer(bb))
+                throw new System.IO.InvalidDataException("Player profile message could not be read.");
         }
 
         /// <summary>
