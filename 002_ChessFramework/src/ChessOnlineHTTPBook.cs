@@ -76,9 +76,16 @@ namespace ChessFramework
             var ar = new TAsyncResult<BookResult>(null, _ctx);
             AsyncCallback cb = _ar =>
             {
-                // An exception here escapes on the callback thread and _cb is never called.
-                var bfOut = ChessOnlineHTTPDatabase.EndInvoke(_ar);
-                ar.Result = HandleBookResult(_pos, bfOut);
+                // Errors are stored on the result; EndLookup rethrows them.
+                try
+                {
+                    var bfOut = ChessOnlineHTTPDatabase.EndInvoke(_ar);
+                    ar.Result = HandleBookResult(_pos, bfOut);
+                }
+                catch (Exception exc)
+                {
+                    ar.Exception = exc;
+                }
                 _cb(ar);
             };
             ChessOnlineHTTPDatabase.BeginInvoke(Url, bfIn, ChessOnlineHTTPDatabase.DBServerUserMsgType.QUERY_DB, cb, null);
