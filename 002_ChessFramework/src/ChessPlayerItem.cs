@@ -14,6 +14,9 @@ public class ChessPlayerItem : PlayerItem, IDataBufferSerializable
     {
         m_aData  = new ChessCBPlayerData();
         Init(rName, nId);
+        CPlayerRank aRank = new CPlayerRank();
+        aRank.m_nRank = nRank;
+        SetRank(aRank);
     }
 
     public ChessPlayerItem(ChessClientData pData) : base(pData.GetName(), pData.GetNRank())
