@@ -316,15 +316,17 @@ namespace ChessFrameWork
                     // The size read here is checked only for being non-negative. WriteToDataBuffer
                     // always writes 0 in this slot.
                     int nSize = rBuf.ReadInt();
-                    // The moves and header targets are not created on read, so these two types
-                    // read into an existing object or report failure. On failure the payload stays
-                    // unread, and the buffer position no longer lines up with the next record.
+                    // The moves and header targets are created on read. A negative size is a
+                    // failure; the payload then stays unread, and the buffer position no longer
+                    // lines up with the next record.
+                    m_pMoves = new CBMoves();
                     if (m_pMoves != null && nSize >= 0)
                         m_pMoves.ReadFromDataBuffer2(rBuf, nSize);
                     else
                         bOk = false;
                     break;
                 case GameActionType.GA_SETGAMEHEADER:
+                    m_pHeader = new CHeader();
                     if (m_pHeader != null)
                         m_pHeader.ReadFromDataBuffer(rBuf);
                     else
