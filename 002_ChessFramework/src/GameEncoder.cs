@@ -91,7 +91,7 @@ public static class GameEncoder
             src[i] = src[i + 4];
         }
 
-        if(remain > 0 && src[0] <= remain)
+        if(remain > 0 && (src[0] & 0x1F) <= remain)
         {
             uint i = 0;
             pos = new ChessPosition();
@@ -99,7 +99,7 @@ public static class GameEncoder
             {
                 HuffToPos3(pos, src);
                 _gm.Moves.SetStartPosition(pos);
-                i = src[0];
+                i = (uint)(src[0] & 0x1F);
             }
             else
             {
