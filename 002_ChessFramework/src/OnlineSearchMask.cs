@@ -86,7 +86,7 @@ public class OnlineSearchMask
 
     private bool IsSetYear()
     {
-        return m_iMinYear != YEAR_NONE || m_iMaxYear != YEAR_NONE;
+        return m_iMinYear != YEAR_NONE || (m_iMaxYear != YEAR_NONE && m_iMaxYear != YEAR_MAX);
     }
 
     public bool MatchesYear(CHeader _rHdr)
