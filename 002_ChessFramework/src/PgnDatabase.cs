@@ -40,6 +40,8 @@ namespace ChessFrameWork
         {
             try
             {
+                if (!File.Exists(_strPath))
+                    return true;
                 using (FileStream fs = File.OpenWrite(_strPath))
                 {
                     return fs.CanWrite;
@@ -241,14 +243,14 @@ namespace ChessFrameWork
             if (enc == null)
             {
                 enc = Encoding.UTF8;
-                if (ShredderHack(_stmDb,arrPref,cnt,out _prefLen))
+                if (ShredderHack(_stmDb,arrPref,cnt,out _prefLen) && _stmDb.CanWrite)
                 {
                     // The length prefix is removed from the file itself, so a writable file is
                     // changed on open.
                     StreamReplacer.Delete(_stmDb, 0, _prefLen, ANSI_DETECT_BUF);
+                    // After deletion the text starts at 0, so no prefix is skipped when indexing.
+                    _prefLen = 0;
                 }
-                // After deletion the text starts at 0, so no prefix is skipped when indexing.
-                _prefLen = 0;
                 Encoding encANSI = DetectANSI(_stmDb);
                 Logger.Info(TAG, "ANSI ENC {0}", encANSI);
                 enc = encANSI ?? enc;
@@ -369,6 +371,7 @@ namespace ChessFrameWork
                 long fprev = _prefLen;              // start of the current read block
                 _stm.Position = fprev;
                 int szHeader = 0;
+                bool bText = false;
                 var gmAcc = new GameStartAcceptor();
                 while (_stm.Position < _stm.Length)       // until bottom
                 {
@@ -385,10 +388,10 @@ namespace ChessFrameWork
                             // previous game and starts the next.
                             long fn = fprev + i;
                             var entry = new PGNFileIndexEntry(fnow, (int)(fn - fnow), szHeader);
-                            // The first '[' after the prefix, if preceded by blank lines, adds an
-                            // empty-range entry from the start, and a file starting with '[' has
-                            // no such event for its first game.
-                            _lstIndex.Add(entry);
+                            // Blank lines before the first '[' after the prefix add no entry, and
+                            // a file starting with '[' has no such event for its first game.
+                            if (bText)
+                                _lstIndex.Add(entry);
                             fnow = fn;
                         }
                         else if (evt == IndexEvent.NotationStart)
@@ -397,6 +400,7 @@ namespace ChessFrameWork
                             // notation byte, so it includes the blank line.
                             szHeader = (int)(fprev + i - fnow);
                         }
+                        bText |= btCur != '\r' && btCur != '\n';
                     }
                     fprev += read;
                 }
@@ -422,14 +426,17 @@ namespace ChessFrameWork
         private void AddEntry(string _strPGN)
         {
             byte[] arrData = m_enc.GetBytes(_strPGN);
-            // Only a CRLF blank line is found; with LF endings this returns -1, which becomes the
-            // stored header size.
-            int szHeader = GetHeaderSize(_strPGN);
+            // The header size is the encoded byte count up to and including the blank line.
+            int szHeader = m_enc.GetByteCount(_strPGN.Substring(0, GetHeaderSize(_strPGN)));
             AddEntry(arrData, szHeader);
         }
         private static int GetHeaderSize(string _strPGN)
         {
-            return _strPGN.IndexOf("\r\n\r\n", StringComparison.InvariantCulture);
+            int inx = _strPGN.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+            if (inx >= 0)
+                return inx + 4;
+            inx = _strPGN.IndexOf("\n\n", StringComparison.Ordinal);
+            return inx >= 0 ? inx + 2 : _strPGN.Length;
         }
         private void AddEntry(byte[] _arrData, int _szHeader)
         {
@@ -474,7 +481,7 @@ namespace ChessFrameWork
         private void ReplaceEntry(string _strPGN, int _inx)
         {
             byte[] arrData = m_enc.GetBytes(_strPGN);
-            int szHeader = GetHeaderSize(_strPGN);
+            int szHeader = m_enc.GetByteCount(_strPGN.Substring(0, GetHeaderSize(_strPGN)));
             ReplaceEntry(arrData, szHeader, _inx);
         }
         private void DeleteEntry(int _inx)
@@ -484,9 +491,11 @@ namespace ChessFrameWork
         private void DeleteEntries(IEnumerable<int> _enuEntries)
         {
             // Sorting lets one pass shift each block of surviving entries between two deleted ones
-            // by the total deleted so far. Duplicate indexes are not removed, and an empty list
-            // throws at lstEntries[0].
-            var lstEntries = new List<int>(_enuEntries);
+            // by the total deleted so far. Duplicate indexes are removed, and an empty list
+            // deletes nothing.
+            var lstEntries = new List<int>(_enuEntries.Distinct());
+            if (lstEntries.Count == 0)
+                return;
             lstEntries.Sort();
             var arrFragments = new StreamReplacer.FileFragment[lstEntries.Count];
             long szDeleted = 0;
@@ -528,19 +537,25 @@ namespace ChessFrameWork
             CheckClosed();
             CheckReadOnly();
             string strPGN = PGNSerializer.ToPGN(_gm);
-            ReplaceEntry(strPGN, _inx);
-            // The cache receives the caller's object, not a copy, so later changes to it show up
-            // in loads until the cache is cleared.
-            m_cache.StoreGame(_inx, _gm);
+            lock (this)
+            {
+                ReplaceEntry(strPGN, _inx);
+                // The cache receives the caller's object, not a copy, so later changes to it show up
+                // in loads until the cache is cleared.
+                m_cache.StoreGame(_inx, _gm);
+            }
         }
         public int AppendGame(CBGame _gm)
         {
             CheckClosed();
             CheckReadOnly();
             string strPGN = PGNSerializer.ToPGN(_gm);
-            AddEntry(strPGN);
-            // The new game is always last, so its number is Count - 1.
-            return Count - 1;
+            lock (this)
+            {
+                AddEntry(strPGN);
+                // The new game is always last, so its number is Count - 1.
+                return Count - 1;
+            }
         }
         public void ReplaceHeader(CHeader _hdr, int _inx)
         {
@@ -556,9 +571,12 @@ namespace ChessFrameWork
         {
             CheckClosed();
             CheckReadOnly();
-            DeleteEntries(_enuInx);
-            // Deleting renumbers later games, so every cached entry is dropped.
-            m_cache.Clear();
+            lock (this)
+            {
+                DeleteEntries(_enuInx);
+                // Deleting renumbers later games, so every cached entry is dropped.
+                m_cache.Clear();
+            }
         }
     }
 }

@@ -54,11 +54,13 @@ public class GameModelTests
         {
             DBManager.RegisterFileHandler(".pgn", new PgnFileFactory());
             var gm1 = PgnParser.ParseGame(Pgn);
-            var gm2 = PgnParser.ParseGame("[White \"B\"]\n\n1.d4 d5 *");
+            var gm2 = PgnParser.ParseGame("[White \"B\"]\n[Black \"Émile\"]\n[Result \"1-0\"]\n\n1.d4 d5 1-0");
             using (var db = (PgnDatabase)DBManager.Open(path, false, true))
             {
                 Assert.Equal(0, db.AppendGame(gm1));
                 Assert.Equal(1, db.AppendGame(gm2));
+                // An appended game's header is read by its byte count, a non-ASCII name included.
+                Assert.Equal(GameResult.WHITE_WINS, db.LoadHeader(1).Result);
                 gm1.Header.White = "Changed";
                 new GameDescriptor(gm1).MakeMove(new CBMove(Chess.I(3, 1), Chess.I(3, 3), Piece.NULL, 0));
                 db.ReplaceGame(gm1, 0);
