@@ -45,6 +45,7 @@ namespace ChessFramework
 			procInfo.CreateNoWindow = true;
 			// No check for a failed start, so a bad path throws here instead of returning null.
 			var proc = System.Diagnostics.Process.Start(procInfo);
+			proc.BeginErrorReadLine();
 			return new ProcessUCIEngine(_meta, proc, _sync);
 		}
 
