@@ -41,7 +41,7 @@ public class SymbolAnno : AnnoRec
 	{
 		int nLen = 0;
 	
-		for (long l = m_symbols; l != 0; l >>= 8)
+		for (ulong l = (ulong)m_symbols; l != 0; l >>= 8)
 		{
 		    if ((byte)(l & 0xFF) != 0) 
 		        ++nLen;
@@ -52,7 +52,7 @@ public class SymbolAnno : AnnoRec
 
 	protected override void _Write(DataBuffer _buf)
 	{
-		for (long l = m_symbols; l != 0; l >>= 8)
+		for (ulong l = (ulong)m_symbols; l != 0; l >>= 8)
 	    {
 			var nSymbol = (byte)(l & 0xFF);
 			if (nSymbol != 0)
