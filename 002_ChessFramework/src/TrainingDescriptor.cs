@@ -35,7 +35,11 @@ public class TrainingDescriptor
 
 		public override AnnoRec Clone()
 		{
-			return this;
+			var clone = (TrainingItem) MemberwiseClone();
+			clone.Texts = new Dictionary<string, TrainingItemTexts>();
+			foreach (var kv in Texts)
+				clone.Texts[kv.Key] = new TrainingItemTexts { Question = kv.Value.Question, Help = kv.Value.Help, Answers = new List<string>(kv.Value.Answers) };
+			return clone;
 		}
 
 		protected override int CalcAnnoLen()
@@ -98,7 +102,7 @@ public class TrainingDescriptor
 				_buf.WriteInt16(0); // 5 item local slots, 0 set => only first valid
 			}
 
-			var nSize = _buf.GetPosition();
+			var nSize = _buf.GetPosition() - nBlockPos;
 			_buf.WriteAtPrevPos(nSizePos, () => { _buf.WriteInt16((int)nSize); });
 		}
 
@@ -256,7 +260,8 @@ public class TrainingDescriptor
 			var n = buf.ReadInt16();
 			EnsureAvailable(buf, n);
 			var str = buf.ReadString(n, Encoding.UTF8);
-			return ("en", str);
+			var nLangIdx = LangIds.IndexOf((LID) c1);
+			return (nLangIdx >= 0 ? Langs[nLangIdx] : null, str);
 		}
 
 		private long m_nEndPos;
