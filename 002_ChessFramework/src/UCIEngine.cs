@@ -590,7 +590,7 @@ namespace ChessFrameWork
                 pos = ChessPosition.StartPosition;
             }
 
-            foreach ( var mv in _arrMvs )
+            foreach ( var mv in _arrMvs.Take ( _cntMvs ) )
             {
                 pos.Execute ( mv.ToCBMove(pos) );
             }
