@@ -206,7 +206,7 @@ namespace ChessFrameWork.Engine
 
         public void OnLine(IChessEngine _sender, int _depth, int _seldepth, LineEvalType _type, bool _bMateIn, int _eval, int _num, LWMove[] _arrMvs, int _cntMvs)
         {
-            m_wriOut.WriteLine(UCIUtil.ToUCIString(new EngineSearchInfo { PV = _arrMvs, Depth = _depth, SelDepth = _seldepth, MultiPV = _num, Eval = _eval, EvalType = _type }));
+            m_wriOut.WriteLine(UCIUtil.ToUCIString(new EngineSearchInfo { PV = _arrMvs[.._cntMvs], Depth = _depth, SelDepth = _seldepth, MultiPV = _num, Eval = _eval, EvalType = _type }));
             m_wriOut.Flush();
         }
 

@@ -47,7 +47,7 @@ public class AnalysisCacheEngineListener : ChessEngineListener
             SelDepth = _seldepth,
             EvalType = _evalType,
             Eval = _eval,
-            PV = _arrMvs,
+            PV = _arrMvs[.._cntMvs],
             MultiPV = _num,
             Nodes = nodes,
             NPS = nodesPerSecond,
@@ -67,10 +67,17 @@ public class AnalysisCacheEngineListener : ChessEngineListener
     }
 
     /// <summary>
-    /// async void with no try/catch: an exception from FlushAll is not caught in this handler.
+    /// async void: an exception from FlushAll is caught and logged here because it cannot reach the caller.
     /// </summary>
     public override async void OnBestMove(IChessEngine _sender, LWMove _mvBest, LWMove _mvPonder)
     {
-        await analysisCache.FlushAll();
+        try
+        {
+            await analysisCache.FlushAll();
+        }
+        catch (Exception ex)
+        {
+            logger.LogError(ex, "Failed to flush analysis cache");
+        }
     }
 }

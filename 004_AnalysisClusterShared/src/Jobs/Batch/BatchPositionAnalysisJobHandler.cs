@@ -107,7 +107,7 @@ namespace AnalysisCluster.Shared.Jobs.Batch
             Depth = depth,
             Eval = eval,
             EvalType = evalType,
-            PV = arrMvs,
+            PV = arrMvs[..cntMvs],
             SelDepth = seldepth,
             MultiPV = num,
             MilliSeconds = sender.CalculatingMilliseconds,
