@@ -44,9 +44,8 @@ class MemoryBatchService : IBatchService
     {
         lock (batches)
         {
-            // Every position counts as completed; a failed one is also counted as failed.
-            batches[batchId].CompletedPositions++;
             if (failed) batches[batchId].FailedPositions++;
+            else batches[batchId].CompletedPositions++;
         }
         return Task.CompletedTask;
     }

@@ -29,10 +29,10 @@ public class Batch
     public int FailedPositions { get; set; }
     public int CachedPositions { get; set; }
     /// <summary>
-    /// Failed positions are not counted, so a batch with any failure stays incomplete unless the
-    /// other counters reach TotalPositions. True at once when TotalPositions is 0.
+    /// Failed positions count alongside completed and cached ones, so a batch with failures
+    /// still completes once all counters together reach TotalPositions. True at once when TotalPositions is 0.
     /// </summary>
-    public bool IsComplete => CompletedPositions + CachedPositions >= TotalPositions;
+    public bool IsComplete => CompletedPositions + CachedPositions + FailedPositions >= TotalPositions;
     
     // Billing
     public decimal UpperLimitDucats { get; set; }  // Total deducted upfront
