@@ -79,6 +79,9 @@ public class JobTests
         Assert.All(results, r => Assert.NotEmpty(r.AllLines));
         Assert.True(batch.ActualCost > 0);
         Assert.Equal(1m - batch.ActualCost, billing.Refunded);
+        // A finalized batch that is checked again is not refunded twice.
+        await ((BatchResultAggregatorPostBack)host.Services.GetRequiredService<IJobResultPostBack>()).CheckBatchCompletion(batch.Id);
+        Assert.Equal(1m - batch.ActualCost, billing.Refunded);
 
         // A position the engine can't be given fails, and the batch is only partly done.
         foreach (var (index, fen) in new[] { (0, Fen), (1, "not a position") })

@@ -15,6 +15,7 @@ public class BatchResultAggregatorPostBack : GenericJobResultPostBack<BatchPosit
     private readonly IBatchWebhookService? webhookService;
     private readonly IBatchSseService? sseService;
     private readonly ILogger<BatchResultAggregatorPostBack> logger;
+    private static readonly SemaphoreSlim completionLock = new(1, 1);
 
     /// <summary>
     /// Webhook and SSE services are optional; without them those notifications are skipped.
@@ -105,6 +106,7 @@ public class BatchResultAggregatorPostBack : GenericJobResultPostBack<BatchPosit
     /// </summary>
     public async Task CheckBatchCompletion(Guid batchId)
     {
+        await completionLock.WaitAsync();
         try
         {
             Batch? batch = await batchService.GetBatch(batchId);
@@ -117,6 +119,11 @@ public class BatchResultAggregatorPostBack : GenericJobResultPostBack<BatchPosit
             if (!batch.IsComplete)
             {
                 return;  // Not all positions complete yet
+            }
+
+            if (batch.Status == BatchStatus.Completed || batch.Status == BatchStatus.Failed || batch.Status == BatchStatus.PartiallyCompleted)
+            {
+                return;  // Already finalized
             }
 
             logger.LogInformation("Batch {BatchId} is complete. Calculating refund.", batchId);
@@ -198,6 +205,10 @@ public class BatchResultAggregatorPostBack : GenericJobResultPostBack<BatchPosit
         catch (Exception ex)
         {
             logger.LogError(ex, "Error checking batch completion for {BatchId}", batchId);
+        }
+        finally
+        {
+            completionLock.Release();
         }
     }
 }
