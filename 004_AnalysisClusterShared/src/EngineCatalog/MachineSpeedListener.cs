@@ -33,6 +33,13 @@ public class MachineSpeedListener(IMachineSpeedService machineSpeedService, Serv
         {
             return;
         }
-        await machineSpeedService.SaveSpeed(serverId.ToString(), _sender.Name, nps);
+        try
+        {
+            await machineSpeedService.SaveSpeed(serverId.ToString(), _sender.Name, nps);
+        }
+        catch
+        {
+            // The speed reading is optional; a failed save must not end the process.
+        }
     }
 }
