@@ -36,7 +36,7 @@ public class RemoteJobRegistry : IJobRegistry
     }
 
     /// <summary>
-    /// Only the send is awaited; the response status is never checked.
+    /// The send is awaited and a non-success response status throws.
     /// </summary>
     public Task AddProgress(JobResult progress)
     {
@@ -120,12 +120,13 @@ public class RemoteJobRegistry : IJobRegistry
         return await Post<T, TResult>(client, url, obj);
     }
 
-    private Task Post<T>(HttpClient client, string url, T obj)
+    private async Task Post<T>(HttpClient client, string url, T obj)
     {
         string jsonObj = JsonSerializer.Serialize(obj, JsonSerializerOpts.Default);
-        // The returned task completes once the response arrives; the response is neither read nor
-        // disposed.
-        return client.PostAsync(url, new StringContent(jsonObj));
+        // The returned task completes once the response arrives; a non-success status throws and
+        // the response is disposed.
+        using var httpResponse = await client.PostAsync(url, new StringContent(jsonObj));
+        httpResponse.EnsureSuccessStatusCode();
     }
 
     /// <summary>
