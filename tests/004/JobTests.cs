@@ -172,7 +172,10 @@ public class DedicatedJobTests
         }
 
         await writer.WriteLineAsync("uci");
-        Assert.Contains(await ReadUntil("uciok"), l => l.StartsWith("id name"));
+        var uci = await ReadUntil("uciok");
+        Assert.Contains(uci, l => l.StartsWith("id name"));
+        // Only lines that start with a blocked command are dropped, not an option that names one.
+        Assert.Contains(uci, l => l.StartsWith("option name Debug Log File"));
         await writer.WriteLineAsync("isready");
         await writer.WriteLineAsync("quit");
         await writer.WriteLineAsync("position startpos");

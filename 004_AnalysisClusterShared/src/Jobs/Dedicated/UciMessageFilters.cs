@@ -23,7 +23,7 @@ namespace AnalysisCluster.Shared.Jobs.Dedicated
         private string? Filter(string message)
         {
             if (string.IsNullOrEmpty(message)) return message;
-            if (BlockedCommands.Any(bcmd => message.Contains(bcmd, StringComparison.OrdinalIgnoreCase)))
+            if (BlockedCommands.Contains(message.Trim().Split()[0]))
             {
                 return null;
             }
