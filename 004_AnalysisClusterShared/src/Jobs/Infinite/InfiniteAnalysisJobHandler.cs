@@ -94,10 +94,17 @@ public class InfiniteAnalysisJobHandler : GenericJobHandler<InfiniteAnalysisJob,
     /// </summary>
     private async void CheckContinue(object sender, ElapsedEventArgs e)
     {
-        InfiniteAnalysisJob? job = await jobRegistry.GetJob(jobId) as InfiniteAnalysisJob;
-        if (listener is not null)
+        try
         {
-            listener.SetStopped(!ShouldContinue(job));
+            InfiniteAnalysisJob? job = await jobRegistry.GetJob(jobId) as InfiniteAnalysisJob;
+            if (listener is not null)
+            {
+                listener.SetStopped(!ShouldContinue(job));
+            }
+        }
+        catch (Exception ex)
+        {
+            logger.LogError(ex, "Continue check failed for job {jobId}", jobId);
         }
     }
 
