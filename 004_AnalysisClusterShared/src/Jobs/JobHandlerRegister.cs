@@ -71,7 +71,7 @@ namespace AnalysisCluster.Shared.Jobs
         private void Register(Type type)
         {
             // The first generic argument of IJobHandler<,> is the job type, which becomes the key.
-            Type genericInterfaceType = type.GetInterfaces().First(inter => inter.GetGenericTypeDefinition() == typeof(IJobHandler<,>));
+            Type genericInterfaceType = type.GetInterfaces().First(inter => inter.IsGenericType && inter.GetGenericTypeDefinition() == typeof(IJobHandler<,>));
             Type jobType = genericInterfaceType.GenericTypeArguments[0];
             // Add rejects duplicates, so each job type has exactly one handler.
             handlerTypes.Add(jobType, type);
