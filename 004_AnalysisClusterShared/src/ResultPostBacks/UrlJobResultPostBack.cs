@@ -51,20 +51,20 @@ public class UrlJobResultPostBack : IJobResultPostBack
                 // The body is rebuilt on each attempt because a sent content object is not reused.
                 StringContent stringContent = new StringContent(JsonSerializer.Serialize(result, JsonSerializerOpts.Default), Encoding.UTF8, "application/json");
 
-                // Only exceptions count as failures; a reply with an error status code still
-                // returns as success.
-                await httpClient.PostAsync(url, stringContent);
+                // Exceptions and replies with an error status code both count as failures.
+                using var response = await httpClient.PostAsync(url, stringContent);
+                response.EnsureSuccessStatusCode();
 
                 return;
             }
             catch
             {
                 tryCnt += 1;
-                await Task.Delay(1000 * tryCnt);
-                // The exception is rethrown after the second failure, so at most two attempts are
-                // made in practice.
-                if (tryCnt == 2)
+                // The exception is rethrown after the third failure, so at most three attempts are
+                // made.
+                if (tryCnt == 3)
                     throw;
+                await Task.Delay(1000 * tryCnt);
             }
         }
     }
