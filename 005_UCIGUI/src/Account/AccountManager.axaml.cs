@@ -32,16 +32,22 @@ public partial class AccountManager : ReactiveObject, IUserState
         User = new GetUserResult();
         authClient = valvinixClient;
         // Every 30 seconds while signed in, User and Username are reloaded from the service; the
-        // async lambda is not awaited by Do, so overlapping or failing calls are not observed
-        // here.
+        // async lambda is not awaited by Do, so overlapping calls are not observed here; a
+        // failed fetch is skipped until the next tick.
         Observable.Interval(TimeSpan.FromSeconds(30))
             .Do(async _ =>
             {
                 if (IsLoggedIn)
                 {
-                    GetUserResult temp = await authClient.GetUserAsync(Username, Token);
-                    User = temp;
-                    Username = temp.User;
+                    try
+                    {
+                        GetUserResult temp = await authClient.GetUserAsync(Username, Token);
+                        User = temp;
+                        Username = temp.User;
+                    }
+                    catch
+                    {
+                    }
                 }
             })
             .Subscribe();
