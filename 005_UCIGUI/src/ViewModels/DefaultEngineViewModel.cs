@@ -37,7 +37,8 @@ public partial class DefaultEngineViewModel : ViewModelBase, IActivatableViewMod
             // deactivation so a late result is dropped.
             Observable
                 .FromAsync(() => engineCatalogService.GetEngineCatalog(false, null))
-                .Subscribe(data => EngineCatalog = data)
+                .ObserveOn(RxApp.MainThreadScheduler)
+                .Subscribe(data => EngineCatalog = data, RxApp.DefaultExceptionHandler.OnNext)
                 .DisposeWith(disposables);
         });
         // Switch follows whichever ConfigureEngineViewModel is current, so saving is enabled only
