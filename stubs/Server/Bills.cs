@@ -2,7 +2,7 @@
 // under the REMOTEENGINE_URL base, with the account headers (AccountName64, AccountToken) naming the user:
 //   GET /api/bills              -> the user's bills, a JSON array of BillTransactions ({bill, transactions})
 //   GET /api/bills/{billId}     -> one BillTransactions of the user; 404 when the user has no bill with that id
-// A missing or refused account gives 401. Bills sit in data/bills.json; the engine hub's worker part (issue 6) adds and
+// A missing or refused account gives 401. Bills sit in data/bills.json; the engine hub's worker part adds and
 // updates them (Save).
 using System.Text.Json;
 using AnalysisCluster.Shared.Billing;
