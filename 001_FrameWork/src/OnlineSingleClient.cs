@@ -24,7 +24,7 @@ namespace FrameWork
         /// every other tick is skipped, from the timer or from the ExecuteCommand loop.
         /// </summary>
         static bool bRecursive;
-        static readonly object bRecursiveLock = new object();
+        static readonly object s_guardLock = new object();
 
         private int m_nState;
         private bool m_bStop;
@@ -94,7 +94,7 @@ namespace FrameWork
 
         public void PeriodicWorkHdl(object o)
         {
-            lock (bRecursiveLock)
+            lock (s_guardLock)
             {
                 if (bRecursive)
                     return;

@@ -82,14 +82,14 @@ namespace FrameWork
 			}
 		}
 
-		private class OutputSteam : Stream
+		private class OutputStream : Stream
 		{
 
 
 			private TwoSideStream m_buf;
 
 
-			public OutputSteam(TwoSideStream _buf)
+			public OutputStream(TwoSideStream _buf)
 			{
 				m_buf = _buf;
 			}
@@ -143,7 +143,7 @@ namespace FrameWork
 		public TwoSideStream()
 		{
 			Input = new InputStream(this);
-			Output = new OutputSteam(this);
+			Output = new OutputStream(this);
 		}
 
 		private static void FastCopy(Array src, int srcOffset, Array dst, int dstOffset, int count)

@@ -28,7 +28,7 @@ namespace AnalysisCluster.Shared.Jobs
         /// <summary>
         /// Applies changed settings to a job that is already running.
         /// </summary>
-        Task UpdateJob(AAnalysisJob jog);
+        Task UpdateJob(AAnalysisJob job);
     }
 
     /// <summary>
