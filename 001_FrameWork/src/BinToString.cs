@@ -32,7 +32,7 @@ namespace FrameWork
                     // this is not a valid string to convert
                     return 1;
                 }
-                nc -= (SByte)(BASECHAR - 1);
+                nc -= BASECHAR - 1;
 
                 // At most 2 bits of the current byte are used, so all 6 bits fit in it.
                 if (nWBits <= (8 - 6))

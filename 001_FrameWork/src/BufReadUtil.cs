@@ -8,10 +8,10 @@ namespace FrameWork
         {
             int i = 0;
 
-            i |= (int)_buf[_inx++] << 24;
-            i |= (int)_buf[_inx++] << 16;
-            i |= (int)_buf[_inx++] << 8;
-            i |= (int)_buf[_inx++];
+            i |= _buf[_inx++] << 24;
+            i |= _buf[_inx++] << 16;
+            i |= _buf[_inx++] << 8;
+            i |= _buf[_inx++];
 
             return i;
         }
@@ -40,8 +40,8 @@ namespace FrameWork
         {
             short i = 0;
 
-            i |= (short)((short)_buf[_inx++] << 8);
-            i |= (short)_buf[_inx++];
+            i |= (short)(_buf[_inx++] << 8);
+            i |= _buf[_inx++];
 
             return i;
         }
@@ -53,7 +53,7 @@ namespace FrameWork
             i |= (uint)_buf[_inx++] << 24;
             i |= (uint)_buf[_inx++] << 16;
             i |= (uint)_buf[_inx++] << 8;
-            i |= (uint)_buf[_inx++];
+            i |= _buf[_inx++];
 
             return i;
         }
@@ -62,8 +62,8 @@ namespace FrameWork
         {
             ushort i = 0;
 
-            i |= (ushort)((ushort)_buf[_inx++] << 8);
-            i |= (ushort)_buf[_inx++];
+            i |= (ushort)(_buf[_inx++] << 8);
+            i |= _buf[_inx++];
 
             return i;
         }

@@ -55,7 +55,7 @@ namespace FrameWork
 				rDataBuf.WriteInt(this.m_arrReceivers.Count);
 				for (int i = 0; i < this.m_arrReceivers.Count; i++)
 				{
-					rDataBuf.WriteInt((int)this.m_arrReceivers[i]);
+					rDataBuf.WriteInt(this.m_arrReceivers[i]);
 				}
 			}
 		}
@@ -98,7 +98,7 @@ namespace FrameWork
 
 		public override void Init()
 		{
-			this.m_eReserved = (short)0;
+			this.m_eReserved = 0;
 			base.Init();
 		}
 

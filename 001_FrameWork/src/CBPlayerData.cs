@@ -39,7 +39,7 @@ namespace FrameWork
         public CBPlayerData()
         {
             m_nRating = default;
-            m_eGender = (PlayerGender)PlayerGender.PG_UNKNOWN;
+            m_eGender = PlayerGender.PG_UNKNOWN;
             m_eType = default;
             m_eStatus = default;
             m_aBirthday = new CBDate(0);

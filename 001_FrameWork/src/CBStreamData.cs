@@ -72,7 +72,7 @@ namespace FrameWork
         /// </summary>
         public virtual void Init()
         {
-            m_nFlags = (Flags)0;
+            m_nFlags = 0;
             m_nTotalReceivers = 1;
             m_nChannel = 0;
             m_nReserved = 0;

@@ -135,7 +135,7 @@ namespace FrameWork
 
         protected virtual byte GetHeaderCheckValue()
         {
-            return (byte)((13 * (m_idReceiver + m_idSender + (long)m_iMsgId + m_eType + m_eUserType + m_btHeaderSize)) & 255);
+            return (byte)((13 * (m_idReceiver + m_idSender + m_iMsgId + m_eType + m_eUserType + m_btHeaderSize)) & 255);
         }
     }
 }

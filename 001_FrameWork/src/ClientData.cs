@@ -47,10 +47,10 @@ namespace FrameWork
 
         public virtual bool ReadFromDataBuffer(DataBuffer rBuf)
         {
-            m_nId = (int)rBuf.ReadInt();
+            m_nId = rBuf.ReadInt();
             // Only the low 16 bits of the status are kept.
-            m_eStatus = (int)rBuf.ReadInt() & 0xffff;
-            m_nRankCompressed = (int)rBuf.ReadInt();
+            m_eStatus = rBuf.ReadInt() & 0xffff;
+            m_nRankCompressed = rBuf.ReadInt();
             m_bFlags = rBuf.ReadByte();
             m_nNonPureWindowsFlags = rBuf.ReadByte();
             m_bLanguage = rBuf.ReadByte();

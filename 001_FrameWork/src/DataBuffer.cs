@@ -166,7 +166,7 @@ namespace FrameWork
             UInt32 v2 = ((UInt32)ReadByte()) << 8;
             UInt32 v3 = ((UInt32)ReadByte()) << 16;
             UInt32 v4 = ((UInt32)ReadByte()) << 24;
-            return (uint)(v1 + v2 + v3 + v4);
+            return v1 + v2 + v3 + v4;
         }
 
         public void WriteByte(byte _val)

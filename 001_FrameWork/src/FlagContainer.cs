@@ -24,9 +24,9 @@ namespace FrameWork
             if (nNum < m_aContainer.Count)
             {
                 if (bSet)
-                    m_aContainer[nNum] |= (int)(1 << nOffset);
+                    m_aContainer[nNum] |= 1 << nOffset;
                 else
-                    m_aContainer[nNum] &= ~(int)(1 << nOffset);
+                    m_aContainer[nNum] &= ~(1 << nOffset);
             }
         }
 

@@ -2,16 +2,16 @@ namespace FrameWork
 {
     public class GetChunk
     {
-        public static readonly byte MEDIATYPE_NONE  = (byte)0x00;
-        public static readonly byte MEDIATYPE_AUDIO = (byte)0x01;
-        public static readonly byte MEDIATYPE_VIDEO = (byte)0x02;
-        public static readonly byte MEDIATYPE_ACTION = (byte)0x04;
+        public static readonly byte MEDIATYPE_NONE  = 0x00;
+        public static readonly byte MEDIATYPE_AUDIO = 0x01;
+        public static readonly byte MEDIATYPE_VIDEO = 0x02;
+        public static readonly byte MEDIATYPE_ACTION = 0x04;
 
-        public static readonly byte AUDIOFORMAT_NONE    = (byte)0x00;
-        public static readonly byte AUDIOFORMAT_WAV    = (byte)0x01;
-        public static readonly byte AUDIOFORMAT_MP3    = (byte)0x02;
+        public static readonly byte AUDIOFORMAT_NONE    = 0x00;
+        public static readonly byte AUDIOFORMAT_WAV    = 0x01;
+        public static readonly byte AUDIOFORMAT_MP3    = 0x02;
 
-        public static readonly byte VIDEOFORMAT_NONE    = (byte)0x00;
+        public static readonly byte VIDEOFORMAT_NONE    = 0x00;
 
         public byte m_bVersion;
         public byte m_bFlags;

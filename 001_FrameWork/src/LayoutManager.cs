@@ -51,9 +51,9 @@ namespace FrameWork
 					// Any orientation other than Horizontal, None included, is laid out
 					// vertically.
 					if (aFrame.Orientation == SubFrame.SubFrameOrientation.Horizontal) {
-						DoLayout (aContainer, aChild, startx + (double)i / (double)aFrame.m_vecChildren.Count * w, starty, w / aFrame.m_vecChildren.Count, h);
+						DoLayout (aContainer, aChild, startx + i / (double)aFrame.m_vecChildren.Count * w, starty, w / aFrame.m_vecChildren.Count, h);
 					} else {
-						DoLayout (aContainer, aChild, startx, starty + (double)i / (double)aFrame.m_vecChildren.Count * h, w, h / aFrame.m_vecChildren.Count);
+						DoLayout (aContainer, aChild, startx, starty + i / (double)aFrame.m_vecChildren.Count * h, w, h / aFrame.m_vecChildren.Count);
 					}
 					i++;
 				}
@@ -61,9 +61,9 @@ namespace FrameWork
 				int i = 0;
 				foreach (UICustomControl aControl in aFrame.m_vecControls) {
 					if (aFrame.Orientation == SubFrame.SubFrameOrientation.Horizontal) {
-						AddControl (aContainer, aControl, startx + (double)i / (double)aFrame.m_vecControls.Count * w, starty, w / aFrame.m_vecControls.Count, h);
+						AddControl (aContainer, aControl, startx + i / (double)aFrame.m_vecControls.Count * w, starty, w / aFrame.m_vecControls.Count, h);
 					} else {
-						AddControl (aContainer, aControl, startx, starty + (double)i / (double)aFrame.m_vecControls.Count * h, w, h / aFrame.m_vecControls.Count);
+						AddControl (aContainer, aControl, startx, starty + i / (double)aFrame.m_vecControls.Count * h, w, h / aFrame.m_vecControls.Count);
 					}
 					i++;
 				}

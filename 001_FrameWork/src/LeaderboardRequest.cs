@@ -68,7 +68,7 @@ namespace FrameWork
             m_strUser = rBuf.ReadString();
             // The bool result of the geo read is ignored, so an out-of-range country code is kept.
             m_aGeo.ReadFromDataBuffer(rBuf);
-            m_nMaxItems = (int)rBuf.ReadInt();
+            m_nMaxItems = rBuf.ReadInt();
             m_strState = rBuf.ReadString();
             m_strCity = rBuf.ReadString();
         }

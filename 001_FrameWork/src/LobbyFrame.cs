@@ -54,7 +54,7 @@ namespace FrameWork
 			cbApp.GetControlFactory().m_hdlAddProduct += OnAddProductFromAppStoreDelegate;
 			cServerSettingsControl = pApp.GetControlFactory().CreateSubscriptionListControl();
 			cServerSettingsControl.OnItemClicked += OnSubscribe;
-			m_aFrame.AddFreeSpacePane(new PaneData(Messages.Mess("M_DIA_SERVER_SETTINGS"), (UIControl)cServerSettingsControl));
+			m_aFrame.AddFreeSpacePane(new PaneData(Messages.Mess("M_DIA_SERVER_SETTINGS"), cServerSettingsControl));
 		}
 		
 		public void OnInAppPurchaseFromAppStoreDelegate(string strProductId, bool bResult, string strReceipt)

@@ -140,7 +140,7 @@ namespace FrameWork
             CallConnect(sender, e);
             // The key comes from the table at the index given by the configured version, so client
             // and server must agree on that version.
-            m_nCryptKey = glNCryptKeyArr[(int)Settings.aVersion.GetNCryptIndex()];
+            m_nCryptKey = glNCryptKeyArr[Settings.aVersion.GetNCryptIndex()];
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace FrameWork
                 return true;
             }
 
-            switch ((int)rMsg.GetSType())
+            switch (rMsg.GetSType())
             {
                 case (int)SocketsMessageType.YOU_HAVEID:
                     HandleYourIdMsg(rMsg);
@@ -318,7 +318,7 @@ namespace FrameWork
                 // keeps the 0 used by the logon message.
                 if (m_nId != 0)
                 {
-                    _rMsg.SetIdSender((int)m_nId);
+                    _rMsg.SetIdSender(m_nId);
                 }
                 base.Send(_rMsg);
             }
@@ -351,7 +351,7 @@ namespace FrameWork
             aMsg.SetSType(SocketsMessageType.LOGOFF);
             aMsg.SetIdReceiver(1);
             // Sends the session id explicitly; it is 0 if no id was ever received.
-            aMsg.SetIdSender((int)m_nId);
+            aMsg.SetIdSender(m_nId);
             Send(aMsg);
             if (m_pIdTimer != null)
             {

@@ -172,12 +172,12 @@ namespace FrameWork
             m_aSystemData.ReadFromDataBuffer(pBuf);
             // Code page and input language are read here but never set by the other constructors,
             // so they stay 0 there.
-            m_i64Capabilities = (long)pBuf.ReadInt64();
+            m_i64Capabilities = pBuf.ReadInt64();
             m_sCodePage = pBuf.ReadUShort();
             m_sInputLang = pBuf.ReadUShort();
-            m_nReserved2 = (int)pBuf.ReadInt();
+            m_nReserved2 = pBuf.ReadInt();
             m_aGuid.ReadFromDataBuffer(pBuf);
-            m_nLoginMode = (int)pBuf.ReadInt();
+            m_nLoginMode = pBuf.ReadInt();
             pBuf.ReadString(ref m_strPassword, 50);
             m_sLanguage = pBuf.ReadUShort();
             m_sReserved1 = pBuf.ReadUShort();
@@ -187,11 +187,11 @@ namespace FrameWork
             // The checksum is a fixed 16 bytes, with no length prefix.
             for (int i = 0; i < 16; i++)
             {
-                m_cCheckSum[i] = (byte)pBuf.ReadByte();
+                m_cCheckSum[i] = pBuf.ReadByte();
             }
 			// Flags are read last, so the UTF-8 flag is taken from the message rather than being
 			// set as in the other constructors.
-			m_nFlags = (int)pBuf.ReadInt();
+			m_nFlags = pBuf.ReadInt();
 			TrimUserName();
         }
 

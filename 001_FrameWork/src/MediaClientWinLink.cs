@@ -199,11 +199,11 @@ namespace FrameWork
 			{
 			GetChunk aGetChunk = new GetChunk();
 
-			byte bFlag = (byte) GetChunk.MEDIATYPE_AUDIO;
+			byte bFlag = GetChunk.MEDIATYPE_AUDIO;
 			if (nStart == 0)
 				bFlag |= GetChunk.MEDIATYPE_ACTION;
 			aGetChunk.m_bFlags = bFlag;
-			aGetChunk.m_bAudioFormat = (byte) GetChunk.AUDIOFORMAT_MP3;
+			aGetChunk.m_bAudioFormat = GetChunk.AUDIOFORMAT_MP3;
 			aGetChunk.m_strPubPoint = this.strPubPoint;
 			aGetChunk.m_strProduct = this.strProduct;
 			aGetChunk.m_strAuthor = this.strAuthor;

@@ -62,7 +62,7 @@ namespace FrameWork
             Logon();
 
             VersionCode aVersion = GetPVersionCode();
-            m_nCryptKey = glNCryptKeyArr[(int)aVersion.GetNCryptIndex()];
+            m_nCryptKey = glNCryptKeyArr[aVersion.GetNCryptIndex()];
         }
 
         protected override bool HandleMessage(CSocketsMessage rMsg)

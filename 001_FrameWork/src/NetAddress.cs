@@ -52,10 +52,10 @@ namespace FrameWork
             // are resolved by the socket classes.
             if (IPAddress.TryParse(m_strHostName, out ipd) && ipd.GetAddressBytes().Length == 4)
             {
-                addr.sin_addr.S_un_b.s_b1 = (byte)ipd.GetAddressBytes()[0];
-                addr.sin_addr.S_un_b.s_b2 = (byte)ipd.GetAddressBytes()[1];
-                addr.sin_addr.S_un_b.s_b3 = (byte)ipd.GetAddressBytes()[2];
-                addr.sin_addr.S_un_b.s_b4 = (byte)ipd.GetAddressBytes()[3];
+                addr.sin_addr.S_un_b.s_b1 = ipd.GetAddressBytes()[0];
+                addr.sin_addr.S_un_b.s_b2 = ipd.GetAddressBytes()[1];
+                addr.sin_addr.S_un_b.s_b3 = ipd.GetAddressBytes()[2];
+                addr.sin_addr.S_un_b.s_b4 = ipd.GetAddressBytes()[3];
             }
 
             // Swaps the two low bytes: port 8080 (0x1F90) is stored as 0x901F.

@@ -35,7 +35,7 @@ namespace FrameWork
 		{
 			m_cNewPasswordControl = cbApp.GetControlFactory().CreateNewPasswordControl(rStrOldPW, rAD);
 			m_cNewPasswordControl.OnDialogClosed += OnThisDialogClosed;
-			m_aFrame.AddFreeSpacePane(new PaneData("Games", (UIControl)m_cNewPasswordControl));
+			m_aFrame.AddFreeSpacePane(new PaneData("Games", m_cNewPasswordControl));
 		}
 		
 		public override MenuRoot CreateMenu()

@@ -27,7 +27,7 @@ namespace FrameWork
 		public override void CreatePanes()
 		{
 			m_cSSControl = cbApp.GetControlFactory().CreateServerStatisticsControl(aSD);
-			m_aFrame.AddFreeSpacePane(new PaneData("Games", (UIControl)m_cSSControl));
+			m_aFrame.AddFreeSpacePane(new PaneData("Games", m_cSSControl));
 		}
 		
 		public override MenuRoot CreateMenu()

@@ -943,7 +943,7 @@ namespace FrameWork.SSubFrmwrk
             {   // accumulative
                 int delta = Environment.TickCount - m_nPingTickCount;
 
-                LogIntoChat("Time= " + ((double)delta * 0.001) + " sec");
+                LogIntoChat("Time= " + (delta * 0.001) + " sec");
 
                 m_lastPingTime += delta;
                 m_lastPingTime /= 2;

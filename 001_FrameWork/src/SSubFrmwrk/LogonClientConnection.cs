@@ -83,7 +83,7 @@ namespace FrameWork.SSubFrmwrk{
             {
                 // Used only when no VersionCodeSource has been set, so every instance reports the
                 // same fixed code.
-                return new VersionCode((short)1230, (short)1, (short)0, (short)0, (short)70);
+                return new VersionCode(1230, 1, 0, 0, 70);
             }
         }
 
@@ -129,10 +129,10 @@ namespace FrameWork.SSubFrmwrk{
             FireConnect(sender, e);
 
             // Client version 12.0.0(100) modifications for new encryption method 
-            VersionCode vc = new VersionCode((short)100, (short)12, (short)0, (short)0, (short)70);
+            VersionCode vc = new VersionCode(100, 12, 0, 0, 70);
             // Replaces the constructor's key as soon as the connection is up, so the logon is
             // encrypted with the key picked from the array by the fixed 12.0.0 version code.
-            m_nCryptKey = glNCryptKeyArr[(int)vc.GetNCryptIndex()];
+            m_nCryptKey = glNCryptKeyArr[vc.GetNCryptIndex()];
         }
 
         protected void FireConnect(object sender, ConnectArgs e)
