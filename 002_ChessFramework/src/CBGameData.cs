@@ -138,7 +138,7 @@ namespace ChessFrameWork
             m_bOwnsGAD = true;
             m_pGAD = new GameAndDescriptor();
 
-            m_idGame = (Int32)rBuf.ReadInt();
+            m_idGame = rBuf.ReadInt();
             m_eType = rBuf.ReadInt();
             m_nReserved = rBuf.ReadInt();
 

@@ -45,14 +45,14 @@ namespace ChessFrameWork
 
         public CBPremiumDucatsData(CSocketsMessage rMsg)
         {
-            DataBuffer pBuf = (DataBuffer)rMsg.GetPDataBuf();
+            DataBuffer pBuf = rMsg.GetPDataBuf();
             pBuf.Rewind();
             ReadFromDataBuffer(pBuf);
         }
         private CSocketsMessage GetSocketsMessage()
         {
             UserDataMessage pMsg = new UserDataMessage(UserDataMsgType.PREMIUMDUCATSDATA);
-            DataBuffer pBuf = (DataBuffer)pMsg.GetPDataBuf();
+            DataBuffer pBuf = pMsg.GetPDataBuf();
             WriteToDataBuffer(pBuf);
             return pMsg;
         }

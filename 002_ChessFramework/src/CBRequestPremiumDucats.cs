@@ -49,14 +49,14 @@ namespace ChessFrameWork
 
         public CBRequestPremiumDucats(CSocketsMessage rMsg)
         {
-            DataBuffer pBuf = (DataBuffer)rMsg.GetPDataBuf();
+            DataBuffer pBuf = rMsg.GetPDataBuf();
             pBuf.Rewind();
             ReadFromDataBuffer(pBuf);
         }
         private CSocketsMessage GetSocketsMessage()
         {
             UserDataMessage pMsg = new UserDataMessage(UserDataMsgType.REQUEST_PREMIUMDUCATS);
-            DataBuffer pBuf = (DataBuffer)pMsg.GetPDataBuf();
+            DataBuffer pBuf = pMsg.GetPDataBuf();
             WriteToDataBuffer(pBuf);
             return pMsg;
         }

@@ -14,7 +14,7 @@ namespace ChessFrameWork {
         {
             m_strUserId=_pDataBuf.ReadString();
             m_bValid=_pDataBuf.ReadBool();
-            int     n=(int)_pDataBuf.ReadInt();
+            int     n=_pDataBuf.ReadInt();
             if(n<0)
                 return false;
             m_aData=new byte[n];

@@ -14,12 +14,12 @@ namespace ChessFrameWork
 
         public ChessCBPlayerData()
         {
-            m_eFIDETitle            = (int) 0;
+            m_eFIDETitle            = 0;
             m_nRating               = 0;
-            Gender                  = (PlayerGender) 0;
+            Gender                  = 0;
             m_eType                 = 0;
             m_eStatus               = 0;
-                        m_aRank                 = new CPlayerRank((PlayerRankType)0);
+                        m_aRank                 = new CPlayerRank(0);
             m_aBirthday             = new CBDate(0);
             // A fresh profile takes a GUID derived from the hardware.
             GUID  = CBGuid.SCreateFromHardware();

@@ -18,9 +18,9 @@ namespace ChessFrameWork
         {
             rBuf.WriteShort((short)m_nAnte);
             rBuf.WriteShort((short)m_nStake);
-            rBuf.WriteInt((int)m_idChallenger);
-            rBuf.WriteInt((int)m_nReserved1);
-            rBuf.WriteInt((int)m_nReserved2);
+            rBuf.WriteInt(m_idChallenger);
+            rBuf.WriteInt(m_nReserved1);
+            rBuf.WriteInt(m_nReserved2);
 
             // The empty sized block must be written here because ReadFromDataBuffer consumes one
             // at the same position.

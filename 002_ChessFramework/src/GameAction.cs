@@ -121,7 +121,7 @@ namespace ChessFrameWork
                             eType = MoveEnterType.MET_OVERWRITE_MAIN;
                         // The recorded move type is not passed on here; zero is used instead, and
                         // only squares and promotion take part.
-                        _ = rGD.MakeMove(new CBMove(m_pMoveRecord.frSq, m_pMoveRecord.toSq, m_pMoveRecord.nProm, (byte)0), eType, 0);
+                        _ = rGD.MakeMove(new CBMove(m_pMoveRecord.frSq, m_pMoveRecord.toSq, m_pMoveRecord.nProm, 0), eType, 0);
                     }
                     break;
                 case GameActionType.GA_CBMOVEDATA:
@@ -555,7 +555,7 @@ namespace ChessFrameWork
         {
             // The index is read before the game, but it is applied only once the game has loaded
             // successfully.
-            nMoveIndex = (int)aDB.ReadInt();
+            nMoveIndex = aDB.ReadInt();
             m_pGame = new CBGame();
             bool bOk = m_pGame.ReadFromDataBuffer(aDB);
             if (bOk) { m_pGameDes.SetGame(m_pGame); m_pGameDes.GotoMoveIndex(nMoveIndex, true); }
@@ -564,7 +564,7 @@ namespace ChessFrameWork
 
         public bool ReadFromDataBuffer2(DataBuffer aDB)
         {
-            nMoveIndex = (int)aDB.ReadInt();
+            nMoveIndex = aDB.ReadInt();
             m_pGame = new CBGame();
             bool bOk = m_pGame.ReadFromDataBuffer2(aDB);
             if (bOk) { m_pGameDes.SetGame(m_pGame); m_pGameDes.GotoMoveIndex(nMoveIndex, true); }

@@ -463,7 +463,7 @@ namespace ChessFrameWork
             // Every later game moves by the size difference; with 500 bytes replacing 300, each
             // later offset grows by 200.
             var delta = _arrData.Length - szFile;
-            for (int i = (int)(_inx + 1); i < m_lstIndex.Count; i++)
+            for (int i = _inx + 1; i < m_lstIndex.Count; i++)
             {
                 var entry = m_lstIndex[i];
                 entry.Offset += delta;

@@ -26,7 +26,7 @@ public class PreMoveQueue
 		{
 			if (m_vecMoves.Count == 0)
 			{
-				m_vecMoves.Add(new CBMove(aMove.From, aMove.To, (byte)0, (byte)0));
+				m_vecMoves.Add(new CBMove(aMove.From, aMove.To, 0, (byte)0));
 				bValidMove = true;
 			}
 			else
@@ -35,13 +35,13 @@ public class PreMoveQueue
 
 				if (aMove.From == nLastTo)
 				{
-					m_vecMoves.Add(new CBMove(aMove.From, aMove.To, (byte)0, (byte)0));
+					m_vecMoves.Add(new CBMove(aMove.From, aMove.To, 0, (byte)0));
 					bValidMove = true;
 				}
 				else
 				{
 					m_vecMoves.Clear();
-					m_vecMoves.Add(new CBMove(aMove.From, aMove.To, (byte)0, (byte)0));
+					m_vecMoves.Add(new CBMove(aMove.From, aMove.To, 0, (byte)0));
 					bValidMove = true;
 				}
 			}

@@ -43,8 +43,8 @@ public class PublishGame
 			int part1 = (pBuffer[i] & 0xF0) >>4;
 			int part2 = pBuffer[i] & 0x0F;
 
-			char part1Ch = (char)(part1 + (int)'F');
-			char Part2Ch = (char)(part2 + (int)'G');
+			char part1Ch = (char)(part1 + 'F');
+			char Part2Ch = (char)(part2 + 'G');
 
 			strResult += part1Ch;
 			strResult += Part2Ch;
@@ -66,11 +66,11 @@ public class PublishGame
 
 			if (i%2==0)
 			{
-				n = ((int)chars - (int)'F') << 4;
+				n = (chars - 'F') << 4;
 			}
 			else 
 			{
-				n += ((int)chars) - (int)'G';
+				n += chars - 'G';
 				ret[index++] = ((byte)n);
 			}
 		}

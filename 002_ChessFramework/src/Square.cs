@@ -53,7 +53,7 @@ public struct Square : IComparable
 
 	public override string ToString()
 	{
-		char _file = (char)((int)'a' + File);
+		char _file = (char)('a' + File);
 		return _file + (Rank + 1).ToString();
 	}
 

@@ -61,11 +61,11 @@ public class TimeAnno : AnnoRec
 	{
 		get
 		{
-			return (int)CBTime.ToMilliSeconds(m_time);
+			return CBTime.ToMilliSeconds(m_time);
 		}
 		set
 		{
-			m_time = (int)CBTime.ToCBTime(value);
+			m_time = CBTime.ToCBTime(value);
 		}
 	}
 

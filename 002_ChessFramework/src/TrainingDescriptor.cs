@@ -50,7 +50,7 @@ public class TrainingDescriptor
 		protected override void _Write(DataBuffer _buf)
 		{
 			_buf.WriteInt16(1); // Version
-			_buf.WriteByte((byte) 1); // Move input
+			_buf.WriteByte(1); // Move input
 			var nSizePos = _buf.GetPosition();
 			_buf.WriteInt16(0); // Size, only known at the end
 			var nBlockPos = _buf.GetPosition();
@@ -85,7 +85,7 @@ public class TrainingDescriptor
 
 			if (Move.HasValue)
 			{
-				_buf.WriteByte((byte)1); // Items count
+				_buf.WriteByte(1); // Items count
 				_buf.WriteByte((byte)Move?.From);
 				_buf.WriteByte((byte)Move?.To);
 				_buf.WriteByte((byte)Move?.Prom);
@@ -94,7 +94,7 @@ public class TrainingDescriptor
 			}
 			else
 			{
-				_buf.WriteByte((byte)1); // Items count
+				_buf.WriteByte(1); // Items count
 				_buf.WriteByte(0);
 				_buf.WriteByte(0);
 				_buf.WriteByte(0);
@@ -245,7 +245,7 @@ public class TrainingDescriptor
 		private int EncodeString(string str, DataBuffer buf, int nStrings, LID langId)
 		{
 			buf.WriteByte((byte) langId);
-			buf.WriteByte((byte) 0);
+			buf.WriteByte(0);
 			var arrBytes = Encoding.UTF8.GetBytes(str);
 			buf.WriteInt16(arrBytes.Length);
 			buf.WriteData(arrBytes, arrBytes.Length);
