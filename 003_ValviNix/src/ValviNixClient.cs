@@ -14,12 +14,12 @@ namespace ValviNix
 	{
 		public static T Execute<T>(this IAuthClient authClient, TGenericRequest<T> req) where T : IGenericResult
 		{
-			return authClient.Execute<T>((IGenericRequest)req);
+			return authClient.Execute<T>(req);
 		}
 
 		public static Task<T> ExecuteAsync<T>(this IAuthClient authClient, TGenericRequest<T> req) where T : IGenericResult
 		{
-			return authClient.ExecuteAsync<T>((IGenericRequest)req);
+			return authClient.ExecuteAsync<T>(req);
 		}
 
 		/// <summary>Base64 of the UTF-8 bytes of the text.</summary>
