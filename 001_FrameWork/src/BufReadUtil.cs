@@ -19,8 +19,7 @@ namespace FrameWork
         public static TEnum ReadByte<TEnum>(byte[] _buf, ref int _inx)
             where TEnum : IConvertible
         {
-            TEnum i = (TEnum)(object)(int)_buf[_inx++];
-            return i;
+            return (TEnum)(object)(int)_buf[_inx++];
         }
 
         public static void WriteByte<TEnum>(byte[] _buf, TEnum _enum, ref int _inx)

@@ -265,8 +265,7 @@ namespace FrameWork
 
         public byte ReadUByte()
         {
-            byte _by = 0;
-            return _by;
+            return 0;
         }
 
         public void WriteUByte(byte _val)
@@ -825,8 +824,7 @@ namespace FrameWork
 
         public override string ToString()
         {
-            string str = BinToString.ToHexString(this.GetLogicalArray());
-            return str;
+            return BinToString.ToHexString(this.GetLogicalArray());
         }
         public void WriteByteArray(byte[] _data)
         {

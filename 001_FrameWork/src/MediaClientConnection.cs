@@ -72,7 +72,7 @@ namespace FrameWork
         {
             m_pLogonData.m_aVersionCode = GetPVersionCode();
             m_pLogonData.FillCheckSum();
-            CSocketsMessage rMsg = new CSocketsMessage(15, 0, 1);
+            CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.LOGON, 0, 1);
             m_pLogonData.GetSocketsMessage(rMsg);
             rMsg.SetIdReceiver(1);
             rMsg.SetIdSender(0);
