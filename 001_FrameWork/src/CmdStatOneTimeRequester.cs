@@ -49,7 +49,7 @@ namespace FrameWork
                 CSocketsMessage pMsg = m_pConn.CreateNewSocketMessage();
                 pMsg.SetSType(SocketsMessageType.ONETIME_REQUEST);
                 pMsg.SetUserType((int)CSocketsMessage.CMD_UserTypes.DOWNLOAD);
-                pMsg.SetIdSender(0);
+                pMsg.SetIdSender((int)ConnectId.NONE);
                 pMsg.SetIdReceiver((int)ConnectId.SERVER);
 
                 int nCmdStatumFlags = COMMAND_FLAGS_CHECKSUM;

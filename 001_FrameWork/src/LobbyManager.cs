@@ -132,7 +132,7 @@ namespace FrameWork {
 	    public void RequestInAppPurchaseList()
 	    {
 			CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.REQUEST_INAPPPURCHASE_LIST);
-		    rMsg.SetIdReceiver(1);
+		    rMsg.SetIdReceiver((int)ConnectId.SERVER);
 		    rMsg.SetIdSender(GetNId());
 		    Send(rMsg);
 	    }
@@ -144,7 +144,7 @@ namespace FrameWork {
 	    public void Subscribe(string strId, string strReceipt)
 	    {
 		    CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.INAPPPURCHASE);
-		    rMsg.SetIdReceiver(1);
+		    rMsg.SetIdReceiver((int)ConnectId.SERVER);
 			rMsg.SetIdSender(GetNId());
 		    DataBuffer pBuffer = rMsg.GetPDataBuf();
 		    // Rewind moves to the start of the buffer so writing begins at offset zero.
@@ -349,7 +349,7 @@ namespace FrameWork {
         public void SendSerial(string strSerial, bool bPressedOk)
 	    {
 		    CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.SERIALIDDATA);
-		    rMsg.SetIdReceiver(1);
+		    rMsg.SetIdReceiver((int)ConnectId.SERVER);
 		    rMsg.SetIdSender(GetNId());
 		    DataBuffer pBuffer = rMsg.GetPDataBuf();
 		    pBuffer.Rewind();
@@ -622,7 +622,7 @@ namespace FrameWork {
 						// assigned yet.
 						aPD.Rank.m_nRank = 1; //new account   
 						CSocketsMessage msg = aPD.GetSocketsMessage(SocketsMessageType.NEWACCOUNT);
-						msg.Address(0, 1);
+						msg.Address((int)ConnectId.NONE, (int)ConnectId.SERVER);
 						Send(msg);
 					}
 					else

@@ -114,8 +114,8 @@ namespace FrameWork
                     aLogonData.GetSocketsMessage(mes);
                     // Receiver 1 and sender 0 are used because no session id exists yet; Send
                     // fills in the sender only when m_nId is non-zero.
-                    mes.SetIdReceiver(1);
-                    mes.SetIdSender(0);
+                    mes.SetIdReceiver((int)ConnectId.SERVER);
+                    mes.SetIdSender((int)ConnectId.NONE);
                     Send(mes);
                 }
                 if (m_pIdTimer != null)
@@ -349,7 +349,7 @@ namespace FrameWork
             m_bShutdown = true;
             CSocketsMessage aMsg = CreateNewSocketMessage();
             aMsg.SetSType(SocketsMessageType.LOGOFF);
-            aMsg.SetIdReceiver(1);
+            aMsg.SetIdReceiver((int)ConnectId.SERVER);
             // Sends the session id explicitly; it is 0 if no id was ever received.
             aMsg.SetIdSender(m_nId);
             Send(aMsg);

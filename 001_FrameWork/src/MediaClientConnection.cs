@@ -72,10 +72,10 @@ namespace FrameWork
         {
             m_pLogonData.m_aVersionCode = GetPVersionCode();
             m_pLogonData.FillCheckSum();
-            CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.LOGON, 0, 1);
+            CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.LOGON, (int)ConnectId.NONE, (int)ConnectId.SERVER);
             m_pLogonData.GetSocketsMessage(rMsg);
-            rMsg.SetIdReceiver(1);
-            rMsg.SetIdSender(0);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
+            rMsg.SetIdSender((int)ConnectId.NONE);
             Send(rMsg);
         }
 

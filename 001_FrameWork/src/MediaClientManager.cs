@@ -350,7 +350,7 @@ namespace FrameWork
         {
             SilverlightMessage rMsg = new SilverlightMessage((short)SilverlightMessage.MessageType.STREAMING);
             rMsg.SetIntVal((int)SilverlightMessage.StreamingServerEnum.GetAllPubPoints);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(m_pConnection.m_nId);
             DataBuffer rBuf = rMsg.GetPDataBuf();
             rBuf.Rewind();
@@ -368,7 +368,7 @@ namespace FrameWork
         {
             SilverlightMessage rMsg = new SilverlightMessage((short)SilverlightMessage.MessageType.STREAMING);
             rMsg.SetIntVal((int)SilverlightMessage.StreamingServerEnum.GetAllProducts);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(m_pConnection.m_nId);
             DataBuffer rBuf = rMsg.GetPDataBuf();
             rBuf.Rewind();
@@ -385,7 +385,7 @@ namespace FrameWork
         {
             SilverlightMessage rMsg = new SilverlightMessage((short)SilverlightMessage.MessageType.STREAMING);
             rMsg.SetIntVal((int)SilverlightMessage.StreamingServerEnum.GetAllAuthors);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(m_pConnection.m_nId);
             DataBuffer rBuf = rMsg.GetPDataBuf();
             rBuf.Rewind();
@@ -401,7 +401,7 @@ namespace FrameWork
         {
             SilverlightMessage rMsg = new SilverlightMessage((short)SilverlightMessage.MessageType.STREAMING);
             rMsg.SetIntVal((int)SilverlightMessage.StreamingServerEnum.GetAllCategories);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(m_pConnection.m_nId);
             m_pConnection.Send(rMsg);
         }
@@ -414,7 +414,7 @@ namespace FrameWork
         {
             SilverlightMessage rMsg = new SilverlightMessage((short)SilverlightMessage.MessageType.STREAMING);
             rMsg.SetIntVal((int)SilverlightMessage.StreamingServerEnum.PrepareDownload);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(m_pConnection.m_nId);
             DataBuffer rBuf = rMsg.GetPDataBuf();
             rBuf.Rewind();
@@ -430,7 +430,7 @@ namespace FrameWork
         {
             SilverlightMessage rMsg = new SilverlightMessage((short)SilverlightMessage.MessageType.STREAMING);
             rMsg.SetIntVal((int)SilverlightMessage.StreamingServerEnum.GetChunk);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(m_pConnection.m_nId);
             DataBuffer rBuf = rMsg.GetPDataBuf();
             rBuf.Rewind();
@@ -447,7 +447,7 @@ namespace FrameWork
         {
             SilverlightMessage rMsg = new SilverlightMessage((short)SilverlightMessage.MessageType.STREAMING);
             rMsg.SetIntVal((int)SilverlightMessage.StreamingServerEnum.GetPreviewImage);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(m_pConnection.m_nId);
             DataBuffer rBuf = rMsg.GetPDataBuf();
             rBuf.Rewind();

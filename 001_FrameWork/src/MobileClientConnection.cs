@@ -50,8 +50,8 @@ namespace FrameWork
             // below.
             CSocketsMessage mes = new MobileMessage((short)SocketsMessageType.LOGON);
             aLogonData.GetSocketsMessage(mes);
-            mes.SetIdReceiver(1);
-            mes.SetIdSender(0);
+            mes.SetIdReceiver((int)ConnectId.SERVER);
+            mes.SetIdSender((int)ConnectId.NONE);
             Send(mes);
         }
 

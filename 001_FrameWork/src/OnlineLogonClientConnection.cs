@@ -32,8 +32,8 @@ namespace FrameWork
 
             CSocketsMessage aNewMsg = new SilverlightMessage((Int16)SocketsMessageType.LOGON);
             aLogonData.GetSocketsMessage(aNewMsg);
-            aNewMsg.SetIdReceiver(1); 		// to the server
-            aNewMsg.SetIdSender(0);
+            aNewMsg.SetIdReceiver((int)ConnectId.SERVER); 		// to the server
+            aNewMsg.SetIdSender((int)ConnectId.NONE);
 		
             Send(aNewMsg);
         }

@@ -372,7 +372,7 @@ namespace FrameWork
         public virtual void Send(SocketsMessageType eType)
         {
             // Sender 0 and receiver 1, the same addressing the logon message uses.
-            CSocketsMessage pMessage = CreateNewSocketMessage(eType, 0, 1);
+            CSocketsMessage pMessage = CreateNewSocketMessage(eType, (int)ConnectId.NONE, (int)ConnectId.SERVER);
             if (pMessage != null)
             {
                 Send(pMessage);

@@ -116,7 +116,7 @@ namespace FrameWork
                 case A3STATE_SEND1:
                                 // The message id comes from the transfer, the sender is 0 and the
                                 // receiver is 1.
-                                SilverlightMessage aStringMsg = new SilverlightMessage(aTransfer.nId, 0, 1);
+                                SilverlightMessage aStringMsg = new SilverlightMessage(aTransfer.nId, (int)ConnectId.NONE, (int)ConnectId.SERVER);
 				                aTransfer.aDataBuffer.SetLogicalSize( aTransfer.aDataBuffer.GetLogicalSize());
                 aStringMsg.SetDataBuffer(aTransfer.aDataBuffer);
 

@@ -72,8 +72,8 @@ namespace FrameWork
             CSocketsMessage aNewMsg = new SilverlightMessage((short)SocketsMessageType.LOGON);
             aLogonData.GetSocketsMessage(aNewMsg);
             // The sender is 0 because no id is assigned yet.
-            aNewMsg.SetIdReceiver(1);       // to the server
-            aNewMsg.SetIdSender(0);
+            aNewMsg.SetIdReceiver((int)ConnectId.SERVER);       // to the server
+            aNewMsg.SetIdSender((int)ConnectId.NONE);
 
             Send(aNewMsg);
         }

@@ -567,7 +567,7 @@ namespace FrameWork.SSubFrmwrk
                 rPData.Rank.m_nRank = 1;
 
                 CSocketsMessage pNewMsg = rPData.GetSocketsMessage(SocketsMessageType.NEWACCOUNT);
-                pNewMsg.Address(0, 1);
+                pNewMsg.Address((int)ConnectId.NONE, (int)ConnectId.SERVER);
                 Send(pNewMsg);
 
             }
@@ -982,7 +982,7 @@ namespace FrameWork.SSubFrmwrk
         public void RequestInAppPurchaseList()
         {
             CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.REQUEST_INAPPPURCHASE_LIST);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(GetNId());
             Send(rMsg);
         }
@@ -1067,7 +1067,7 @@ namespace FrameWork.SSubFrmwrk
 
 
             CSocketsMessage rMsg = new CSocketsMessage(SocketsMessageType.SERIALIDDATA);
-            rMsg.SetIdReceiver(1);
+            rMsg.SetIdReceiver((int)ConnectId.SERVER);
             rMsg.SetIdSender(GetNId());
 
             // Field order is UID, accept flag, serial. The receiver must read them in this order.

@@ -60,7 +60,7 @@ namespace FrameWork.SSubFrmwrk
             {
                 CSocketsMessage _msg = _funcSer(_in);
                 // Requests are always addressed to receiver 1, whatever the serializer set.
-                _msg.SetIdReceiver(1);
+                _msg.SetIdReceiver((int)ConnectId.SERVER);
                 m_mgr.Send(_msg);
             }
             return tctx.Result;
