@@ -426,17 +426,23 @@ namespace ChessFrameWork
         private void AddEntry(string _strPGN)
         {
             byte[] arrData = m_enc.GetBytes(_strPGN);
-            // The header size is the encoded byte count up to and including the blank line.
-            int szHeader = m_enc.GetByteCount(_strPGN.Substring(0, GetHeaderSize(_strPGN)));
+            int szHeader = GetHeaderSize(_strPGN);
             AddEntry(arrData, szHeader);
         }
-        private static int GetHeaderSize(string _strPGN)
+        /// <summary>
+        /// The header size is the encoded byte count up to and including the blank line.
+        /// </summary>
+        private int GetHeaderSize(string _strPGN)
         {
             int inx = _strPGN.IndexOf("\r\n\r\n", StringComparison.Ordinal);
             if (inx >= 0)
-                return inx + 4;
-            inx = _strPGN.IndexOf("\n\n", StringComparison.Ordinal);
-            return inx >= 0 ? inx + 2 : _strPGN.Length;
+                inx += 4;
+            else
+            {
+                inx = _strPGN.IndexOf("\n\n", StringComparison.Ordinal);
+                inx = inx >= 0 ? inx + 2 : _strPGN.Length;
+            }
+            return m_enc.GetByteCount(_strPGN, 0, inx);
         }
         private void AddEntry(byte[] _arrData, int _szHeader)
         {
@@ -481,7 +487,7 @@ namespace ChessFrameWork
         private void ReplaceEntry(string _strPGN, int _inx)
         {
             byte[] arrData = m_enc.GetBytes(_strPGN);
-            int szHeader = m_enc.GetByteCount(_strPGN.Substring(0, GetHeaderSize(_strPGN)));
+            int szHeader = GetHeaderSize(_strPGN);
             ReplaceEntry(arrData, szHeader, _inx);
         }
         private void DeleteEntry(int _inx)
