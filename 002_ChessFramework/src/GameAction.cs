@@ -320,17 +320,14 @@ namespace ChessFrameWork
                     // failure; the payload then stays unread, and the buffer position no longer
                     // lines up with the next record.
                     m_pMoves = new CBMoves();
-                    if (m_pMoves != null && nSize >= 0)
+                    if (nSize >= 0)
                         m_pMoves.ReadFromDataBuffer2(rBuf, nSize);
                     else
                         bOk = false;
                     break;
                 case GameActionType.GA_SETGAMEHEADER:
                     m_pHeader = new CHeader();
-                    if (m_pHeader != null)
-                        m_pHeader.ReadFromDataBuffer(rBuf);
-                    else
-                        bOk = false;
+                    m_pHeader.ReadFromDataBuffer(rBuf);
                     break;
                 default: break;
             }
