@@ -45,7 +45,7 @@ namespace FrameWork
                 m_bSizeValid[i] = rBuf.m_bSizeValid[i];
             }
             m_nPosition = rBuf.m_nPosition;
-            m_pBuf = rBuf.m_pBuf;
+            m_pBuf = new List<byte>(rBuf.m_pBuf);
         }
  
         public DataBuffer(string strText, bool bCompressed)
@@ -767,8 +767,9 @@ namespace FrameWork
 
         public void AppendBuffer(DataBuffer rBuf)
         {
+            int nSize = rBuf.GetLogicalSize();
             rBuf.Rewind();
-            for (int i = 0; i < rBuf.GetLogicalSize(); i++)
+            for (int i = 0; i < nSize; i++)
             {
                 this.WriteByte(rBuf.ReadByte());
             }
@@ -814,7 +815,7 @@ namespace FrameWork
 
         public bool ReachedEnd()
         {
-            return GetLogicalPos() >= GetLogicalSize();
+            return GetRestSize() <= 0;
         }
 
         public byte ReadBYTE()

@@ -190,8 +190,14 @@ namespace FrameWork
                 m_cCheckSum[i] = pBuf.ReadByte();
             }
 			// Flags are read last, so the UTF-8 flag is taken from the message rather than being
-			// set as in the other constructors.
+			// set as in the other constructors. Name and password were read byte per character
+			// above; with the flag set they are decoded as the UTF-8 they were written in.
 			m_nFlags = pBuf.ReadInt();
+			if (IsUTF8Name)
+			{
+				m_strName = Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(m_strName));
+				m_strPassword = Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(m_strPassword));
+			}
 			TrimUserName();
         }
 

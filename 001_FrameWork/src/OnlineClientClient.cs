@@ -22,7 +22,7 @@ namespace FrameWork
 
 
         /// <summary>
-        /// Only the lobby connect event is subscribed here.
+        /// The lobby connect, the id and the reply are passed on to the client.
         /// </summary>
         public void CreateConnection()
         {
@@ -32,6 +32,8 @@ namespace FrameWork
 
             m_pConnection = new SilverlightClientConnection(aAddress);
             m_pConnection.OnLobbyConnect += OnConnectHdl;
+            m_pConnection.OnIdMsg += m_pClientApp.OnIdReceived;
+            m_pConnection.OnA3StringMsg += m_pConnection_OnA3StringMsg;
             m_pConnection.Create();
         }
 

@@ -380,12 +380,10 @@ namespace ChessFrameWork
             }
         }
 
-        public bool FillExecutedMove(CBMove rMove)
+        public bool FillExecutedMove(ref CBMove rMove)
         {
             if (m_eType == GameActionType.GA_SETMOVE)
             {
-                // Assigning the parameter does not reach the caller because CBMove is passed by
-                // value; only the bool result reports which type applied.
                 rMove = new CBMove(m_pMoveRecord.frSq, m_pMoveRecord.toSq,
                     m_pMoveRecord.nProm, m_pMoveRecord.nType);
                 return true;

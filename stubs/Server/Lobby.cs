@@ -142,9 +142,7 @@ public static class Lobby
 
         public (SocketsMessageType, int, string?) Logon(LogonData logon)
         {
-            // the name and the password came in byte per character; the client wrote both UTF-8 when the logon says so
-            string Decode(string s) => logon.IsUTF8Name ? System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Latin1.GetBytes(s)) : s;
-            string? name = Decode(logon.GetName());
+            string? name = logon.GetName();
             if (disabledGuids.Contains(logon.GetGuid().ToString()))
                 return (SocketsMessageType.GUIDDISABLED, 0, name);
             if (logon.GetLoginMode() != LogonData.LOGINMODE_GUEST)
@@ -153,7 +151,7 @@ public static class Lobby
                 {
                     if (!users.TryGetValue(name, out var user) || user.Locked)
                         return (user.Locked ? SocketsMessageType.LOCKOUT : SocketsMessageType.INVALIDPASSWORD, 0, name);
-                    if (user.Password != Decode(logon.GetPassword()))
+                    if (user.Password != logon.GetPassword())
                     {
                         if (wrongPasswords.AddOrUpdate(name, 1, (_, n) => n + 1) >= 3)
                             users[name] = (user.Password, true);

@@ -195,6 +195,19 @@ public class DedicatedJobTests
         .Select(p => p.Id).ToArray();
 
     [Fact]
+    public void DedicatedFilterPassesTextWrittenInPiecesAsWholeLines()
+    {
+        var inner = new StringWriter { NewLine = "\n" };
+        var writer = new FilteringTextWriter(inner, new DefaultUciMessageFilter()) { NewLine = "\n" };
+        writer.Write("info depth ");
+        writer.Write(3);
+        writer.WriteLine();
+        writer.Write("isready\n");
+        writer.WriteLine("bestmove e2e4");
+        Assert.Equal("info depth 3\nbestmove e2e4\n", inner.ToString());
+    }
+
+    [Fact]
     public async Task StandInWorkerCachesADedicatedJobsLinesAndEndsItsEngineWithTheJob()
     {
         var (app, _) = await StandIn.StandInServer.StartAsync();

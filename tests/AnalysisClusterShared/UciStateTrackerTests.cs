@@ -34,5 +34,11 @@ public class UciStateTrackerTests
         tracker.TrackCommand("ucinewgame");
         Assert.False(tracker.HasState);
         Assert.Empty(tracker.GetReplayCommands());
+
+        tracker.TrackCommand("setoption name UCI_ShowWDL value true");
+        tracker.TrackCommand("position startpos");
+        tracker.TrackCommand("ucinewgame");
+        Assert.Equal(new[] { "setoption name UCI_ShowWDL value true" }, tracker.GetReplayCommands());
+        Assert.Equal("true", tracker.GetSetOptionValue("UCI_ShowWDL"));
     }
 }

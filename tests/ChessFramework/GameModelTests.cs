@@ -316,6 +316,9 @@ public class GameModelTests
         Assert.Equal(5, gdClient.GetMoveIndex());
 
         var act = Wire(new GameAction(new CBMove(Chess.I(5, 0), Chess.I(2, 3), Piece.NULL, 0), (int)MoveEnterType.MET_NEWLINE));
+        var filled = new CBMove();
+        Assert.True(act.FillExecutedMove(ref filled));
+        Assert.Equal(((byte)Chess.I(5, 0), (byte)Chess.I(2, 3)), (filled.From, filled.To));
         Assert.False(act.Execute(gdClient, new MoveRecord((byte)Chess.I(4, 1), (byte)Chess.I(4, 3), 0, 0)));
         Assert.Equal(5, gdClient.GetMoveIndex());
         Assert.True(act.Execute(gdClient, new MoveRecord(gdClient.GetPreviousMove())));

@@ -35,9 +35,30 @@ public class DataBufferTests
     }
 
     [Fact]
+    public void ACopyAnAppendAndAReadToTheEndKeepEachBuffersBytes()
+    {
+        var part = new DataBuffer();
+        part.WriteInt(7);
+        var copy = new DataBuffer(part);
+        copy.WriteInt(8);
+        var whole = new DataBuffer();
+        whole.WriteInt(6);
+        whole.AppendBuffer(part);
+        part.WriteInt(9);
+        Assert.Equal(new byte[] { 7, 0, 0, 0, 9, 0, 0, 0 }, part.GetLogicalArray());
+        Assert.Equal(new byte[] { 7, 0, 0, 0, 8, 0, 0, 0 }, copy.GetLogicalArray());
+
+        var rx = Received(whole);
+        rx.Rewind();
+        Assert.False(rx.ReachedEnd());
+        Assert.Equal((6, 7), (rx.ReadInt(), rx.ReadInt()));
+        Assert.True(rx.ReachedEnd());
+    }
+
+    [Fact]
     public void LogonDataRoundTripsThroughASocketMessage()
     {
-        var sent = new LogonData("alice", "pw", LogonData.LOGINMODE_GUEST) { SuppressChat = true };
+        var sent = new LogonData("jörg", "pässwort", LogonData.LOGINMODE_GUEST) { SuppressChat = true };
         sent.m_aVersionCode = new VersionCode(100, 12, 3, 0, 70);
         var msg = new CSocketsMessage();
         sent.GetSocketsMessage(msg);
@@ -49,8 +70,8 @@ public class DataBufferTests
         var got = new LogonData(rx);
 
         Assert.Equal((int)SocketsMessageType.LOGON, rx.GetSType());
-        Assert.Equal("alice", got.GetName());
-        Assert.Equal("pw", got.GetPassword());
+        Assert.Equal("jörg", got.GetName());
+        Assert.Equal("pässwort", got.GetPassword());
         Assert.Equal(LogonData.LOGINMODE_GUEST, got.GetLoginMode());
         Assert.Equal("", got.GetStrUserLastName());
         Assert.True(got.IsUTF8Name);

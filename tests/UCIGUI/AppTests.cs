@@ -5,6 +5,7 @@ using AnalysisCluster.Shared.Version;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
 using Avalonia.VisualTree;
 using ReactiveUI;
 using UCIGUI;
@@ -124,6 +125,26 @@ public class AppTests
         Assert.DoesNotContain(mainWindow.GetVisualDescendants().OfType<TextBlock>(), t => t.Text?.StartsWith("Not Found") == true);
         Assert.False(window.IsErrorVisible, window.ErrorMessage);
         mainWindow.Close();
+    }
+
+    [AvaloniaFact]
+    public async Task TheLoadingCountdownTicksOnTheUIThread()
+    {
+        var state = Session.Get<IEngineState>();
+        var loading = Session.Get<LoadingEngineViewModel>();
+        var onUiThread = new System.Collections.Concurrent.ConcurrentQueue<bool>();
+        loading.PropertyChanged += (_, _) => onUiThread.Enqueue(Dispatcher.UIThread.CheckAccess());
+        state.EngineState = EngineRunState.Creating;
+        try
+        {
+            using (loading.Activator.Activate())
+                await Session.Until(() => onUiThread.Count >= 2);
+        }
+        finally
+        {
+            state.EngineState = EngineRunState.Waiting;
+        }
+        Assert.All(onUiThread, Assert.True);
     }
 
     [AvaloniaFact]

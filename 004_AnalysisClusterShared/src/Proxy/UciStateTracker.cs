@@ -18,7 +18,7 @@ namespace AnalysisCluster.Shared.Proxy
 
 
         /// <summary>
-        /// True once any option, position or go has been seen since the last ucinewgame.
+        /// True once any option has been set, or a position or go seen since the last ucinewgame.
         /// </summary>
         public bool HasState => setOptions.Count > 0 || lastPosition != null || lastGoCommand != null;
         public string LastPosition => lastPosition;
@@ -73,8 +73,7 @@ namespace AnalysisCluster.Shared.Proxy
             }
             else if (line == "ucinewgame")
             {
-                // New game resets options and position
-                setOptions.Clear();
+                // New game resets position and search; options stay set, as in the engine
                 lastPosition = null;
                 lastGoCommand = null;
             }

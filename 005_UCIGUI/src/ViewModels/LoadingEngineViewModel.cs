@@ -44,6 +44,7 @@ namespace UCIGUI.ViewModels
                 Observable
                     .Interval(TimeSpan.FromSeconds(1))
                     .Select(x => start = start.Add(TimeSpan.FromSeconds(1)))
+                    .ObserveOn(RxApp.MainThreadScheduler)
                     .Subscribe(updateCountdown)
                     .DisposeWith(compositeDisposables);
             });

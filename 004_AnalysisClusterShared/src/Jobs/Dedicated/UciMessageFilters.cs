@@ -87,6 +87,7 @@ namespace AnalysisCluster.Shared.Jobs.Dedicated
     {
         private readonly TextWriter inner;
         private readonly IUciMessageFilter filter;
+        private readonly StringBuilder pending = new();
 
         public FilteringTextWriter(TextWriter inner, IUciMessageFilter filter)
         {
@@ -103,6 +104,21 @@ namespace AnalysisCluster.Shared.Jobs.Dedicated
             if (filtered != null)
             {
                 inner.WriteLine(filtered);
+            }
+        }
+
+        // Every other Write and WriteLine ends up here; the text is kept up to its line end and
+        // then goes through the filter as a whole line.
+        public override void Write(char value)
+        {
+            if (value == '\n')
+            {
+                WriteLine(pending.ToString().TrimEnd('\r'));
+                pending.Clear();
+            }
+            else
+            {
+                pending.Append(value);
             }
         }
 
